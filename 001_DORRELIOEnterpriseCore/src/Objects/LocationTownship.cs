@@ -1,0 +1,40 @@
+/*
+ * Township level of a location, adding a population to the base fields.
+ */
+using DORRELIO.Enterprise.Core.Exceptions;
+
+namespace DORRELIO.Enterprise.Core.Objects
+{
+    public class LocationTownship : LocationAssociationBase
+    {
+        private int m_population;
+
+        public LocationTownship()
+        {
+            this.Clear();
+        }
+        
+        /// <summary>
+        /// Resets the population, then the base fields. The constructor calls it, so every new
+        /// township starts cleared with zero population.
+        /// </summary>
+        public override void Clear()
+        {
+            this.m_population = 0;
+            base.Clear();
+        }
+
+        public int Population
+        {
+            get
+            {
+                return this.m_population;
+            }
+
+            set
+            {
+                this.m_population = value;
+            }
+        }
+    }
+}
