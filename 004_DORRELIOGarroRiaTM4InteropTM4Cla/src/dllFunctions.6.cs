@@ -47,7 +47,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             // The first argument, 0x24, is 36 in hex and matches the number in function36's name;
             // the other wrappers in this class keep the same pairing (0x25 with function37, 0x2b
             // with function43, and so on).
-            num = this.function36(0x24, size, ref udtPrintToImageStructure);
+            num = function36(0x24, size, ref udtPrintToImageStructure);
             this.functionstatus = num;
             return num;
         }
@@ -90,7 +90,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             // future must be assigned for the same reason, and it is sent as four spaces.
             udtPickRectangleStructure.future = "    ";
             int size = Marshal.SizeOf(udtPickRectangleStructure);
-            num = this.function37(0x25, size, ref udtPickRectangleStructure);
+            num = function37(0x25, size, ref udtPickRectangleStructure);
             // The edges are copied only on success, so after a failed pick north, south, east and
             // west keep their previous values.
             if (num == 0)
@@ -118,7 +118,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             udtFeatureFormStructure.layerNumber = layerNumber;
             udtFeatureFormStructure.featureNumber = 0;
             int size = Marshal.SizeOf(udtFeatureFormStructure);
-            num = this.function38(0x26, size, ref udtFeatureFormStructure);
+            num = function38(0x26, size, ref udtFeatureFormStructure);
             if (num == 0)
             {
                 this.featurenumber = udtFeatureFormStructure.featureNumber;
@@ -146,7 +146,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             udtAdvancedLayerSettingsStructure.size = 0;
             udtAdvancedLayerSettingsStructure.partial = 0;
             int size = Marshal.SizeOf(udtAdvancedLayerSettingsStructure);
-            num = this.function39(0x27, size, ref udtAdvancedLayerSettingsStructure);
+            num = function39(0x27, size, ref udtAdvancedLayerSettingsStructure);
             if (num == 0)
             {
                 // partialals is true only when partial comes back as exactly 1; 0, 2 or any other
@@ -179,7 +179,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             udtAppendLayerStructure.pathFile = templateName;
             udtAppendLayerStructure.actionType = 1;
             int size = Marshal.SizeOf(udtAppendLayerStructure);
-            num = this.function43(0x2b, size, ref udtAppendLayerStructure);
+            num = function43(0x2b, size, ref udtAppendLayerStructure);
             if (num == 0)
             {
                 this.layernumber = udtAppendLayerStructure.layerNumber;
@@ -429,7 +429,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
                 }
             }
             int size = Marshal.SizeOf(udtAppendLayerStructure);
-            num = this.function43(0x2b, size, ref udtAppendLayerStructure);
+            num = function43(0x2b, size, ref udtAppendLayerStructure);
             if (num == 0)
             {
                 // As in the template overload, a success stores the new layer number and refreshes
@@ -459,7 +459,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             udtFindIntersectionStructure.x = 0;
             udtFindIntersectionStructure.y = 0;
             int size = Marshal.SizeOf(udtFindIntersectionStructure);
-            num = this.function44(0x2c, size, ref udtFindIntersectionStructure);
+            num = function44(0x2c, size, ref udtFindIntersectionStructure);
             if (num == 0)
             {
                 this.x = udtFindIntersectionStructure.x;
@@ -951,7 +951,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             int size = Marshal.SizeOf(udtDeleteEntityStructure);
             // The status goes to both functionstatus and the return value; no other field is
             // updated.
-            num = this.function42(0x2a, size, ref udtDeleteEntityStructure);
+            num = function42(0x2a, size, ref udtDeleteEntityStructure);
             this.functionstatus = num;
 
             return num;
@@ -1007,7 +1007,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             udtDeleteLayerStructure.layerToDelete = layerToDelete;
             udtDeleteLayerStructure.futureUse = 0;
             int size = Marshal.SizeOf(udtDeleteLayerStructure);
-            num = this.function47(0x2f, size, ref udtDeleteLayerStructure);
+            num = function47(0x2f, size, ref udtDeleteLayerStructure);
             this.functionstatus = num;
             return num;
         }
@@ -1035,7 +1035,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
                     udtDeleteLayerStructure.layerToDelete = this.layernumber;
                     udtDeleteLayerStructure.futureUse = 0;
                     int size = Marshal.SizeOf(udtDeleteLayerStructure);
-                    num = this.function47(0x2f, size, ref udtDeleteLayerStructure);
+                    num = function47(0x2f, size, ref udtDeleteLayerStructure);
                     this.functionstatus = num;
 
                 }
@@ -1225,7 +1225,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
                     int size = Marshal.SizeOf(udtLayerNameNumberStructure);
                     // Code 2 goes to function2, the same code-to-name pairing the other wrappers
                     // use.
-                    int num = this.function2(2, size, ref udtLayerNameNumberStructure);
+                    int num = function2(2, size, ref udtLayerNameNumberStructure);
 
                     // Statuses -5 and -3 are retried after a one-second pause, up to three
                     // attempts in all: three -5 results wait two seconds and then return

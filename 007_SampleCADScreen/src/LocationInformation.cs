@@ -7,7 +7,6 @@
 using System;
 using System.IO;
 using DORRELIO.Enterprise.Core;
-using DORRELIO.Enterprise.Core.XMLSerialization;
 using System.Xml.Serialization;
 
 namespace SampleCADScreen

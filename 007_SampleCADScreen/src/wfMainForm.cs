@@ -14,7 +14,6 @@ using System.Text;
 using System.Windows.Forms;
 using DORRELIO.GarroRia.TM4.Interop.TM4Class;
 using DORRELIO.Enterprise.Core;
-using DORRELIO.Enterprise.Core.XMLSerialization;
 using ApplicationUpdate = DORRELIO.Enterprise.Sync.ApplicationUpdate;
 
 namespace SampleCADScreen
@@ -289,7 +288,7 @@ namespace SampleCADScreen
 			double latitude = 0;
 			double longitude = 0;
 
-			_tm4.ConvertCoordinates(dllFunctions.CoordinateConversionTypes.LongLatToState, 0, 0,
+			_tm4.ConvertCoordinates(dllFunctions.CoordinateConversionTypes.tmLonLatToWelveNia, 0, 0,
 				_gpsLongitude, _gpsLatitude);
 
 			// If conversion fails, iX and iY stay 0, so the zoom and the GPS circle use the point
@@ -303,7 +302,7 @@ namespace SampleCADScreen
 			// LocatingRange is 2000 unless the settings file gives another value.
 			_tm4.ZoomToFeature(iX, iY, _settings.LocatingRange);
 			_tm4.AppendOverlayCircle("GPS", iX, iY, 10,
-				dllFunctions.UnitType.unitFeet, dllFunctions.FillType.FillNone, 2, false);
+				dllFunctions.UnitType.tmFeet, dllFunctions.FillType.tmHollow, 2, false);
 
 			_tm4.PickMapPoint(0, true, "Please select the point of the incident");
 
@@ -314,7 +313,7 @@ namespace SampleCADScreen
 				Y = _tm4.Y;
 			}
 
-			_tm4.ConvertCoordinates(dllFunctions.CoordinateConversionTypes.StateToLatLong, X, Y, 0, 0);
+			_tm4.ConvertCoordinates(dllFunctions.CoordinateConversionTypes.tmWelveNiaToLonLat, X, Y, 0, 0);
 
 			// A failed conversion leaves latitude and longitude at 0, and those zeros are shown
 			// and saved.
@@ -327,8 +326,8 @@ namespace SampleCADScreen
 			txtLatitude.Text = latitude.ToString();
 			txtLongitude.Text = longitude.ToString();
 
-			_tm4.AppendOverlayCircle("Incident", X, Y, 10, dllFunctions.UnitType.unitFeet,
-				dllFunctions.FillType.FillNone, 2, false);
+			_tm4.AppendOverlayCircle("Incident", X, Y, 10, dllFunctions.UnitType.tmFeet,
+				dllFunctions.FillType.tmHollow, 2, false);
 
 			// _locationFound is always set just before WriteXMLFile here, so this path always
 			// saves rather than deletes.

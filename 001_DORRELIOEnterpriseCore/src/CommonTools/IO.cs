@@ -17,10 +17,10 @@ namespace DORRELIO.Enterprise.Core.CommonTools
 
 		public static string GetExecutingDirectory(bool includeTrailingSlash)
 		{
-			// Get the directory we are executing from.  We strip off the first six (6) characters (file:\) by default.
-			string executingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6); 
+			// Get the directory we are executing from: the CodeBase URI (file:///...) turned into a local path.
+			string executingDirectory = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 			// The separator appended is Path.DirectorySeparatorChar, so C:\App becomes C:\App\ on
-			// Windows.
+			// Windows and /app becomes /app/ elsewhere.
 			if (includeTrailingSlash)
 			{
 				return string.Format ("{0}{1}", executingDirectory, Path.DirectorySeparatorChar);
