@@ -62,14 +62,14 @@ namespace DORRELIO.Enterprise.Core.Configuration
 			// in C:\Apps gives C:\Apps\Foo.config.
 			if (configFileExtension == null || configFileExtension == String.Empty)
 			{
-				// The first eight characters of the CodeBase URI are dropped before its directory
+				// The CodeBase URI (file:///...) is turned into a local path before its directory
 				// is taken. The extension is appended exactly as given, so a caller's extension
 				// needs its own leading dot.
-				sb.AppendFormat(CONFIG_FILE_PATH_FORMAT, Path.GetDirectoryName(a.CodeBase.Substring(8)), BACKSLASH, a.GetName().Name, DEFAULT_CONFIG_FILE_EXTENSION);
+				sb.AppendFormat(CONFIG_FILE_PATH_FORMAT, Path.GetDirectoryName(new Uri(a.CodeBase).LocalPath), BACKSLASH, a.GetName().Name, DEFAULT_CONFIG_FILE_EXTENSION);
 			}
 			else
 			{
-				sb.AppendFormat(CONFIG_FILE_PATH_FORMAT, Path.GetDirectoryName(a.CodeBase.Substring(8)), BACKSLASH, a.GetName().Name, configFileExtension);
+				sb.AppendFormat(CONFIG_FILE_PATH_FORMAT, Path.GetDirectoryName(new Uri(a.CodeBase).LocalPath), BACKSLASH, a.GetName().Name, configFileExtension);
 			}
 			// Overwrites the path left by any earlier call, for any type.
 			m_configFilePath = sb.ToString();

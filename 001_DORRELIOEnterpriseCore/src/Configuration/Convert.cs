@@ -70,9 +70,8 @@ namespace DORRELIO.Enterprise.Core.Configuration
 						break;
 				}
 				dataProviderParameterType.PublicName = s[1];
-				// Writes into slot 0 of the ParameterValues the new object already holds, rather
-				// than adding a value.
-				dataProviderParameterType.ParameterValues[0] = s[2];
+				// The new object holds no ParameterValues yet, so the value becomes its only entry.
+				dataProviderParameterType.ParameterValues = new string[] { s[2] };
 			}
 
 			return dataProviderParameterType;
