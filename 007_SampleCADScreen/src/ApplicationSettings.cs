@@ -1,7 +1,8 @@
 /*
- * Stores the application's paths and the zoom range, and reads and writes them as one XML file
- * with a fixed name. The constructor calls Clear, so a new object, including one XmlSerializer
- * builds before filling properties, starts with empty paths and a range of 2000. Load and Save
+ * Stores the application's paths, the zoom range and the sync server and account, and reads and
+ * writes them as one XML file with a fixed name. The constructor calls Clear, so a new object,
+ * including one XmlSerializer builds before filling properties, starts with empty paths, a range
+ * of 2000 and the placeholder sync server and account. Load and Save
  * append the file name straight to the given folder, so the folder must already end in a
  * separator. Every failure in Load and Save surfaces as SettingsAccessException.
  */
@@ -25,6 +26,12 @@ namespace SampleCADScreen
 		/// Read by the main form as the zoom range around the GPS fix.
 		/// </summary>
 		private int				_locatingRange;
+		/// <summary>
+		/// The sync server and account that Options > Update Application uses.
+		/// </summary>
+		private string				_syncURL;
+		private string				_syncUserName;
+		private string				_syncPassword;
 		#endregion
 
 		#region Constructor
@@ -51,6 +58,9 @@ namespace SampleCADScreen
 			// A settings file without a LocatingRange element deserializes with this 2000, since
 			// Clear runs in the constructor first.
 			_locatingRange = 2000;
+			_syncURL = "https://sync.example/syncservice/syncservice.asmx";
+			_syncUserName = "YOUR_SYNC_USERNAME";
+			_syncPassword = "YOUR_SYNC_PASSWORD";
 		}
 
 		/// <summary>
@@ -219,6 +229,36 @@ namespace SampleCADScreen
 		{
 			get { return _locatingRange; }
 			set { _locatingRange = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the address of the sync server that updates are fetched from.
+		/// </summary>
+		/// <value>The sync server URL.</value>
+		public string SyncURL
+		{
+			get { return _syncURL; }
+			set { _syncURL = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the user name of the sync account (10 characters).
+		/// </summary>
+		/// <value>The sync user name.</value>
+		public string SyncUserName
+		{
+			get { return _syncUserName; }
+			set { _syncUserName = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the password of the sync account (16 characters).
+		/// </summary>
+		/// <value>The sync password.</value>
+		public string SyncPassword
+		{
+			get { return _syncPassword; }
+			set { _syncPassword = value; }
 		}
 		#endregion
 	}

@@ -18,6 +18,9 @@ namespace SampleCADScreen
 		private TextBox					txtTMProgramLocation;
 		private TextBox					txtTM5MapFileLocation;
 		private NumericUpDown			numLocatingRange;
+		private TextBox					txtSyncURL;
+		private TextBox					txtSyncUserName;
+		private TextBox					txtSyncPassword;
 		private Button					btnOK;
 		private Button					btnCancel;
 		private int						_nextTop = 12;
@@ -44,6 +47,9 @@ namespace SampleCADScreen
 			numLocatingRange.Maximum = int.MaxValue;
 			numLocatingRange.Value = settings.LocatingRange;
 			AddField("Locating Range", numLocatingRange);
+			txtSyncURL = AddTextField("Sync URL", settings.SyncURL);
+			txtSyncUserName = AddTextField("Sync User Name", settings.SyncUserName);
+			txtSyncPassword = AddTextField("Sync Password", settings.SyncPassword);
 
 			btnOK = new Button();
 			btnOK.Name = "btnOK";
@@ -95,6 +101,9 @@ namespace SampleCADScreen
 			oSettings.TMProgramLocation = txtTMProgramLocation.Text;
 			oSettings.TM5MapFileLocation = txtTM5MapFileLocation.Text;
 			oSettings.LocatingRange = (int)numLocatingRange.Value;
+			oSettings.SyncURL = txtSyncURL.Text;
+			oSettings.SyncUserName = txtSyncUserName.Text;
+			oSettings.SyncPassword = txtSyncPassword.Text;
 
 			try
 			{

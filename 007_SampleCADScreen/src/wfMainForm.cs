@@ -98,8 +98,8 @@ namespace SampleCADScreen
 					oUpdate.ApplicationToRun = "SampleCADScreen.exe";
 					oUpdate.SyncUpdateName = "SyncUpdate.exe";
 					oUpdate.OutputFolder = DORRELIO.Enterprise.Core.CommonTools.IO.GetExecutingDirectory();
-					oUpdate.UserName = "YOUR_SYNC_USERNAME";
-					oUpdate.Password = "YOUR_SYNC_PASSWORD";
+					oUpdate.UserName = _settings.SyncUserName;
+					oUpdate.Password = _settings.SyncPassword;
 					oUpdate.Stealth = false;
 					oUpdate.UseOpacity = false;
 
@@ -111,7 +111,7 @@ namespace SampleCADScreen
 					oUpdate.TextToDisplay.Failure = "The update failed, check the log file for errors!";
 					oUpdate.TextToDisplay.Launch = "Re-loading the Sample Cad...";
 					oUpdate.TextToDisplay.Rollback = "Un-installing patch files due to an error...";
-					oUpdate.SyncURL = "https://sync.example/syncservice/syncservice.asmx";
+					oUpdate.SyncURL = _settings.SyncURL;
 					oResults = oUpdate.QueryForUpdates();
 
 					// PerformUpdate is followed by Environment.Exit(0), so nothing further in this
@@ -151,9 +151,9 @@ namespace SampleCADScreen
 			oUpdate.ApplicationToRun = "SampleCADScreen.exe";
 			oUpdate.SyncUpdateName = "SyncUpdate.exe";
 			oUpdate.OutputFolder = DORRELIO.Enterprise.Core.CommonTools.IO.GetExecutingDirectory();
-			oUpdate.UserName = "YOUR_SYNC_USERNAME";
-			oUpdate.Password = "YOUR_SYNC_PASSWORD";
-			oUpdate.SyncURL = "https://sync.example/syncservice/syncservice.asmx";
+			oUpdate.UserName = _settings.SyncUserName;
+			oUpdate.Password = _settings.SyncPassword;
+			oUpdate.SyncURL = _settings.SyncURL;
 
 			oResults = oUpdate.QueryForUpdates();
 

@@ -606,9 +606,11 @@ namespace DORRELIO.Enterprise.Sync.ApplicationUpdate
                     startInfo.FileName = this.OutputFolder + "\\" + this.SyncUpdateName;
                     // Arguments are space-separated "/name|value" pairs, so values must hold no
                     // spaces. The image path and URL get spaces turned into vertical tabs, and
-                    // messages into underscores. UserName, Password and ApplicationToRun go in as
-                    // they are. FormLeft 100 and FormTop 50 give "/location|100,50".
-                    startInfo.Arguments = "/user" + "|" + this.UserName + " /pass" + "|" + this.Password + " /app" + "|" + this.ApplicationToRun + " /splashimage" + "|" + this.PathToImage.Replace(" ", "\v") + " /statustext" + "|" + this.BuildCustomMessage(this.TextToDisplay) + " /useopacity" + "|" + this.UseOpacity.ToString() + " /location" + "|" + this.FormLeft.ToString() + "," + this.FormTop.ToString();
+                    // messages into underscores. The three arguments that may hold vertical tabs are
+                    // quoted, as Mono's launcher splits arguments at vertical tabs too. UserName,
+                    // Password and ApplicationToRun go in as they are. FormLeft 100 and FormTop 50
+                    // give "/location|100,50".
+                    startInfo.Arguments = "/user" + "|" + this.UserName + " /pass" + "|" + this.Password + " /app" + "|" + this.ApplicationToRun + " \"/splashimage" + "|" + this.PathToImage.Replace(" ", "\v") + "\" \"/statustext" + "|" + this.BuildCustomMessage(this.TextToDisplay) + "\" /useopacity" + "|" + this.UseOpacity.ToString() + " /location" + "|" + this.FormLeft.ToString() + "," + this.FormTop.ToString();
                     if (m_proxyUsername != null && m_proxyUsername != System.String.Empty)
                     {
                         startInfo.Arguments = startInfo.Arguments + " /proxy" + "|" + m_proxyUsername + "," + m_proxyPassword + "," + m_proxyAddress;
@@ -622,7 +624,7 @@ namespace DORRELIO.Enterprise.Sync.ApplicationUpdate
                         startInfo.Arguments = startInfo.Arguments + " /stealth" + "|false";
                     }
 
-                    startInfo.Arguments = startInfo.Arguments + " /url" + "|" + this.m_syncURL.Replace(" ", "\v");
+                    startInfo.Arguments = startInfo.Arguments + " \"/url" + "|" + this.m_syncURL.Replace(" ", "\v") + "\"";
 
                     // Shell execution starts the updater as a separate process, and this method
                     // does not wait for it.

@@ -222,7 +222,7 @@ namespace DORRELIO.Enterprise.Sync
         {
           m_userName = user;
           m_password = pass;
-          m_appToRun = m_localDirectory + @"\" + app;
+          m_appToRun = System.IO.Path.Combine(m_localDirectory, app);
 
           InitializeComponent();
           this.BuildForm();
@@ -568,7 +568,7 @@ namespace DORRELIO.Enterprise.Sync
               TimeSpan timeComparison = info.LastWriteTimeUtc.Subtract(currentFile.ModifyDate);
 
               //File time differences can be off by seconds when changing OS - not an exact science either.
-              if ((timeComparison.Seconds < 30) && (timeComparison.Seconds > -30))
+              if ((timeComparison.TotalSeconds < 30) && (timeComparison.TotalSeconds > -30))
               {
                 createNew = false;
               }

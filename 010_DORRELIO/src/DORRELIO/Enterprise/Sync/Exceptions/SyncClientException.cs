@@ -3,7 +3,7 @@
  * ApplicationException and puts a fixed prefix in front of every message. Each subclass prepends
  * its own fixed sentence to the caller's text and passes the result to the base, so the final
  * Message joins three parts. For example, new SyncLoginException("timeout") gives "Sync Client
- * Error.  Error logging in to the Sync Server.  timeout". Two subclasses also carry a settable
+ * Error.  Error logging in to the Sync Server.  timeout". Several subclasses also carry a settable
  * string naming the file involved, which never appears in the message.
  */
 using System;
@@ -194,6 +194,134 @@ namespace DORRELIO.Enterprise.Sync.Exceptions
 			}
 		}
 
+	}
+
+	/// <summary>
+	/// Thrown when the custom splash image named on the command line cannot be read. FilePath names
+	/// the image.
+	/// </summary>
+	public class SyncCustomImageException : SyncClientException
+	{
+		private string m_filePath = String.Empty;
+
+		//Constructors
+		public SyncCustomImageException(Exception innerException) : base("Unable to load the custom splash image.  ", innerException) {}
+
+		//Properties
+		public string FilePath
+		{
+			get
+			{
+				return m_filePath;
+			}
+			set
+			{
+				m_filePath = value;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Thrown when the user name, the password or the application to run is missing.
+	/// </summary>
+	public class RequiredInformationException : SyncClientException
+	{
+		//Constructors
+		public RequiredInformationException() : base("The user name, password and application to run are required.  ") {}
+	}
+
+	/// <summary>
+	/// Thrown when a downloaded chunk does not add up to the checksum the server sent with it.
+	/// </summary>
+	public class IncorrectCheckSumException : SyncClientException
+	{
+		private string m_fileName = String.Empty;
+
+		//Constructors
+		public IncorrectCheckSumException() : base("The downloaded chunk does not match its checksum.  ") {}
+
+		//Properties
+		public string FileName
+		{
+			get
+			{
+				return m_fileName;
+			}
+			set
+			{
+				m_fileName = value;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Thrown when the server sends no bytes for a chunk. SequenceNumber is the chunk's index.
+	/// </summary>
+	public class NullChunkDownloadedException : SyncClientException
+	{
+		private string m_fileName = String.Empty;
+		private int m_sequenceNumber;
+
+		//Constructors
+		public NullChunkDownloadedException() : base("An empty chunk was downloaded.  ") {}
+
+		//Properties
+		public string FileName
+		{
+			get
+			{
+				return m_fileName;
+			}
+			set
+			{
+				m_fileName = value;
+			}
+		}
+
+		public int SequenceNumber
+		{
+			get
+			{
+				return m_sequenceNumber;
+			}
+			set
+			{
+				m_sequenceNumber = value;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Thrown when the application to run after the update cannot be started.
+	/// </summary>
+	public class ErrorLaunchingApplicationException : SyncClientException
+	{
+		private string m_applicationPath = String.Empty;
+
+		//Constructors
+		public ErrorLaunchingApplicationException(Exception innerException) : base("Error launching the application.  ", innerException) {}
+
+		//Properties
+		public string ApplicationPath
+		{
+			get
+			{
+				return m_applicationPath;
+			}
+			set
+			{
+				m_applicationPath = value;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Thrown when the downloaded files cannot be committed into the application folder.
+	/// </summary>
+	public class UnableToCommitTransactionException : SyncClientException
+	{
+		//Constructors
+		public UnableToCommitTransactionException(Exception innerException) : base("Unable to commit the Sync Transaction.  ", innerException) {}
 	}
 
 }

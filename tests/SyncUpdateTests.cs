@@ -1,0 +1,199 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using DORRELIO.Enterprise.Sync;
+using DORRELIO.Stubs.SyncServer;
+using Xunit;
+using ApplicationUpdate = DORRELIO.Enterprise.Sync.ApplicationUpdate;
+using SyncFile = SyncUpdate.SyncService.SyncFile;
+
+namespace DORRELIO.Tests
+{
+	/// <summary>
+	/// Update Application against the stand-in sync server, started here on a free port: 012's
+	/// QueryForUpdates, SyncUpdate's chunked download of a compressed file, and the
+	/// SyncUpdateTransaction that commits the downloads or rolls them back.
+	/// </summary>
+	public class SyncUpdateTests : IDisposable
+	{
+		const string UserName = "1234567890";
+		const string Password = "abcdefghijklmnop";
+		readonly string _root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+		readonly string _served;
+		readonly string _app;
+		readonly string _url;
+		readonly SyncServer _server;
+
+		public SyncUpdateTests()
+		{
+			_served = Path.Combine(_root, "served");
+			_app = Path.Combine(_root, "app");
+			Directory.CreateDirectory(_served);
+			Directory.CreateDirectory(_app);
+			TcpListener oFree = new TcpListener(IPAddress.Loopback, 0);
+			oFree.Start();
+			int iPort = ((IPEndPoint)oFree.LocalEndpoint).Port;
+			oFree.Stop();
+			_server = new SyncServer(iPort, _served, UserName, Password, new string[] { "*.dat" }, Path.Combine(_root, "sync.log"));
+			_server.Start();
+			_url = "http://127.0.0.1:" + iPort + "/syncservice/syncservice.asmx";
+		}
+
+		public void Dispose()
+		{
+			_server.Stop();
+			Directory.Delete(_root, true);
+		}
+
+		static byte[] Data(int length, int seed)
+		{
+			byte[] abData = new byte[length];
+			new Random(seed).NextBytes(abData);
+			return abData;
+		}
+
+		/// <summary>
+		/// Writes a file and gives it a write time the given seconds after a fixed moment.
+		/// </summary>
+		static void WriteFile(string path, byte[] data, int seconds)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllBytes(path, data);
+			File.SetLastWriteTimeUtc(path, new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc).AddSeconds(seconds));
+		}
+
+		ApplicationUpdate.Update NewUpdate(string password)
+		{
+			ApplicationUpdate.Update oUpdate = new ApplicationUpdate.Update();
+			oUpdate.OutputFolder = _app + Path.DirectorySeparatorChar;
+			oUpdate.UserName = UserName;
+			oUpdate.Password = password;
+			oUpdate.SyncURL = _url;
+			oUpdate.TimeToSleep = 0;
+			return oUpdate;
+		}
+
+		[Fact]
+		public void QueryForUpdatesCountsOnlyTheChangedFile()
+		{
+			WriteFile(Path.Combine(_served, "same.txt"), Data(100, 1), 0);
+			WriteFile(Path.Combine(_app, "same.txt"), Data(100, 1), 12);
+			WriteFile(Path.Combine(_served, "changed.txt"), Data(5000, 2), 605);
+			WriteFile(Path.Combine(_app, "changed.txt"), Data(5000, 3), 0);
+
+			ApplicationUpdate.Update.UpdateQueryResults oResults = NewUpdate(Password).QueryForUpdates();
+
+			Assert.Equal(2, oResults.FilesInGroup);
+			Assert.Equal(1, oResults.UpdatedFiles);
+			Assert.Equal(2 * 4096, oResults.UpdateSize);
+		}
+
+		[Fact]
+		public void QueryForUpdatesWithAWrongPasswordFailsAtLogin()
+		{
+			WriteFile(Path.Combine(_served, "changed.txt"), Data(100, 2), 605);
+
+			ApplicationUpdate.Exceptions.UpdateQueryException oError = Assert.Throws<ApplicationUpdate.Exceptions.UpdateQueryException>(delegate
+			{
+				NewUpdate("wrongwrongwrong!").QueryForUpdates();
+			});
+			Assert.IsType<ApplicationUpdate.Exceptions.SyncLoginException>(oError.InnerException);
+		}
+
+		static object Call(object owner, string method, params object[] args)
+		{
+			try
+			{
+				return owner.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, args);
+			}
+			catch (TargetInvocationException ex)
+			{
+				throw ex.InnerException;
+			}
+		}
+
+		/// <summary>
+		/// SyncUpdate's own steps in the order its update thread takes them: log in, list, pick
+		/// what changed, download it in checked chunks, commit.
+		/// </summary>
+		[Fact]
+		public void SyncUpdateDownloadsACompressedFileInChunksAndCommitsIt()
+		{
+			byte[] abLarge = Data(10000, 4);
+			WriteFile(Path.Combine(_served, "maps", "county.dat"), abLarge, 0);
+			WriteFile(Path.Combine(_served, "readme.txt"), Data(300, 5), 605);
+			WriteFile(Path.Combine(_app, "readme.txt"), Data(300, 6), 0);
+
+			using (SplashScreen oSplash = new SplashScreen(UserName, Password, "SampleCADScreen.exe", null, new SplashScreen.CustomMessages(), false, 0, 0, _url, false, null, null, null))
+			{
+				typeof(SplashScreen).GetField("m_localDirectory", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, _app);
+				Call(oSplash, "LoginToSync");
+				SyncUpdate.SyncService.SyncService oSync = FormDriver.Field<SyncUpdate.SyncService.SyncService>(oSplash, "m_sync");
+				SyncFile[] aoFiles = oSync.GetBinaryFileList();
+				SyncUpdateTransaction oTransaction = (SyncUpdateTransaction)Call(oSplash, "CreateTransaction", aoFiles, Call(oSplash, "GetSyncFileIDs", new object[] { aoFiles }));
+				Assert.Equal(2, oTransaction.FileList.Count);
+				Assert.True(((SyncFileEx)oTransaction.FileList[0]).File.IsCompressed);
+				Assert.True(((SyncFileEx)oTransaction.FileList[0]).File.Sequences > 1);
+
+				Call(oSplash, "ExecuteTransaction", oTransaction);
+				oTransaction.Commit();
+			}
+
+			Assert.Equal(abLarge, File.ReadAllBytes(Path.Combine(_app, "maps", "county.dat")));
+			Assert.Equal(Data(300, 5), File.ReadAllBytes(Path.Combine(_app, "readme.txt")));
+			Assert.Equal(File.GetLastWriteTimeUtc(Path.Combine(_served, "readme.txt")), File.GetLastWriteTimeUtc(Path.Combine(_app, "readme.txt")));
+		}
+
+		static SyncUpdateTransaction NewTransaction(params string[] targets)
+		{
+			SyncUpdateTransaction oTransaction = new SyncUpdateTransaction();
+			for (int i = 0; i < targets.Length; i++)
+			{
+				SyncFile oFile = new SyncFile();
+				oFile.ModifyDate = new DateTime(2024, 5, 1, 12, 0, 0);
+				oTransaction.Add(oFile, targets[i]);
+				File.WriteAllText(((SyncFileEx)oTransaction.FileList[i]).NewTempPath, "new " + i);
+			}
+			return oTransaction;
+		}
+
+		[Fact]
+		public void TransactionCommitReplacesAndAddsFilesAndRollbackRestoresThem()
+		{
+			string szOld = Path.Combine(_app, "a.txt");
+			string szNew = Path.Combine(_app, "sub", "b.txt");
+			File.WriteAllText(szOld, "old");
+			SyncUpdateTransaction oTransaction = NewTransaction(szOld, szNew);
+
+			oTransaction.Commit();
+			Assert.Equal("new 0", File.ReadAllText(szOld));
+			Assert.Equal("new 1", File.ReadAllText(szNew));
+			Assert.Equal(new DateTime(2024, 5, 1, 12, 0, 0), File.GetLastWriteTimeUtc(szNew));
+
+			oTransaction.Rollback();
+			Assert.Equal("old", File.ReadAllText(szOld));
+			Assert.False(File.Exists(szNew));
+		}
+
+		[Fact]
+		public void TransactionRollbackAfterAFailedCommitRestoresTheFilesAlreadyReplaced()
+		{
+			string szOld = Path.Combine(_app, "a.txt");
+			File.WriteAllText(szOld, "old");
+			// A file where the second target's folder should be makes the commit fail half way.
+			File.WriteAllText(Path.Combine(_app, "sub"), "in the way");
+			SyncUpdateTransaction oTransaction = NewTransaction(szOld, Path.Combine(_app, "sub", "b.txt"));
+
+			Assert.ThrowsAny<IOException>(delegate { oTransaction.Commit(); });
+			Assert.Equal("new 0", File.ReadAllText(szOld));
+
+			oTransaction.Rollback();
+			Assert.Equal("old", File.ReadAllText(szOld));
+			string[] aszLeft = Directory.GetFileSystemEntries(_app);
+			Array.Sort(aszLeft, StringComparer.Ordinal);
+			Assert.Equal(new string[] { szOld, Path.Combine(_app, "sub") }, aszLeft);
+		}
+	}
+}
