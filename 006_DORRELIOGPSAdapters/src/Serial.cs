@@ -133,7 +133,7 @@ namespace DORRELIO.GPS.Adapters {
 
 			try {
 				while (!_end) {
-					UpdateCurrentStatus(GPSStatus.DATA_UNAVAILABLE);
+					UpdateCurrentStatus(GPSStatus.NotSet);
 					//NOTE THIS ONLY CATCHES A COM PORT HANGUP.
 					Thread.Sleep(100);
 
@@ -148,8 +148,8 @@ namespace DORRELIO.GPS.Adapters {
 							continue;
 						} else {
 							// A fresh connection restarts the silence timer, and status reads
-							// CONNECTED until the first line arrives.
-							UpdateCurrentStatus(GPSStatus.DATA_UNAVAILABLE);
+							// OpenButNoData until the first line arrives.
+							UpdateCurrentStatus(GPSStatus.NotSet);
 							_lastDataTime = DateTime.Now;
 							_dataReceived = false;
 						}
@@ -190,21 +190,21 @@ namespace DORRELIO.GPS.Adapters {
 			}
 		}
 		/// <summary>
-		/// DATA_UNAVAILABLE means "derive the status"; any other value is published as given. The
+		/// NotSet means "derive the status"; any other value is published as given. The
 		/// event fires on every call, not only when the status changes.
 		/// </summary>
 		private void UpdateCurrentStatus(GPSStatus forcedStatus) {
 			GPSStatus status;
 
-			if(forcedStatus == GPSStatus.DATA_UNAVAILABLE){
+			if(forcedStatus == GPSStatus.NotSet){
 				if((_device == null) || (!_device.IsOpen)){
-					status = GPSStatus.DEVICE_OFF;
+					status = GPSStatus.Closed;
 				} else if (!_dataReceived){
-					status = GPSStatus.CONNECTED;
+					status = GPSStatus.OpenButNoData;
 				} else if (TimedOut(_lastFixTime)){
-					status = GPSStatus.DATA_FIX_LOST;
+					status = GPSStatus.DataButNoCoordinates;
 				} else { 
-					status = GPSStatus.DATA_FIX_AVAILABLE;
+					status = GPSStatus.OK;
 				}
 			} else {
 				status = forcedStatus;
@@ -249,7 +249,7 @@ namespace DORRELIO.GPS.Adapters {
 				#endregion
 
 				if (!_device.IsOpen) {
-					UpdateCurrentStatus(GPSStatus.DEVICE_ERROR);
+					UpdateCurrentStatus(GPSStatus.OpenFailed);
 				}
 			} catch (Exception e) {
 				throw e;
@@ -329,7 +329,7 @@ namespace DORRELIO.GPS.Adapters {
 			}
 
 			// Any parse exception discards the sentence silently. Only a successful parse
-			// refreshes _lastFixTime, which keeps the status at DATA_FIX_AVAILABLE.
+			// refreshes _lastFixTime, which keeps the status at OK.
 			if (currentLocationFix != null) {
 				_lastFixTime = DateTime.Now;
 				PositionReceivedEventArguments args = new PositionReceivedEventArguments(currentLocationFix);
@@ -391,7 +391,7 @@ namespace DORRELIO.GPS.Adapters {
 		}
 		/// <summary>
 		/// Must follow Open, because it uses _readingThread. Join waits until the reader has closed
-		/// the port, and DEVICE_OFF is then published on the calling thread.
+		/// the port, and Closed is then published on the calling thread.
 		/// </summary>
 		public void Close() {
 			_end = true;
@@ -399,7 +399,7 @@ namespace DORRELIO.GPS.Adapters {
 			_readingThread.Join();
 
 			//We are now closing, post an event with off
-			UpdateCurrentStatus(GPSStatus.DEVICE_OFF);
+			UpdateCurrentStatus(GPSStatus.Closed);
 		}
 		public void Initialize() {
 			_settings = GPSSettings.Load();
@@ -498,14 +498,14 @@ namespace DORRELIO.GPS.Adapters {
 				GPSSettings settings = GPSSettings.Load();
 
 				parameter = new DataProviderParameterType();
-				parameter.DataType = DataProviderParameterDataType.StringListDataType;
+				parameter.DataType = DataProviderParameterDataType.Text;
 				parameter.ParameterName = "ComPort";
 				parameter.ParameterValues = new string[] { settings.ComPort };
 				parameter.PublicName = "ComPort";
 				list.Add(parameter);
 
 				parameter = new DataProviderParameterType();
-				parameter.DataType = DataProviderParameterDataType.StringListDataType;
+				parameter.DataType = DataProviderParameterDataType.Text;
 				parameter.ParameterName = "BaudRate";
 				parameter.ParameterValues = new string[] { settings.BaudRate.ToString() };
 				parameter.PublicName = "BaudRate";
@@ -520,14 +520,14 @@ namespace DORRELIO.GPS.Adapters {
 			DataProviderParameterTypeCollection list = new DataProviderParameterTypeCollection();
 			DataProviderParameterType parameter;
 			parameter = new DataProviderParameterType();
-			parameter.DataType = DataProviderParameterDataType.StringListDataType;
+			parameter.DataType = DataProviderParameterDataType.Text;
 			parameter.ParameterName = "ComPort";
 			parameter.ParameterValues = new string[] { "Com2" };
 			parameter.PublicName = "ComPort";
 			list.Add(parameter);
 
 			parameter = new DataProviderParameterType();
-			parameter.DataType = DataProviderParameterDataType.StringListDataType;
+			parameter.DataType = DataProviderParameterDataType.Text;
 			parameter.ParameterName = "BaudRate";
 			parameter.ParameterValues = new string[] { "4800" };
 			parameter.PublicName = "BaudRate";

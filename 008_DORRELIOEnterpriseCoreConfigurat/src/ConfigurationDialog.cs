@@ -135,7 +135,7 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							break;
 						// File rows add two controls, a text box and a "..." button, which is why
 						// GetControlData skips one extra index for this type.
-						case DataProviderParameterDataType.File:
+						case DataProviderParameterDataType.FilePath:
 							//Create file picker interface.
 							Control fileTextBox=new TextBox();
 							fileTextBox.Text=item.ParameterValues[0];
@@ -171,7 +171,7 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							break;
 						// Folder rows follow the same layout as file rows, but their Tag holds
 						// only the label and text box because the folder dialog takes no filter.
-						case DataProviderParameterDataType.Path:							
+						case DataProviderParameterDataType.FolderPath:							
 							//Create path picker interface.
 							Control pathTextBox=new TextBox();
 							pathTextBox.Text=item.ParameterValues[0];
@@ -202,7 +202,7 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							break;
 						// One check box is added per entry in ParameterOptions, in option order,
 						// and GetControlData reads them back in that same order.
-						case DataProviderParameterDataType.StringList:
+						case DataProviderParameterDataType.MultiSelect:
 							//Create multiple check boxes for each option.
 							foreach(string option in item.ParameterOptions)
 							{
@@ -236,7 +236,7 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							lastHorizontalPosition+=2;
 							break;
 						// Shown masked with '*', but read back as plain text like the Text case.
-						case DataProviderParameterDataType.StringProtected:
+						case DataProviderParameterDataType.Password:
 							//Create text box to display password protected string data.
 							Control stringProtectedTextBox=new TextBox();
 							stringProtectedTextBox.Text=item.ParameterValues[0];
@@ -250,7 +250,7 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							//Increment vertical start to new location.
 							lastHorizontalPosition+=stringProtectedTextBox.Height+4;
 							break;
-						case DataProviderParameterDataType.StringSelection:
+						case DataProviderParameterDataType.SingleSelect:
 							// Tracks the index each option gets in the combo box, so the matching
 							// stored value can be selected by position.
 							int listPosition=0;
@@ -387,7 +387,7 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							dataArray[0]=((DateTimePicker)getControl).Value.ToString();
 							outParameter.ParameterValues=dataArray;
 							break;
-						case DataProviderParameterDataType.File:
+						case DataProviderParameterDataType.FilePath:
 							getControl=((Panel)pnlOptions).Controls[controlCount];
 							dataArray=new string[1];
 							dataArray[0]=((TextBox)getControl).Text;
@@ -397,14 +397,14 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							// here, and reaches 5 at the loop end.
 							controlCount++;
 							break;
-						case DataProviderParameterDataType.Path:
+						case DataProviderParameterDataType.FolderPath:
 							getControl=((Panel)pnlOptions).Controls[controlCount];
 							dataArray=new string[1];
 							dataArray[0]=((TextBox)getControl).Text;
 							outParameter.ParameterValues=dataArray;
 							controlCount++;
 							break;
-						case DataProviderParameterDataType.StringList:
+						case DataProviderParameterDataType.MultiSelect:
 							ArrayList listItems=new ArrayList();
 							// Reads exactly ParameterOptions.Length check boxes starting at the
 							// first one; the captions are the option texts, so the checked
@@ -428,13 +428,13 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 							// leaving the index on the next label.
 							controlCount+=dataProviderParameter.ParameterOptions.Length-1;
 							break;
-						case DataProviderParameterDataType.StringProtected:
+						case DataProviderParameterDataType.Password:
 							getControl=((Panel)pnlOptions).Controls[controlCount];
 							dataArray=new string[1];
 							dataArray[0]=((TextBox)getControl).Text;
 							outParameter.ParameterValues=dataArray;
 							break;
-						case DataProviderParameterDataType.StringSelection:
+						case DataProviderParameterDataType.SingleSelect:
 							ComboBox outComboBox=(System.Windows.Forms.ComboBox)((Panel)pnlOptions).Controls[controlCount];
 							dataArray=new string[1];
 							// Stores the selected item's text, not its index.

@@ -129,7 +129,7 @@ namespace DORRELIO.GPS.Adapters.USB
         private bool _end;
         /// <summary>
         /// True once a usable packet has arrived since the handle was last opened; it separates
-        /// ENABLED from the later statuses.
+        /// OpenButNoData from the later statuses.
         /// </summary>
         private bool _dataReceived;
         /// <summary>
@@ -149,7 +149,7 @@ namespace DORRELIO.GPS.Adapters.USB
         private DateTime _lastDataTime;
         /// <summary>
         /// Time of the last accepted fix; it stays at DateTime.MinValue until one arrives, so
-        /// status reads DATA_OLD before the first fix.
+        /// status reads DataButNoCoordinates before the first fix.
         /// </summary>
         private DateTime _lastFixTime;
         private GPSStatus _currentStatus;
@@ -209,7 +209,7 @@ namespace DORRELIO.GPS.Adapters.USB
 
             // Lists the interfaces of this class that are currently present; the list handle is
             // freed when enumeration ends or a detail call fails.
-            hDevInfo = USBDevice.SetupDiGetClassDevs(ref classFilter, 0, IntPtr.Zero, USBDevice.DIGCF.DIGCF_PRESENT | USBDevice.DIGCF.DIGCF_INTERFACEDEVICE);
+            hDevInfo = USBDevice.SetupDiGetClassDevs(ref classFilter, 0, IntPtr.Zero, USBDevice.DIGCF_PRESENT | USBDevice.DIGCF_INTERFACE_DEVICE);
             memberiIndex = 0;
 
             while (moreDevices)
@@ -300,9 +300,9 @@ namespace DORRELIO.GPS.Adapters.USB
             {
                 while (!_end)
                 {
-                    // Passing DISABLED_NO_DATA asks UpdateCurrentStatus to derive the status, so
+                    // Passing NotSet asks UpdateCurrentStatus to derive the status, so
                     // StatusChanged fires on every pass, about ten times a second.
-                    UpdateCurrentStatus(GPSStatus.DISABLED_NO_DATA);
+                    UpdateCurrentStatus(GPSStatus.NotSet);
 
                     Thread.Sleep(100);
 
@@ -318,8 +318,8 @@ namespace DORRELIO.GPS.Adapters.USB
                         }
 
                         // A fresh connection restarts the timeout and marks that no data has
-                        // arrived yet, so status reads ENABLED until the first packet.
-                        UpdateCurrentStatus(GPSStatus.DISABLED_NO_DATA);
+                        // arrived yet, so status reads OpenButNoData until the first packet.
+                        UpdateCurrentStatus(GPSStatus.NotSet);
                         _lastDataTime = DateTime.Now;
                         _dataReceived = false;
                     }
@@ -366,24 +366,24 @@ namespace DORRELIO.GPS.Adapters.USB
         /// </summary>
         private void UpdateCurrentStatus(DORRELIO.GPS.Core.GPSStatus forcedStatus)
         {
-            // DISABLED_NO_DATA acts as a request to compute the status, with checks in order: no
-            // handle gives DISABLED_NO_DEVICE, an open handle with nothing received gives ENABLED,
-            // a last fix over 3.5 s old gives DATA_OLD, otherwise READY. Any other value is used
+            // NotSet acts as a request to compute the status, with checks in order: no
+            // handle gives Closed, an open handle with nothing received gives OpenButNoData,
+            // a last fix over 3.5 s old gives DataButNoCoordinates, otherwise OK. Any other value is used
             // as given.
             DORRELIO.GPS.Core.GPSStatus newStatus;
 
             //If a forced status was provided then use it
-            if (forcedStatus == DORRELIO.GPS.Core.GPSStatus.DISABLED_NO_DATA)
+            if (forcedStatus == DORRELIO.GPS.Core.GPSStatus.NotSet)
             {
                 //Must meet these conditions for this status to be valid
                 if (_device.DeviceHandle == System.IntPtr.Zero)
-                    newStatus = DORRELIO.GPS.Core.GPSStatus.DISABLED_NO_DEVICE;
+                    newStatus = DORRELIO.GPS.Core.GPSStatus.Closed;
                 else if (this._dataReceived == false)
-                    newStatus = DORRELIO.GPS.Core.GPSStatus.ENABLED;
+                    newStatus = DORRELIO.GPS.Core.GPSStatus.OpenButNoData;
                 else if (this.TimedOut(this._lastFixTime))
-                    newStatus = DORRELIO.GPS.Core.GPSStatus.DATA_OLD;
+                    newStatus = DORRELIO.GPS.Core.GPSStatus.DataButNoCoordinates;
                 else
-                    newStatus = DORRELIO.GPS.Core.GPSStatus.READY;
+                    newStatus = DORRELIO.GPS.Core.GPSStatus.OK;
             }
             else
                 newStatus = forcedStatus;  //Use the forced status
@@ -421,7 +421,7 @@ namespace DORRELIO.GPS.Adapters.USB
         private void DeInitializeDevice()
         {
             // Zeroing the handle is what makes the reader loop reconnect and makes the status fall
-            // back to DISABLED_NO_DEVICE.
+            // back to Closed.
             USBDevice.CloseHandle(_device.DeviceHandle);
             _device.DeviceHandle = IntPtr.Zero;
         }
@@ -437,7 +437,7 @@ namespace DORRELIO.GPS.Adapters.USB
             RetrieveUSBDevice();
 
             // Opens the device for reading and writing with FileShare.None; with no device path it
-            // reports DEVICE_NOT_FOUND and leaves the handle untouched.
+            // reports OpenFailed and leaves the handle untouched.
             if (_path != null && _path != String.Empty)
             {
                 handle = USBDevice.CreateFile(Encoding.ASCII.GetBytes(_path), FileAccess.ReadWrite, FileShare.None, 0, FileMode.OpenOrCreate, 0, IntPtr.Zero);
@@ -445,7 +445,7 @@ namespace DORRELIO.GPS.Adapters.USB
             }
             else
             {
-                UpdateCurrentStatus(GPSStatus.DEVICE_NOT_FOUND);
+                UpdateCurrentStatus(GPSStatus.OpenFailed);
             }
         }
 
@@ -672,10 +672,10 @@ namespace DORRELIO.GPS.Adapters.USB
                 do
                 {
                     bytesSent = 0;
-                    // Asynchronous interrupt read: a transfer that exactly fills READ_WRITE_SIZE
+                    // Asynchronous interrupt read: a transfer that exactly fills ASYNC_DATA_SIZE
                     // means more may follow, so reading continues until a shorter or empty one
                     // arrives.
-                    USBDevice.DeviceIoControl(_device.DeviceHandle, _device.IOCTL_ASYNC_IN, null, 0, tempBuffer, USBDevice.READ_WRITE_SIZE, ref bytesSent, null);
+                    USBDevice.DeviceIoControl(_device.DeviceHandle, _device.IOCTL_ASYNC_IN, null, 0, tempBuffer, USBDevice.ASYNC_DATA_SIZE, ref bytesSent, null);
                     // Chunks that would bring the total to MAXIMUM_PACKET_SIZE or more are dropped
                     // whole, not truncated.
                     if (((uint)length + bytesSent) < MAXIMUM_PACKET_SIZE)
@@ -684,7 +684,7 @@ namespace DORRELIO.GPS.Adapters.USB
                         length = (int)(length + bytesSent);
                     }
                 }
-                while (bytesSent == USBDevice.READ_WRITE_SIZE);
+                while (bytesSent == USBDevice.ASYNC_DATA_SIZE);
 
                 // Header fields are read from the buffer even when nothing arrived, which is why
                 // length is checked below.
@@ -725,10 +725,10 @@ namespace DORRELIO.GPS.Adapters.USB
                 numBytes = (uint)packetToSend.Length;
                 USBDevice.WriteFile(_device.DeviceHandle, packetToSend, numBytes, ref bytesWritten, null);
 
-                // A write that ends exactly on a READ_WRITE_SIZE boundary is followed by a
+                // A write that ends exactly on an ASYNC_DATA_SIZE boundary is followed by a
                 // zero-length write to mark the end of the transfer; a bytesWritten of 0 also
                 // meets this test.
-                if ((bytesWritten % USBDevice.READ_WRITE_SIZE) == 0)
+                if ((bytesWritten % USBDevice.ASYNC_DATA_SIZE) == 0)
                 {   //We need to send a zero length packet.
                     USBDevice.WriteFile(_device.DeviceHandle, null, 0, ref bytesWritten, null);
                 }
@@ -762,8 +762,8 @@ namespace DORRELIO.GPS.Adapters.USB
 
                 if (location != null)
                 {
-                    // Records the fix time that UpdateCurrentStatus uses to choose between READY
-                    // and DATA_OLD.
+                    // Records the fix time that UpdateCurrentStatus uses to choose between OK
+                    // and DataButNoCoordinates.
                     _lastFixTime = DateTime.Now;
                     PositionReceivedEventArguments e = new PositionReceivedEventArguments(location);
                     RaisePositionReceivedEvent(e);
@@ -996,7 +996,7 @@ namespace DORRELIO.GPS.Adapters.USB
            }
 
             // Raised on the caller's thread once the reader has stopped.
-            UpdateCurrentStatus(GPSStatus.DISABLED_NO_DEVICE);
+            UpdateCurrentStatus(GPSStatus.Closed);
         }
 
         /// <summary>
@@ -1121,7 +1121,7 @@ namespace DORRELIO.GPS.Adapters.USB
                 GPSSettings settings = GPSSettings.Load();
                 // device selection
                 temp = new DataProviderParameterType();
-                temp.DataType = DataProviderParameterDataType.Identifier;
+                temp.DataType = DataProviderParameterDataType.Text;
                 temp.ParameterName = "DeviceID";
                 temp.ParameterValues = new string[] { settings.DeviceID.ToString() };
                 temp.PublicName = "DeviceID";
@@ -1146,7 +1146,7 @@ namespace DORRELIO.GPS.Adapters.USB
             DataProviderParameterType temp;
             // device selection
             temp = new DataProviderParameterType();
-            temp.DataType = DataProviderParameterDataType.Identifier;
+            temp.DataType = DataProviderParameterDataType.Text;
             temp.ParameterName = "DeviceID";
             // Same GUID as the built-in default in GPSSettings, so first-time and reset
             // configurations agree.

@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 using System.IO;
 using DORRELIO.GPS.Core.Exceptions;
 using DORRELIO.Enterprise.Core;
+using CommonTools = DORRELIO.Enterprise.Core.CommonTools;
 
 namespace DORRELIO.GPS.Adapters.USB
 {
