@@ -8,10 +8,10 @@
 if [ "$1" = --send ]; then
 	while IFS= read -r line; do
 		sleep 1
-		printf '%s\r\n' "$line"
+		printf '%s\r\n' "$line" || exit 0
 	done < "$2"
 	while sleep 1; do
-		printf '%s\r\n' '$GPGGA,,,,,,0,00,,,M,,M,,*66'
+		printf '%s\r\n' '$GPGGA,,,,,,0,00,,,M,,M,,*66' || exit 0
 	done
 fi
 [ $# -eq 2 ] || { echo "usage: $0 PORT NMEAFILE" >&2; exit 2; }
