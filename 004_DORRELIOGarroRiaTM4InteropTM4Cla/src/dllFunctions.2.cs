@@ -85,7 +85,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 				miscdirectory=var.miscDirectory;
 
 				// Loading the unit file here means m_avlfile must already be set before
-				// SessionVariables runs; items are added to whatever m_avlitems already holds.
+				// SessionVariables runs; m_avlitems is reloaded from it each time.
 				this.GetAVLItems();
 			}
 
@@ -122,19 +122,16 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 					bw.Write(Convert.ToChar(item.Age));
 					// A string shorter than its slot gets a null terminator and is then
 					// space-padded and cut to the slot, so "U7" is written as "U7\0" plus seven
-					// spaces; a string of 10 or more chars is cut to 10 with no terminator.
-					// AVLItem is a class, so the appended null stays on the stored item.
-					if(item.ID.Length<10) item.ID=item.ID + "\0";
-					unitid=item.ID.PadRight(10).ToCharArray(0,10);
+					// spaces; a string of 10 or more chars is cut to 10 with no terminator. The
+					// stored item keeps its own text.
+					unitid=(item.ID.Length<10 ? item.ID + "\0" : item.ID).PadRight(10).ToCharArray(0,10);
 					bw.Write(unitid);
 					bw.Write(item.X);
 					bw.Write(item.Y);
 					bw.Write(item.Color);
-					if(item.IconFile.Length<16) item.IconFile=item.IconFile + "\0";
-					iconfile=item.IconFile.PadRight(16).ToCharArray(0,16);
+					iconfile=(item.IconFile.Length<16 ? item.IconFile + "\0" : item.IconFile).PadRight(16).ToCharArray(0,16);
 					bw.Write(iconfile);
-					if(item.Note.Length<216) item.Note=item.Note + "\0";
-					unitnote=item.Note.PadRight(216).ToCharArray(0,216);
+					unitnote=(item.Note.Length<216 ? item.Note + "\0" : item.Note).PadRight(216).ToCharArray(0,216);
 					bw.Write(unitnote);
 				}
 
@@ -183,6 +180,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 			bool moreRecords=true;
 
 			tempstatusfile=m_avlfile;
+			m_avlitems.Clear();
 
 			fi=new FileInfo(tempstatusfile);
             
@@ -475,19 +473,19 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 
 			AVLItem item=new AVLItem();
 			item.ID=id;
+			item.Age=age;
 			item.Color=color;
 			// The conversion leaves its results in xlongitude and ylatitude and its status in
 			// functionstatus, which is checked next.
 			ConvertCoordinates(CoordinateConversionTypes.tmWelveNiaToLonLat,x,y,0d,0d);
 			if(functionstatus==0)
 			{
-				// The number is cut to a fixed text width and its decimal point dropped:
-				// -79.3832124 becomes "-79.383212", then -79383212. A latitude of 43.653226
-				// becomes "43653226". A value whose text is shorter than 10 or 9 chars makes
-				// Substring throw ArgumentOutOfRangeException.
-				string coordinate=xlongitude.ToString().Substring(0,10).Replace(".","");
+				// The number, written with seven decimals, is cut to a fixed text width and its
+				// decimal point dropped: -79.3832124 becomes "-79.383212", then -79383212, and
+				// -87.63 becomes "-87.630000". A latitude of 43.653226 becomes "43653226".
+				string coordinate=xlongitude.ToString("0.0000000").Substring(0,10).Replace(".","");
 				item.X=Convert.ToInt32(coordinate);
-				coordinate=ylatitude.ToString().Substring(0,9).Replace(".","");
+				coordinate=ylatitude.ToString("0.0000000").Substring(0,9).Replace(".","");
 				item.Y=Convert.ToInt32(coordinate);
 			}
 			else
