@@ -129,6 +129,18 @@ namespace DORRELIO.Tests
 		}
 
 		[Fact]
+		public void FeatureRecordsReachTheMapWithAllTheirFields()
+		{
+			dllFunctions oMap = StartMap();
+			oMap.UpdateFeature(dllFunctions.UpdateAction.tmUpdateAnyway, 1, 2, 2, new string[] { "12", "Main" });
+			oMap.CreateFeature(0, 1, 2, "7\0Oak\0");
+
+			string szLog = File.ReadAllText(MapLog);
+			Assert.Contains("fields 2 record \"12|Main\"", szLog);
+			Assert.Contains("fields 2 record \"7|Oak\"", szLog);
+		}
+
+		[Fact]
 		public void AvlUnitsAreAddedReplacedAndRemovedInTheListAndTheFile()
 		{
 			dllFunctions oMap = StartMap();

@@ -651,7 +651,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 
 			var.layerNumber=layerNumber;
 			var.fieldCount=fieldCount;
-			var.featureRecord=featureRecord;
+			var.featureRecord=ToRecordBuffer(featureRecord, udtFeatureInfo.RecordSize);
 			var.flags=0;
 			var.indexNumber=0;
 			var.featureNumber=0;
@@ -665,7 +665,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 			{
 				indexnumber=var.indexNumber;
 				featurenumber=var.featureNumber;
-				featurerecord=var.featureRecord;
+				featurerecord=FromRecordBuffer(var.featureRecord);
 			}
 
 			functionstatus=Result;
@@ -679,7 +679,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 
 			var.layerNumber=layerNumber;
 			var.fieldCount=fieldCount;
-			var.featureRecord=featureRecord;
+			var.featureRecord=ToRecordBuffer(featureRecord, udtFeatureInfo.RecordSize);
 			var.flags=(int)flags;
 			var.indexNumber=0;
 			var.featureNumber=featureNumber;
@@ -716,7 +716,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 
 			var.layerNumber=layerNumber;
 			var.fieldCount=0;
-			var.featureRecord="";
+			var.featureRecord=ToRecordBuffer("", udtFeatureInfo.RecordSize);
 			// Bit 2 is always set on top of the caller's choice. Only tmIndexNumber puts featureID
 			// in indexNumber; every other value puts it in featureNumber.
 			var.flags=(int)findType | 2;
@@ -736,9 +736,9 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 				indexnumber=var.indexNumber;
 				featurenumber=var.featureNumber;
 				fieldcount=var.fieldCount;
-				// Nulls separating the fields are shown as underscores, so "12\0Main\0" comes back
-				// as "12_Main_".
-				featurerecord=var.featureRecord.Replace("\0","_");
+				// The record reads back up to its first null; a null left in it would be shown as an
+				// underscore.
+				featurerecord=FromRecordBuffer(var.featureRecord).Replace("\0","_");
 			}
 
 			functionstatus=Result;
@@ -752,7 +752,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 
 			var.layerNumber=layerNumber;
 			var.fieldCount=0;
-			var.featureRecord="";
+			var.featureRecord=ToRecordBuffer("", udtFeatureInfo.RecordSize);
 			var.flags=flags | 2;
 			var.indexNumber=0;
 			var.featureNumber=0;
@@ -772,7 +772,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 				indexnumber=var.indexNumber;
 				featurenumber=var.featureNumber;
 				fieldcount=var.fieldCount;
-				featurerecord=var.featureRecord.Replace("\0","_");
+				featurerecord=FromRecordBuffer(var.featureRecord).Replace("\0","_");
 			}
 
 			functionstatus=Result;

@@ -388,7 +388,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             passedParameters.flags = ifExists;
             passedParameters.fieldCount = fieldCount;
             passedParameters.featureNumber = 0;
-            passedParameters.featureRecord = featureRecord;
+            passedParameters.featureRecord = ToRecordBuffer(featureRecord, udtCreateFeature.RecordSize);
             // featureNumber and indexNumber are zeroed going in and read back on success, so they
             // serve as outputs only.
             passedParameters.indexNumber = 0;

@@ -1394,6 +1394,29 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
         }
 
         /// <summary>
+        /// A feature record as the map reads it: its ANSI bytes, nulls between fields included,
+        /// cut to leave one terminating null and padded with nulls to the record buffer's size.
+        /// </summary>
+        private static byte[] ToRecordBuffer(string record, int size)
+        {
+            byte[] buffer = new byte[size];
+            byte[] text = System.Text.Encoding.Default.GetBytes(record == null ? "" : record);
+
+            Array.Copy(text, buffer, Math.Min(text.Length, size - 1));
+            return buffer;
+        }
+
+        /// <summary>
+        /// The text of a record buffer the map filled, up to its first null.
+        /// </summary>
+        private static string FromRecordBuffer(byte[] buffer)
+        {
+            int length = Array.IndexOf(buffer, (byte)0);
+
+            return System.Text.Encoding.Default.GetString(buffer, 0, length < 0 ? buffer.Length : length);
+        }
+
+        /// <summary>
         /// Five ints take the first 20 bytes and the record buffer adds 0xfec more, so the
         /// structure is 0x1000 bytes in total.
         /// </summary>
@@ -1404,8 +1427,13 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             public int indexNumber;
             public int featureNumber;
             public int fieldCount;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 0xfec)]
-            public string featureRecord;
+            /// <summary>
+            /// Held as bytes (see ToRecordBuffer), so the nulls between fields reach the map under
+            /// every runtime; Mono cuts a ByValTStr string at its first null.
+            /// </summary>
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = RecordSize)]
+            public byte[] featureRecord;
+            public const int RecordSize = 0xfec;
 
             #region ICloneable Members
 

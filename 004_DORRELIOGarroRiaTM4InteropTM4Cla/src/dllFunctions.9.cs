@@ -90,8 +90,9 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             public int indexNumber;
             public int featureNumber;
             public int fieldCount;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 4076)]
-            public string featureRecord;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = RecordSize)]
+            public byte[] featureRecord;
+            public const int RecordSize = 4076;
         }
 
         /// <summary>
