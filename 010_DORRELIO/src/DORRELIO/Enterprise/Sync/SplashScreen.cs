@@ -16,6 +16,7 @@ namespace DORRELIO.Enterprise.Sync
   using SyncUpdate.SyncService;
 
   using DORRELIO.Enterprise.Sync.Exceptions;
+  using DORRELIO.Enterprise.Sync.ApplicationUpdate;
 
   public class SplashScreen : System.Windows.Forms.Form
   {
