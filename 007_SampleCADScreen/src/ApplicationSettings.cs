@@ -2,9 +2,9 @@
  * Stores the application's paths, the zoom range and the sync server and account, and reads and
  * writes them as one XML file with a fixed name. The constructor calls Clear, so a new object,
  * including one XmlSerializer builds before filling properties, starts with empty paths, a range
- * of 2000 and the placeholder sync server and account. Load and Save
- * append the file name straight to the given folder, so the folder must already end in a
- * separator. Every failure in Load and Save surfaces as SettingsAccessException.
+ * of 2000 and the placeholder sync server and account. Load and Save append the file name
+ * straight to the given folder, so the folder must already end in a separator. Every failure in
+ * Load and Save surfaces as SettingsAccessException.
  */
 using System;
 using System.IO;
