@@ -11,7 +11,6 @@
  */
 using System;
 using System.Drawing;
-using DORRELIO.CSToolkit;
 using System.IO;
 using System.Collections;
 namespace DORRELIO.WelveNia.TM4 

@@ -13,7 +13,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Drawing;
-using DORRELIO.WelveNia.TML;
 
 namespace DORRELIO.WelveNia.TM4
 {

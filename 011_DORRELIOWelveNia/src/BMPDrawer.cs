@@ -155,7 +155,7 @@ namespace DORRELIO.WelveNia
                             currentLine,
                             bitmapinfo,
                             0,
-                            GDI.ROP.SRCCOPY);
+                            (uint)GDI.rasterOpCode.SRCCOPY);
 
                     cached = y;
                     if (zoom <= 1)

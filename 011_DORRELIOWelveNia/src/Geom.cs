@@ -639,6 +639,25 @@ namespace DORRELIO.WelveNia
 		}
 
 		/// <summary>
+		/// Calculates the signed area of a ring in square meters, positive when its points run
+		/// counter-clockwise; the projection turns each point's offset from the first into meters.
+		/// </summary>
+		/// <param name="mpts">Array of MPoints</param>
+		/// <param name="prj">The map's projection</param>
+		/// <returns></returns>
+		public static double CalculateArea(MPoint[] mpts, TMProjection prj)
+		{
+			double area = 0;
+			for(int i=1; i < mpts.Length; i++)
+			{
+				int j = (i + 1) % mpts.Length;
+				area += prj.GetXDistance(mpts[0], mpts[i]) * prj.GetYDistance(mpts[0], mpts[j]) -
+					prj.GetXDistance(mpts[0], mpts[j]) * prj.GetYDistance(mpts[0], mpts[i]);
+			}
+			return area / 2;
+		}
+
+		/// <summary>
 		/// Gets the extents of the MBR of a set of points
 		/// </summary>
 		/// <param name="mpts">Array of MPoints</param>

@@ -202,7 +202,7 @@ namespace DORRELIO.WelveNia
                             currentLine,
                             bitmapinfo,
                             0,
-                            GDI.ROP.SRCCOPY);
+                            (uint)GDI.rasterOpCode.SRCCOPY);
 
                     cached = realRow;
                     if (zoom <= 1)

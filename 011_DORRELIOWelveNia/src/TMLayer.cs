@@ -619,7 +619,7 @@ public class TMEnt : IDrawable, ICloneable {
 				GDI.LineTo (hdc, scrPt.x - 4, scrPt.y - 4);
 			} else {
 				float symScale;
-				if (atts.dynAtts.symbol.Units == GDI.SymbolUnits.Pixels) {
+				if (atts.dynAtts.symbol.Units == TMSymbol.SymbolUnits.Pixels) {
 					symScale = 1;
 				} else {
 					// Symbols not measured in pixels are scaled by 0.1 divided by feet per pixel,

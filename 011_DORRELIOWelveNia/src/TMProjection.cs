@@ -640,7 +640,8 @@ namespace DORRELIO.WelveNia
 	public enum ProjectionTypes {
 		LatLon = 0,
 			TransMerc = 1,
-			Lamberts = 2
+			Lamberts = 2,
+			Unknown = 3
 	}
 
 	/// <summary>

@@ -547,7 +547,7 @@ namespace DORRELIO.WelveNia
 			double actualResolution = this.m_mapRect.width/this.m_scrRect.width;
 			//current latitude
 
-			if (this.m_projection.ProjectionType == TMProjection.TMProjectionTypes.LATLON) 
+			if (this.m_projection.ProjectionType == ProjectionTypes.LatLon) 
 			{
 				// For lat/lon, the horizontal resolution is compared after scaling by the cosine
 				// of the middle latitude, so a degree of longitude gets cosine times the pixels of
