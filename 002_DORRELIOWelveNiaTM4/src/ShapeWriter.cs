@@ -117,10 +117,10 @@ namespace DORRELIO.WelveNia.TM4
 						writePoint(ES);
 						break;
 					case ShapeTypes.Polyline:
-						writePolylines(ES, EntTypes.Arc);
+						writePolylines(ES, EntTypes.Polyline);
 						break;
 					case ShapeTypes.Polygon:
-						writePolylines(ES, EntTypes.Region);
+						writePolylines(ES, EntTypes.Area);
 						break;
 				}
 			}
@@ -525,7 +525,7 @@ namespace DORRELIO.WelveNia.TM4
 			for (ii = 0; ii < ((ICollection)eset).Count; ii++)
 			{
 				E = (TMEnt)((IList)eset)[ii];
-				if (E.EntType == EntTypes.ZeroRegion)
+				if (E.EntType == EntTypes.Symbol)
 					break;
 			}
 			if (ii == ((ICollection)eset).Count)
@@ -534,7 +534,7 @@ namespace DORRELIO.WelveNia.TM4
 			if (E.Geometry == null) return false;
 
 			recheader rh = new recheader();
-			if (E.EntType != EntTypes.ZeroRegion) return false;
+			if (E.EntType != EntTypes.Symbol) return false;
 
 			rh.shapetype = (int)ShapeTypes.Point;
 			rh.recnum = m_nrecs+1;
@@ -575,7 +575,7 @@ namespace DORRELIO.WelveNia.TM4
 			for (int ii = 0; ii < ((ICollection)eset).Count; ii++)
 			{
 				TMEnt E = (TMEnt)((IList)eset)[ii];
-				if (E.EntType != EntTypes.Annotation) continue;
+				if (E.EntType != EntTypes.Label) continue;
 
 				recheader rh = new recheader();
 
@@ -630,7 +630,7 @@ namespace DORRELIO.WelveNia.TM4
 			for (int ii = 0; ii < ((ICollection)eset).Count; ii++)
 			{
 				E = (TMEnt)((IList)eset)[ii];
-				if ((E.EntType != EntTypes.ZeroRegion) ||
+				if ((E.EntType != EntTypes.Symbol) ||
 					(E.Geometry == null) ||
 					(((Array)E.Geometry).Length == 0))
 				{
@@ -717,7 +717,7 @@ namespace DORRELIO.WelveNia.TM4
 			Q = eset.GetExtents();
 
 			recheader rh = new recheader();
-			rh.shapetype = (etype == EntTypes.Region) ? (int)ShapeTypes.Polygon : (int)ShapeTypes.Polyline;
+			rh.shapetype = (etype == EntTypes.Area) ? (int)ShapeTypes.Polygon : (int)ShapeTypes.Polyline;
 			rh.recnum = m_nrecs+1;
 			rh.reclen = (POLYSTRUCTSIZE + alpolys.Count * 4 + totalpts * 16)/2;
 

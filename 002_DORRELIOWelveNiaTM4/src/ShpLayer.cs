@@ -162,7 +162,7 @@ namespace DORRELIO.WelveNia.TM4
 			{
 				case ShapeTypes.Point: case ShapeTypes.PointZ: case ShapeTypes.PointM:
 					// Check to see if we are trying to insert a correct entity type.
-					if( E.EntType != EntTypes.Point )
+					if( E.EntType != EntTypes.Symbol )
 						return false;
 
 					// it's a point. Insert it web-style. I need to make sure
@@ -183,13 +183,13 @@ namespace DORRELIO.WelveNia.TM4
 				// removed here.
 				case ShapeTypes.MultiPoint: case ShapeTypes.MultiPointZ: case ShapeTypes.MultiPointM:
 					// Check to see if we are trying to insert a correct entity type.
-					if( E.EntType != EntTypes.Point )
+					if( E.EntType != EntTypes.Symbol )
 						return false;
 
 					break;
 				case ShapeTypes.Polygon: case ShapeTypes.PolygonZ: case ShapeTypes.PolygonM:
 					// Check to see if we are trying to insert a correct entity type.
-					if( E.EntType != EntTypes.Polygon )
+					if( E.EntType != EntTypes.Area )
 						return false;
 
 					break;
@@ -235,7 +235,7 @@ namespace DORRELIO.WelveNia.TM4
 						e.geom[part] = L;
 					}// for each part
 					return true;
-				case EntTypes.Polygon:
+				case EntTypes.Area:
 					if( E.Geometry == null || ( (object[])E.Geometry ).Length < 1 )
 						return false;
 					e.etype = 'H';
@@ -270,17 +270,17 @@ namespace DORRELIO.WelveNia.TM4
 			{
 				case ShapeTypes.Point: case ShapeTypes.PointZ: case ShapeTypes.PointM:
 					// Check to see if we are trying to insert a correct entity type.
-					if( E.EntType != EntTypes.Point )
+					if( E.EntType != EntTypes.Symbol )
 						return false;
 					break;
 				case ShapeTypes.MultiPoint: case ShapeTypes.MultiPointZ: case ShapeTypes.MultiPointM:
 					// Check to see if we are trying to insert a correct entity type.
-					if( E.EntType != EntTypes.Point )
+					if( E.EntType != EntTypes.Symbol )
 						return false;
 					break;
 				case ShapeTypes.Polygon: case ShapeTypes.PolygonZ: case ShapeTypes.PolygonM:
 					// Check to see if we are trying to insert a correct entity type.
-					if( E.EntType != EntTypes.Polygon )
+					if( E.EntType != EntTypes.Area )
 						return false;
 					break;
 				case ShapeTypes.Polyline: case ShapeTypes.PolylineZ: case ShapeTypes.PolylineM:

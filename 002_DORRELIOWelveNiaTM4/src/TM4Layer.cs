@@ -483,7 +483,7 @@ namespace DORRELIO.WelveNia.TM4
 		/// </summary>
 		public bool ChangeProjectionUnits(TMUnits units)
 		{
-			if(m_projection.ProjectionType!=ProjectionTypes.Ungrounded)
+			if(m_projection.ProjectionType!=ProjectionTypes.LatLon)
 			{
 				m_projection.Units=units;
 				m_modified=DateTime.Now;
@@ -619,7 +619,7 @@ namespace DORRELIO.WelveNia.TM4
 			HPoint[] hpts;
 			switch(E.EntType)
 			{
-				case EntTypes.Text:
+				case EntTypes.Link:
 					if(E.Geometry==null || E.Geometry.Length<3) return false;
 					e.etype = 'K';
 					e.geom = new object[3];
@@ -627,7 +627,7 @@ namespace DORRELIO.WelveNia.TM4
 					e.geom[1]=E.Geometry[1];
 					e.geom[2]=E.Geometry[2]; // just pass it along
 					return true;
-				case EntTypes.Rect:
+				case EntTypes.Image:
 					if(E.Geometry==null || E.Geometry.Length<1) return false;
 					e.etype='I';
 					e.geom = new object[1];
@@ -652,7 +652,7 @@ namespace DORRELIO.WelveNia.TM4
 					e.geom[2]=(short)(10.0*(double)E.Geometry[2]);
 					e.geom[3]=(TMEnt.TextAlignment)E.Geometry[3];
 					return true;
-				case EntTypes.PolyArea:
+				case EntTypes.Area:
 					if(E.Geometry==null || E.Geometry.Length<1) return false;
 					e.etype = 'P';
 					// Each part takes two slots, [start, steps], so part k sits at slots 2k and
@@ -665,7 +665,7 @@ namespace DORRELIO.WelveNia.TM4
 						e.geom[(k<<1)+1]=hpts;
 					}
 					return true;
-				case EntTypes.PolyLine:
+				case EntTypes.Polyline:
 					if(E.Geometry==null || E.Geometry.Length<1) return false;
 					e.etype = 'G';
 					e.geom = new object[E.Geometry.Length<<1];
@@ -707,8 +707,8 @@ namespace DORRELIO.WelveNia.TM4
 			{
 				case 'H':
 				case 'Q':
-					if(e.etype == 'Q') newEnt.EntType=EntTypes.PolyArea;
-					else newEnt.EntType=EntTypes.PolyLine;
+					if(e.etype == 'Q') newEnt.EntType=EntTypes.Area;
+					else newEnt.EntType=EntTypes.Polyline;
 					if(e.geom!=null)
 					{
 						// 'H' and 'Q' records hold one LPoint array per part, with each point
@@ -729,8 +729,8 @@ namespace DORRELIO.WelveNia.TM4
 					break;
 				case 'G':
 				case 'P':
-					if(e.etype == 'P') newEnt.EntType=EntTypes.PolyArea;
-					else newEnt.EntType=EntTypes.PolyLine;
+					if(e.etype == 'P') newEnt.EntType=EntTypes.Area;
+					else newEnt.EntType=EntTypes.Polyline;
 					if(e.geom!=null)
 					{
 						// The steps are added up in turn: a start of (1000, 2000) with steps (10,
@@ -758,7 +758,7 @@ namespace DORRELIO.WelveNia.TM4
 					}
 					break;
 				case 'I':
-					newEnt.EntType=EntTypes.Rect;
+					newEnt.EntType=EntTypes.Image;
 					if(e.geom!=null && e.geom.Length>=1)
 					{
 						lr=(LRect)e.geom[0];
@@ -795,7 +795,7 @@ namespace DORRELIO.WelveNia.TM4
 					}
 					break;
 				case 'K':
-					newEnt.EntType=EntTypes.Text;
+					newEnt.EntType=EntTypes.Link;
 					if(e.geom!=null && e.geom.Length>=3)
 					{
 						newEnt.Geometry=new object[3];
@@ -879,9 +879,9 @@ namespace DORRELIO.WelveNia.TM4
 	
 			// Figure out if we're in automatic label mode and if so whether
 			//	we are supposed to do any auto labeling.
-			if(atts.autoLabelVisibility==Visibilities.Always
+			if(atts.autoLabelVisibility==Visibilities.On
 				&& !atts.quickDraw) autoLabel=true;
-			if(atts.autoLabelVisibility==Visibilities.WithinRange
+			if(atts.autoLabelVisibility==Visibilities.VisibleAt
 				&& !atts.quickDraw && dist<=atts.maxLabelRange && dist>=atts.minLabelRange)
 					autoLabel=true;
 			// fn holds one state per feature: 0 means not yet labelled, 1 means an automatic label
@@ -935,7 +935,7 @@ namespace DORRELIO.WelveNia.TM4
 			Color c=atts.dynAtts.lineColor;
 			// The default pen and brush stay selected for the whole pass and are deleted after the
 			// labels are drawn.
-			IntPtr hLinePen=GDI.CreatePen(GDI.PS_SOLID,atts.dynAtts.lineWidth,c);			
+			IntPtr hLinePen=GDI.CreatePen((int)GDI.PenStyles.PS_SOLID,atts.dynAtts.lineWidth,c);			
 			GDI.SelectObject(hdc,hLinePen);
 			IntPtr hBrush = GDI.CreateSolidBrush(atts.dynAtts.fillColor);
 			GDI.SelectObject(hdc,hBrush);
@@ -976,7 +976,7 @@ namespace DORRELIO.WelveNia.TM4
 						{
 							dynAtts=(TMDynamicAttributes)atts.dynAtts.Clone();
 							atts.cc.ColorCode(GetFtr(ftrn),ref dynAtts);
-							hFtrPen=GDI.CreatePen(GDI.PS_SOLID,dynAtts.lineWidth,dynAtts.lineColor);			
+							hFtrPen=GDI.CreatePen((int)GDI.PenStyles.PS_SOLID,dynAtts.lineWidth,dynAtts.lineColor);			
 							GDI.SelectObject(hdc,hFtrPen);
 						}
 						switch(e.etype)
@@ -1105,7 +1105,7 @@ namespace DORRELIO.WelveNia.TM4
 										// around the point.
 										if(dynAtts.symbol==null)
 										{
-											GDI.MoveToEx(hdc,sp.x-4,sp.y-4,IntPtr.Zero);
+											GDI.MoveToEx(hdc,sp.x-4,sp.y-4,0);
 											GDI.LineTo(hdc,sp.x+4,sp.y-4);
 											GDI.LineTo(hdc,sp.x+4,sp.y+4);
 											GDI.LineTo(hdc,sp.x-4,sp.y+4);
@@ -1117,7 +1117,7 @@ namespace DORRELIO.WelveNia.TM4
 											float SymSize;	// This is the size (in pixels) we need to scale the symbol to
 											// figure out if we need to scale this feature according to the
 											// known feet per pixel, view.FeetPerPixel.
-											if(dynAtts.symbol.Units==TMSymbol.SymbolUnits.Character)
+											if(dynAtts.symbol.Units==TMSymbol.SymbolUnits.Pixels)
 												SymSize=1;
 											else
 												SymSize=(float)(0.1/vmkfact);
@@ -1137,7 +1137,7 @@ namespace DORRELIO.WelveNia.TM4
 											la = new labelAttributes();
 											la.vx=sp.x;
 											la.vy=sp.y-sizehigh/2;
-											la.alignment=TMEnt.TextAlignment.MiddleCenter;
+											la.alignment=TMEnt.TextAlignment.MidCentered;
 											la.pheight=pheight;
 											la.angle=0;
 											la.ftrn=ftrn;
@@ -1212,7 +1212,7 @@ namespace DORRELIO.WelveNia.TM4
 										}
 										lx1=x+(int)((apt.x-lux1)/xrat);
 										ly1=y-(int)((apt.y-luy1)/yrat);
-										GDI.MoveToEx(hdc,lx1,ly1,(IntPtr)0);
+										GDI.MoveToEx(hdc,lx1,ly1,0);
 										if(osl!=null)osl.add(eid.entn,(short)lx1,(short)ly1);
 										for(s=q;s<len;s++)
 										{
@@ -1268,7 +1268,7 @@ namespace DORRELIO.WelveNia.TM4
 													la.pheight=pheight;
 													la.ftrn=ftrn;
 													la.angle=(short)lineAngle;
-													la.alignment=TMEnt.TextAlignment.MiddleCenter;
+													la.alignment=TMEnt.TextAlignment.MidCentered;
 												}
 											}
 											}
@@ -1308,7 +1308,7 @@ namespace DORRELIO.WelveNia.TM4
 														la.pheight=pheight;
 														la.ftrn=ftrn;
 														la.angle=0;
-														la.alignment=TMEnt.TextAlignment.MiddleCenter;
+														la.alignment=TMEnt.TextAlignment.MidCentered;
 														fn[ftrn]=1;
 														lineSet.Add(la);
 													}
@@ -1609,7 +1609,7 @@ namespace DORRELIO.WelveNia.TM4
 		/// </summary>
 		internal double ld2md(int d)
 		{
-			if(m_projection.ProjectionType==ProjectionTypes.Ungrounded)
+			if(m_projection.ProjectionType==ProjectionTypes.LatLon)
 			{
 				return d/5000000.0;
 			}
@@ -1632,7 +1632,7 @@ namespace DORRELIO.WelveNia.TM4
 		internal LPoint m2l(MPoint mpt)
 		{
 			LPoint lpt=new LPoint();
-			if(m_projection.ProjectionType==ProjectionTypes.Ungrounded)
+			if(m_projection.ProjectionType==ProjectionTypes.LatLon)
 			{
 				lpt.x=(int)(mpt.x*5000000.0);
 				lpt.y=(int)(mpt.y*5000000.0);
@@ -1649,7 +1649,7 @@ namespace DORRELIO.WelveNia.TM4
 		internal MPoint l2m(LPoint pt)
 		{
 			MPoint mpt=new MPoint();
-			if(m_projection.ProjectionType==ProjectionTypes.Ungrounded)
+			if(m_projection.ProjectionType==ProjectionTypes.LatLon)
 			{
 				mpt.x=pt.x/5000000.0;
 				mpt.y=pt.y/5000000.0;
@@ -1852,11 +1852,11 @@ namespace DORRELIO.WelveNia.TM4
 							if(!extents.Overlaps(filter)) continue;
 							if(mustBeInAreas)
 							{
-								if(ent.EntType==EntTypes.PolyArea||
-									ent.EntType==EntTypes.Rect)
+								if(ent.EntType==EntTypes.Area||
+									ent.EntType==EntTypes.Image)
 									if(!ent.Contains(pt)) continue;
 							}
-							curdist=ent.GetDistanceTo(pt,ref tpt);
+							curdist=ent.GetDistanceTo(pt,out tpt);
 							if(curdist==distance) newEnts.m_entids.Add(eid);
 							if(curdist<distance)
 							{
@@ -1966,7 +1966,7 @@ namespace DORRELIO.WelveNia.TM4
 			//	have to split it into many pieces.  That is issue one.  Issue two is
 			//	that the new polygon could go into more than one tile depending on its size in LU's
 			//  So let's set up both pieces ahead of time
-			if(E.EntType==EntTypes.PolyArea && E.Geometry!=null && E.Geometry.Length>1)
+			if(E.EntType==EntTypes.Area && E.Geometry!=null && E.Geometry.Length>1)
 			{
 				// Here we handle multi-polygon areas
 				int i = getCreateTile(E);

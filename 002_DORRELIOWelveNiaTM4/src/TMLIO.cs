@@ -19,15 +19,15 @@ namespace DORRELIO.WelveNia.TM4 {
 
 			byte units,projmethod,reserved;
 			switch(prj.ProjectionType){
-			case TM4.ProjectionTypes.None:
+			case ProjectionTypes.LatLon:
 				units=0;
 				projmethod=0;
 				break;
-			case TM4.ProjectionTypes.LambertConformalConic:
+			case ProjectionTypes.Lamberts:
 				units=1; // Create layers in Survey Feet
 				projmethod=1;
 				break;
-			case TM4.ProjectionTypes.TransverseMercator:
+			case ProjectionTypes.TransMerc:
 				units=1; // Create layers in Survey Feet
 				projmethod=2;
 				break;
@@ -46,10 +46,10 @@ namespace DORRELIO.WelveNia.TM4 {
 			writer.Write(projmethod);
 
 			switch(prj.Datum){
-			case TM4.Datums.World84:
+			case Datums.WGS84:
 				reserved=0;
 				break;
-			case TM4.Datums.NAD27:
+			case Datums.NAD27:
 				reserved=27;
 				break;
 			default:
@@ -95,13 +95,13 @@ namespace DORRELIO.WelveNia.TM4 {
 			b=rdr.ReadBytes(1);
 			switch(b[0]){
 			case 0:
-				prj.ProjectionType=ProjectionTypes.None;
+				prj.ProjectionType=ProjectionTypes.LatLon;
 				break;
 			case 1:
-				prj.ProjectionType=ProjectionTypes.LambertConformalConic;
+				prj.ProjectionType=ProjectionTypes.Lamberts;
 				break;
 			case 2:
-				prj.ProjectionType=ProjectionTypes.TransverseMercator;
+				prj.ProjectionType=ProjectionTypes.TransMerc;
 				break;
 			default:
 				throw new Exception("Map has unrecognized projection type");
@@ -110,7 +110,7 @@ namespace DORRELIO.WelveNia.TM4 {
 			b=rdr.ReadBytes(1);
 			switch(b[0]){
 			case 0:
-				prj.Datum=Datums.World84;
+				prj.Datum=Datums.WGS84;
 				break;
 			case 27:
 				prj.Datum=Datums.NAD27;
@@ -236,11 +236,11 @@ namespace DORRELIO.WelveNia.TM4 {
 					group.Add(a1);
 					group.Add(bmp);
 
-					if(bmppix_per_map_unit>0) sym.Units=TMSymbol.SymbolUnits.SFeet;
+					if(bmppix_per_map_unit>0) sym.Units=TMSymbol.SymbolUnits.TenthsOfFoot;
 					else sym.Units=TMSymbol.SymbolUnits.Pixels;
 				} else { // Normal Symbol
 					units=((b[0]>>4)&7)+1;
-					if((b[0]&8)!=0) sym.Units=TMSymbol.SymbolUnits.SFeet;
+					if((b[0]&8)!=0) sym.Units=TMSymbol.SymbolUnits.TenthsOfFoot;
 					else sym.Units=TMSymbol.SymbolUnits.Pixels;
 
 					for(curPos=0;b[curPos]!=0;curPos+=b[curPos+1]) {

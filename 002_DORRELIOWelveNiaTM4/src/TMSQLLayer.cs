@@ -191,7 +191,7 @@ internal TMEnt GetEnt(int ftrn) {
 	e.ParentLayer = this;
 	e.EntNum = ftrn;
 	e.FtrNum = ftrn;			// Only one Ent per Ftr
-	e.EntType = EntTypes.Point;
+	e.EntType = EntTypes.Symbol;
 	e.Geometry = new object[2];
 	// readFtr stores both coordinates as Double, which the casts unbox.
 	LLPoint ll = new LLPoint((double)f["Latitude"], (double)f["Longitude"]);

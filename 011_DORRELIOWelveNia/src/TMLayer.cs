@@ -361,8 +361,14 @@ public class TMEnt : IDrawable, ICloneable {
 	public enum TextAlignment { 
 		BottomLeft = 8, 
 		BottomCenter = 14,
-		BottomRight = 10 
+		BottomRight = 10,
+		MidLeft = 24,
+		MidCentered = 30,
+		MidRight = 26
 	}
+
+	// Record letters of a layer file's entities and tiles (TMLWriter writes them).
+	public const char GEOM = 'G', POLYGON = 'P', ITEXT = 'I', SYMBOL = 'S', CFIELD = 'C', TILE = 'T';
 
 	public TMLayer ParentLayer;
 	/*
@@ -427,6 +433,10 @@ public class TMEnt : IDrawable, ICloneable {
 	///<summary>
 	///Returns the extents of the entity.
 	///</summary>
+	public bool Overlaps (MRect rect) {
+		return Geometry != null && GetExtents ().Overlaps (rect);
+	}
+
 	public MRect GetExtents () {
 		// Starts from a default rectangle and lets ExtExtents grow it.
 		MRect r = new MRect ();
