@@ -11,8 +11,9 @@
  *    x = round(longitude * 5000000), y = round(latitude * 5000000), and back by division;
  *  - 25 (and 37) stand for the operator: the point picked is the centre of the box the last
  *    "ZoomTo" set (37 picks that whole box);
- *  - 5, 15 and 16 answer 1 (not found): the stand-in map holds no features, so a feature's
- *    record is never found and an entity walk ends at once;
+ *  - 2, 5, 15, 16, 20 and 44 answer 1 (not found): the stand-in map holds no layers or
+ *    features, so a layer name, a feature's record, an address or an intersection is never found
+ *    (DetermineMapStatus reads that 1 as MapOpen) and an entity walk ends at once;
  *  - 6 runs "ZoomTo w,n,e,s", "OpenMap <map>" and "Exit" on the stand-in's state (tm4state.h), and
  *    "Redraw" reads the overlay file c.olf and logs its circles;
  *  - every other code leaves the block as it came.
@@ -430,11 +431,14 @@ static int Answer(int iCode, void *pBlock, tm4state *oState)
 			Log(" \"%.*s\" cursor %d flags %d -> picked %d,%d", TEXT(oBlock->instructions), oBlock->cursor, oBlock->flags, oBlock->x, oBlock->y);
 			break;
 		}
+		case 2:
 		case 5:
 		case 15:
 		case 16:
-			// The stand-in map holds no features, so a feature or entity is never found and an
-			// entity walk ends at once.
+		case 20:
+		case 44:
+			// The stand-in map holds no layers or features, so a layer, feature, entity, address
+			// or intersection is never found and an entity walk ends at once.
 			LogRequest(iCode, pBlock);
 			Log(" not found");
 			return TM_NOT_FOUND;
