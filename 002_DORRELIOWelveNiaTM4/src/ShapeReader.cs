@@ -273,7 +273,7 @@ namespace DORRELIO.WelveNia.TM4
                                     erec.geom[k] = plist;
                                 }
                                 erec.parent = j;
-                                erec.etype = 'H';
+                                erec.etype = 'Q';
                                 erec.nextSibling = fr.firstChild;
                                 fr.firstChild.tile = 0;
                                 fr.firstChild.ent = geomlist.Count;
@@ -311,7 +311,7 @@ namespace DORRELIO.WelveNia.TM4
                                     erec.geom[k] = plist;
                                 }
                                 erec.parent = j;
-                                erec.etype = 'Q';
+                                erec.etype = 'H';
                                 erec.nextSibling = fr.firstChild;
                                 fr.firstChild.tile = 0;
                                 fr.firstChild.ent = geomlist.Count;

@@ -212,8 +212,9 @@ namespace DORRELIO.WelveNia.TM4
 		/// <returns>true if the geometry was transferred; false otherwise</returns>
 		internal override bool transferGeometry( TMEnt E, ERecord e )
 		{
-			// Polylines are stored as 'Q' records and polygons as 'H' records; ERecord.IsIn and
-			// ExtExtents read both as an array with one LPoint array per part.
+			// Polylines are stored as 'H' records and polygons as 'Q' records, the letters that
+			// TM4Layer reads; ERecord.IsIn and ExtExtents read both as an array with one LPoint
+			// array per part.
 			switch( E.EntType )
 			{
 				case EntTypes.Polyline:
@@ -221,7 +222,7 @@ namespace DORRELIO.WelveNia.TM4
 					// record untouched.
 					if( E.Geometry == null || ( (object[])E.Geometry ).Length < 1 )
 						return false;
-					e.etype = 'Q';
+					e.etype = 'H';
 					e.geom = new object[ ( (object[])E.Geometry ).Length ];
 					for( int part = 0; part < ( (object[])E.Geometry ).Length; part++ )
 					{
@@ -238,7 +239,7 @@ namespace DORRELIO.WelveNia.TM4
 				case EntTypes.Area:
 					if( E.Geometry == null || ( (object[])E.Geometry ).Length < 1 )
 						return false;
-					e.etype = 'H';
+					e.etype = 'Q';
 					e.geom = new object[ ( (object[])E.Geometry ).Length ];
 					for( int part = 0; part < ( (object[])E.Geometry ).Length; part++ )
 					{
