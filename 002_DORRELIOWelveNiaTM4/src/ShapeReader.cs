@@ -56,8 +56,8 @@ namespace DORRELIO.WelveNia.TM4
         }
 
         /// <summary>
-        /// The .dbf and .prj names come from replacing .shp in the lowercased path, so an
-        /// upper-case extension also matches. The DBF must be read before the SHP because
+        /// The .dbf and .prj names come from replacing .shp in the path with its extension
+        /// lowercased, so an upper-case extension also matches (the folders keep their case). The DBF must be read before the SHP because
         /// readShpRecords indexes m_ftrTable by record number and loops m_dbfRecCount times. With
         /// trimFields set, character widths are shrunk before any rows are read, so stored values
         /// and maxLen follow the longest value in use.
@@ -66,7 +66,7 @@ namespace DORRELIO.WelveNia.TM4
         {
             m_layer = layer;
 
-            fileName = fileName.ToLower();
+            fileName = fileName.Substring(0, fileName.Length - 4) + fileName.Substring(fileName.Length - 4).ToLower();
             m_reader = new BinaryReader(File.OpenRead(fileName.Replace(".shp", ".dbf")), new ASCIIEncoding());
             readDbfHeader();
             if (trimFields)
