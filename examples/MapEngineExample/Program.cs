@@ -89,6 +89,7 @@ namespace MapEngineExample
 				oAtts.dynAtts.fillColor = Color.DarkGreen;
 				oAtts.fillStyle = FillStyles.Solid;
 				oAtts.dynAtts.lineWidth = 2;
+				oAtts.dataDirectory = "";		// rasters named by a layer lie beside its file
 				oLayer.Draw(oGraphics, new TMView(oProjection, new Rectangle(0, 0, oBitmap.Width, oBitmap.Height), oView), oAtts);
 			}
 			string szPng = Path.Combine(szOutput, szName + ".png");
