@@ -205,6 +205,52 @@ namespace DORRELIO.Tests
 			Assert.InRange(dAcres, 35.0, 35.5);
 		}
 
+		/// <summary>
+		/// Draws a layer as TMMap draws its layers, on a bitmap of the layer's extents.
+		/// </summary>
+		static Bitmap Draw(TM4Layer oLayer, out TMView oView)
+		{
+			Bitmap oBitmap = new Bitmap(400, 300);
+			oView = new TMView(oLayer.Projection, new Rectangle(0, 0, 400, 300), oLayer.GetExtents().Inflate(1.1));
+			TMLayerAttributes oAtts = new TMLayerAttributes(Color.Yellow);
+			oAtts.dynAtts.fillColor = Color.Green;
+			oAtts.fillStyle = FillStyles.Solid;
+			oAtts.dynAtts.lineWidth = 3;
+			oAtts.dataDirectory = "";
+			using (Graphics oGraphics = Graphics.FromImage(oBitmap))
+			{
+				oGraphics.Clear(Color.Black);
+				oLayer.Draw(oGraphics, oView, oAtts);
+			}
+			return oBitmap;
+		}
+
+		static Color Pixel(Bitmap oBitmap, TMView oView, TMProjection oProjection, double dLatitude, double dLongitude)
+		{
+			SPoint oPoint = oView.MapToScreen(oProjection.LatLonToMap(new LLPoint(dLatitude, dLongitude)));
+			return oBitmap.GetPixel(oPoint.x, oPoint.y);
+		}
+
+		[Fact]
+		public void DrawsLinesAreasAndRastersIntoABitmap()
+		{
+			TMView oView;
+			TM4Layer oStreets = Streets();
+			Bitmap oBitmap = Draw(oStreets, out oView);
+			Assert.Equal(Color.Yellow.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.8815, -87.630).ToArgb());	// Main Street
+			Assert.Equal(Color.Green.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.880, -87.626).ToArgb());	// inside the park
+			Assert.Equal(Color.Black.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.8765, -87.626).ToArgb());
+
+			TM4Layer oRasters = new TM4Layer(Path.Combine(DataFolder, "rasters.TML"));
+			oBitmap = Draw(oRasters, out oView);
+			Color oBmp = Pixel(oBitmap, oView, oRasters.Projection, 41.8795, -87.6335);
+			Assert.True(oBmp.R == oBmp.G && oBmp.G == oBmp.B && oBmp.R > 50, oBmp.ToString());		// the grey checkerboard
+			Color oTop = Pixel(oBitmap, oView, oRasters.Projection, 41.8835, -87.622);
+			Color oBottom = Pixel(oBitmap, oView, oRasters.Projection, 41.8765, -87.622);
+			Assert.True(oTop.B > 200 && oTop.R < 50, oTop.ToString());								// the TIFF's blue top
+			Assert.True(oBottom.R > 200 && oBottom.G > 200 && oBottom.B < 50, oBottom.ToString());	// and yellow bottom
+		}
+
 		[Fact]
 		public void ProfileChunksTrackChangedBytes()
 		{

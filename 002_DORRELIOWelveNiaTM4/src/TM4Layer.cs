@@ -1153,11 +1153,11 @@ namespace DORRELIO.WelveNia.TM4
 								bool addCenterText=false;  // Only for area layers
 								if(e.geom!=null)
 								{
-									// For 'G' and 'H' records, the full entity is decoded and
+									// For 'P' and 'Q' records, the full entity is decoded and
 									// filled when the fill style is Solid. If the line and fill
 									// colours are equal, the line colour switches to the text
 									// colour so the outline stays visible.
-									if(e.etype == 'G' || e.etype == 'H') // both are polylines.
+									if(e.etype == 'P' || e.etype == 'Q') // both are areas.
 									{
 										if(!atts.quickDraw)
 										{
