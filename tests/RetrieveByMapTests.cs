@@ -18,7 +18,6 @@ namespace DORRELIO.Tests
 		static readonly string SettingsFile = Folder + "DORRELIO.SampleCAD.config";
 		static readonly string MapLog = Folder + "tm4dll.log";
 		readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-		readonly string _currentDirectory = Directory.GetCurrentDirectory();
 
 		public RetrieveByMapTests()
 		{
@@ -29,7 +28,6 @@ namespace DORRELIO.Tests
 		public void Dispose()
 		{
 			new dllFunctions(_folder + "close.gfe").CloseTM();
-			Directory.SetCurrentDirectory(_currentDirectory);
 			File.Delete(SettingsFile);
 			Directory.Delete(_folder, true);
 		}
@@ -63,11 +61,11 @@ namespace DORRELIO.Tests
 		{
 			ApplicationSettings oSettings = new ApplicationSettings();
 			oSettings.XMLLocation = _folder;
+			oSettings.CurrentGPSLocation = _folder + "GPSLocation";
 			oSettings.TMProgramLocation = Folder + "tm4";
 			oSettings.TM5MapFileLocation = _folder + "Base_County.tma";
 			ApplicationSettings.Save(oSettings);
 			WriteGpsFix("41.8800", "-87.6300");
-			Directory.SetCurrentDirectory(_folder);
 
 			using (wfMainForm oForm = new wfMainForm())
 			{

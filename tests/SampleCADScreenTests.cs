@@ -37,6 +37,7 @@ namespace DORRELIO.Tests
 			using (wfMainForm oForm = StartMainForm())
 			{
 				Assert.True(File.Exists(SettingsFile));
+				Assert.True(oForm.ClientRectangle.Contains(FormDriver.Field<Button>(oForm, "btnClose").Bounds));
 				Assert.Equal(2000, FormDriver.Field<ApplicationSettings>(oForm, "_settings").LocatingRange);
 			}
 

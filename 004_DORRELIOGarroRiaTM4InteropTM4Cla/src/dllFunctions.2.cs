@@ -227,8 +227,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 			{
 				foreach(AVLItem itemtoremove in m_avlitems)
 				{
-					// Stored IDs carry padding from CreateAVLFile, so they are trimmed before
-					// comparing with the caller's id.
+					// A stored ID is trimmed of surrounding spaces, the caller's id is not.
 					if(itemtoremove.ID.Trim()==id)
 					{
 						// Returning straight after Remove ends the foreach before it can move on

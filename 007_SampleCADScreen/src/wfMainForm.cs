@@ -21,11 +21,6 @@ namespace SampleCADScreen
 	public partial class wfMainForm : Form
 	{
 		/// <summary>
-		/// Current directory with a trailing backslash, set on load; ReadCurrentGPS builds the GPS
-		/// file path from it.
-		/// </summary>
-		string							_rootDirectory;
-		/// <summary>
 		/// _gpsLatitude and _gpsLongitude stay 0 until ReadCurrentGPS finds a single-row file, and
 		/// keep their last values when a later read finds none.
 		/// </summary>
@@ -49,13 +44,13 @@ namespace SampleCADScreen
 		}
 
 		/// <summary>
-		/// Reads the current GPS location from xml file.
+		/// Reads the current GPS location from the xml file in the CurrentGPSLocation folder.
 		/// </summary>
 		private void ReadCurrentGPS(bool useMap)
 		{
 			DataSet oDataSet;
 			DataTable oDataTable;
-			System.IO.FileInfo oFileInfo = new System.IO.FileInfo(_rootDirectory + @"\GPSLocation\DORRELIO.LocationFound.xml");
+			System.IO.FileInfo oFileInfo = new System.IO.FileInfo(System.IO.Path.Combine(_settings.CurrentGPSLocation, "DORRELIO.LocationFound.xml"));
 
 			// A missing file is not an error; the stored fix is simply left as it was.
 			if (oFileInfo.Exists)
@@ -234,11 +229,10 @@ namespace SampleCADScreen
 		{
 			this.Top = 100;
 			this.Left = 100;
-			this.Height = 301;
-			this.Width = 456;
-			// Uses the process's current directory, which can differ from the executable's folder
-			// used for settings.
-			_rootDirectory = System.IO.Directory.GetCurrentDirectory() + "\\";
+			// The size for the designer's 6 x 13 font, grown as the controls were grown for the font
+			// in use (Mono's is larger).
+			this.Height = (int)(301 * CurrentAutoScaleDimensions.Height / 13);
+			this.Width = (int)(456 * CurrentAutoScaleDimensions.Width / 6);
 
 			try
 			{

@@ -1533,6 +1533,9 @@ namespace DORRELIO.Enterprise.Sync
 
     private void SplashScreen_Load(object sender, System.EventArgs e)
     {
+      // Fits the form to its controls once they are scaled to the font (Mono's is larger and Mono
+      // loses the designer's ClientSize); on Windows this is the designer's 350 x 136.
+      this.ClientSize = new System.Drawing.Size(picLogoWIN.Right, prgUpdateProgress.Bottom + 6);
       try
       {
         if (!m_stealth)
