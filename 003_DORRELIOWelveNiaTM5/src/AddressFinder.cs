@@ -10,7 +10,6 @@
  */
 using System;
 using System.Collections;
-using TMLayer;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -836,7 +835,7 @@ namespace DORRELIO.WelveNia.TM5 {
 			}
 			TMEntSet entSet = roadFtr.ParentLayer.SelectEnts(roadFtr);
 			foreach (TMEnt roadEnt in entSet) {
-				dist = roadEnt.GetDistanceTo(pt,ref pt2);
+				dist = roadEnt.GetDistanceTo(pt,out pt2);
 				if (dist < shortest && dist < 10 * 60) {
 					shortest = dist;
 					closest = pt2;

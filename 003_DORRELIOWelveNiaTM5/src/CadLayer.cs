@@ -14,6 +14,7 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Collections.Generic;
+using DORRELIO.WelveNia.TM5.Controls;
 
 namespace DORRELIO.WelveNia.TM5
 {
@@ -53,7 +54,7 @@ namespace DORRELIO.WelveNia.TM5
         public CadLayer(TM5Viewer viewer, string layerName, string iconFolder, bool showLabels)
         {
             // Labels are switched off by a pixel height of 0, which cadLayer turns into
-            // Visibilities.Never; with labels on, they are drawn 16 pixels high in bold white
+            // Visibilities.Off; with labels on, they are drawn 16 pixels high in bold white
             // Arial on black.
             CadLabelAttributes cla = new CadLabelAttributes();
             if (showLabels)
@@ -106,11 +107,11 @@ namespace DORRELIO.WelveNia.TM5
 
             if (tla.autoLabelSize == 0)
             {
-                tla.autoLabelVisibility = Visibilities.Never;
+                tla.autoLabelVisibility = Visibilities.Off;
             }
             else
             {
-                tla.autoLabelVisibility = Visibilities.Always;
+                tla.autoLabelVisibility = Visibilities.On;
             }
 
             // The field order matters because add builds new features from the array { id, desc },

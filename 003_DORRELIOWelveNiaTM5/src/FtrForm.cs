@@ -12,7 +12,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using DORRELIO.WelveNia.TM3;
 using DORRELIO.WelveNia.TM4;
 
 namespace DORRELIO.WelveNia.TM5
@@ -230,7 +229,7 @@ namespace DORRELIO.WelveNia.TM5
 				// at least three items: [0] an int of flags, [1] the link text, [2] the command.
 				entSet=m_F.ParentLayer.SelectEnts(m_F);
 				foreach(TMEnt ent in entSet) {
-					if(ent.EntType!=EntTypes.Other || ent.Geometry==null ||
+					if(ent.EntType!=EntTypes.Link || ent.Geometry==null ||
 						((object[]) ent.Geometry).Length<3)
 						continue;
 

@@ -5,7 +5,6 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using DORRELIO.WelveNia.TM5;
-using DORRELIO.WelveNia.TM5.Sql;
 namespace DORRELIO.WelveNia.TM5 
 {
 	public delegate void IDFtrEventHandler(Object Sender, IDFtrEventArgs e);

@@ -81,6 +81,12 @@ namespace DORRELIO.WelveNia.TM5
 		{
 			return true;
 		}
+		public bool Start()
+		{
+			m_finished = false;
+			m_owner.Cursor = m_cursor;
+			return true;
+		}
 		public void Abort()
 		{
 			m_finished = true;

@@ -10,7 +10,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using DORRELIO.WelveNia.TMLayer;
 
 namespace DORRELIO.WelveNia.TM5
 {
@@ -312,9 +311,9 @@ namespace DORRELIO.WelveNia.TM5
 			// A visibility that matches no case leaves all three boxes unchecked.
 			switch (Vis)
 			{
-				case TMLayer.Visibilities.On:this.on.Checked = true;break;
-				case TMLayer.Visibilities.Off:this.off.Checked= true;break;
-				case TMLayer.Visibilities.VisibleAt:this.visat.Checked= true;break;
+				case Visibilities.On:this.on.Checked = true;break;
+				case Visibilities.Off:this.off.Checked= true;break;
+				case Visibilities.VisibleAt:this.visat.Checked= true;break;
 			}
 
 			this.miles = new Label();

@@ -12,7 +12,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using DORRELIO.WelveNia.TMLayer;
 
 namespace DORRELIO.WelveNia.TM5
 {
@@ -65,7 +64,7 @@ namespace DORRELIO.WelveNia.TM5
 		private System.ComponentModel.IContainer components;
 
 		public TMCursors tmCursors = new TMCursors();
-		public LookupHistoryManager lookupHistory = new LookupHistoryManager();
+		public LookupHistoryManager lookupHistory;
 		private ToolTip m_toolTip;
 		/// <summary>
 		/// Cursor position the timer recorded at its last tick. Two equal consecutive samples mean
@@ -102,6 +101,14 @@ namespace DORRELIO.WelveNia.TM5
 		private bool m_leftMouseDown = false;
 		private bool m_rightMouseDown = false;
 		private bool m_middleMouseDown = false;
+
+		public TM5Viewer()
+		{
+			InitializeComponent();
+			m_toolTip = new ToolTip(this.components);
+			lookupHistory = new LookupHistoryManager(this);
+		}
+
 		protected override void Dispose( bool disposing )
 		{
 			// Stops the hover timer before teardown so no further ticks reach this control.

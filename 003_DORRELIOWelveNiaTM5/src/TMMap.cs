@@ -234,7 +234,7 @@ namespace DORRELIO.WelveNia.TM5
           // green 0x80 and blue 0xFF, at full opacity.
           att.dynAtts.fillColor = Color.FromArgb(255, colorCode % 256,
                  (colorCode >> 8) % 256, (colorCode >> 16) % 256);
-          att.fillStyle = FillStyles.SolidFill;
+          att.fillStyle = FillStyles.Solid;
         }
         colorCode = rdr.ReadInt32();
         if ((colorCode & 4) == 4)	// clickable flag
@@ -251,13 +251,13 @@ namespace DORRELIO.WelveNia.TM5
         switch (colorCode)
         {
           case 2:
-            att.visibility = Visibilities.Never;
+            att.visibility = Visibilities.Off;
             break;
           case 3:
-            att.visibility = Visibilities.OnlyAuto;
+            att.visibility = Visibilities.VisibleAt;
             break;
           default:
-            att.visibility = Visibilities.Default;
+            att.visibility = Visibilities.On;
             break;
         }
         colorCode = rdr.ReadInt32();     //min disp size - in tenths of miles
@@ -269,13 +269,13 @@ namespace DORRELIO.WelveNia.TM5
         switch (colorCode)
         {
           case 2:
-            att.autoLabelVisibility = Visibilities.Never;
+            att.autoLabelVisibility = Visibilities.Off;
             break;
           case 3:
-            att.autoLabelVisibility = Visibilities.OnlyAuto;
+            att.autoLabelVisibility = Visibilities.VisibleAt;
             break;
           default:
-            att.autoLabelVisibility = Visibilities.Default;
+            att.autoLabelVisibility = Visibilities.On;
             break;
         }
         colorCode = rdr.ReadInt32();     //min disp size - in tenths of miles
@@ -355,12 +355,12 @@ namespace DORRELIO.WelveNia.TM5
         if (Layers[e] != null)
         {
           TMLayerAttributes att = Attributes[e];
-          if (att.visibility != Visibilities.Never)
+          if (att.visibility != Visibilities.Off)
           {
             // Default layers always draw; OnlyAuto layers draw only when the view height lies
             // within their inclusive range. Worked example: a 3 mile view draws a layer set for
             // 2.5 to 10 but not one set for 0 to 2.
-            if (att.visibility != Visibilities.OnlyAuto || (miles <= att.maxDispRange && miles >= att.minDispRange))
+            if (att.visibility != Visibilities.VisibleAt || (miles <= att.maxDispRange && miles >= att.minDispRange))
             {
               if (quickDraw)
               {
@@ -950,7 +950,7 @@ namespace DORRELIO.WelveNia.TM5
                 {
                     att.dynAtts.fillColor = Color.FromArgb(255, colorCode % 256,
                            (colorCode >> 8) % 256, (colorCode >> 16) % 256);
-                    att.fillStyle = FillStyles.SolidFill;
+                    att.fillStyle = FillStyles.Solid;
                 }
                 colorCode = rdr.ReadInt32();
                 // Only the bit with value 4 is tested; other bits in this word are ignored.
@@ -966,13 +966,13 @@ namespace DORRELIO.WelveNia.TM5
                 switch (colorCode)
                 {
                     case 2:
-                        att.visibility = Visibilities.Never;
+                        att.visibility = Visibilities.Off;
                         break;
                     case 3:
-                        att.visibility = Visibilities.OnlyAuto;
+                        att.visibility = Visibilities.VisibleAt;
                         break;
                     default:
-                        att.visibility = Visibilities.Default;
+                        att.visibility = Visibilities.On;
                         break;
                 }
                 colorCode = rdr.ReadInt32();     //min disp size - in tenths of miles
@@ -987,13 +987,13 @@ namespace DORRELIO.WelveNia.TM5
                 switch (colorCode)
                 {
                     case 2:
-                        att.autoLabelVisibility = Visibilities.Never;
+                        att.autoLabelVisibility = Visibilities.Off;
                         break;
                     case 3:
-                        att.autoLabelVisibility = Visibilities.OnlyAuto;
+                        att.autoLabelVisibility = Visibilities.VisibleAt;
                         break;
                     default:
-                        att.autoLabelVisibility = Visibilities.Default;
+                        att.autoLabelVisibility = Visibilities.On;
                         break;
                 }
                 colorCode = rdr.ReadInt32();     //min disp size - in tenths of miles
@@ -1215,7 +1215,7 @@ namespace DORRELIO.WelveNia.TM5
             mpt = new MPoint();
             // Long-lat maps use a single divisor for both axes. Worked example: a stored x of
             // 10000000 becomes 2.0.
-            if (Projection.ProjectionType == ProjectionTypes.LongLat100NanoArclDegrees)
+            if (Projection.ProjectionType == ProjectionTypes.LatLon)
             {
                 mpt.x = pt.x / 5000000.0;
                 mpt.y = pt.y / 5000000.0;
@@ -1399,7 +1399,7 @@ namespace DORRELIO.WelveNia.TM5
         /// <summary>
         /// list of color coding rules
         /// </summary>
-        private System.Collections.ArrayList m_rules;
+        private System.Collections.ArrayList m_rules = new System.Collections.ArrayList();
         /// <summary>
         /// index of the field to use for color coding
         /// </summary>

@@ -2,8 +2,6 @@ using System.Drawing;
 using Graphics = System.Drawing.Graphics;
 using System.Windows.Forms;
 using DORRELIO.WelveNia.TM5;
-using DORRELIO.WelveNia.TM5.Forms;
-using DORRELIO.Win32.API;
 namespace DORRELIO.WelveNia.TM5.Controls 
 {
   /// <summary>
