@@ -1,10 +1,13 @@
 using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using DORRELIO.Enterprise.Sync;
 using DORRELIO.Stubs.SyncServer;
+using Microsoft.CSharp;
 using Xunit;
 using ApplicationUpdate = DORRELIO.Enterprise.Sync.ApplicationUpdate;
 using SyncFile = SyncUpdate.SyncService.SyncFile;
@@ -13,8 +16,8 @@ namespace DORRELIO.Tests
 {
 	/// <summary>
 	/// Update Application against the stand-in sync server, started here on a free port: 012's
-	/// QueryForUpdates, SyncUpdate's chunked download of a compressed file, and the
-	/// SyncUpdateTransaction that commits the downloads or rolls them back.
+	/// QueryForUpdates, SyncUpdate's chunked download of compressed files, its version rule and its
+	/// failure path, and the SyncUpdateTransaction that commits the downloads or rolls them back.
 	/// </summary>
 	public class SyncUpdateTests : IDisposable
 	{
@@ -62,6 +65,17 @@ namespace DORRELIO.Tests
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllBytes(path, data);
 			File.SetLastWriteTimeUtc(path, new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc).AddSeconds(seconds));
+		}
+
+		/// <summary>
+		/// Writes an assembly with the given file version, compiled here.
+		/// </summary>
+		static void WriteAssembly(string path, string version, int seconds)
+		{
+			CompilerParameters oParameters = new CompilerParameters();
+			oParameters.OutputAssembly = path;
+			Assert.False(new CSharpCodeProvider().CompileAssemblyFromSource(oParameters, "[assembly: System.Reflection.AssemblyFileVersion(\"" + version + "\")]").Errors.HasErrors);
+			WriteFile(path, File.ReadAllBytes(path), seconds);
 		}
 
 		ApplicationUpdate.Update NewUpdate(string password)
@@ -114,28 +128,45 @@ namespace DORRELIO.Tests
 			}
 		}
 
+		SplashScreen NewSplash()
+		{
+			SplashScreen oSplash = new SplashScreen(UserName, Password, "SampleCADScreen.exe", null, new SplashScreen.CustomMessages(), false, 0, 0, _url, false, null, null, null);
+			typeof(SplashScreen).GetField("m_localDirectory", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, _app);
+			return oSplash;
+		}
+
 		/// <summary>
-		/// SyncUpdate's own steps in the order its update thread takes them: log in, list, pick
-		/// what changed, download it in checked chunks, commit.
+		/// SyncUpdate's first steps in the order its update thread takes them: log in, list, pick
+		/// what changed.
+		/// </summary>
+		static SyncUpdateTransaction CreateTransaction(SplashScreen splash)
+		{
+			Call(splash, "LoginToSync");
+			SyncUpdate.SyncService.SyncService oSync = FormDriver.Field<SyncUpdate.SyncService.SyncService>(splash, "m_sync");
+			SyncFile[] aoFiles = oSync.GetBinaryFileList();
+			return (SyncUpdateTransaction)Call(splash, "CreateTransaction", aoFiles, Call(splash, "GetSyncFileIDs", new object[] { aoFiles }));
+		}
+
+		/// <summary>
+		/// Then download what changed in checked chunks, each compressed file unzipped from its
+		/// own stream, and commit.
 		/// </summary>
 		[Fact]
-		public void SyncUpdateDownloadsACompressedFileInChunksAndCommitsIt()
+		public void SyncUpdateDownloadsCompressedFilesInChunksAndCommitsThem()
 		{
 			byte[] abLarge = Data(10000, 4);
 			WriteFile(Path.Combine(_served, "maps", "county.dat"), abLarge, 0);
 			WriteFile(Path.Combine(_served, "readme.txt"), Data(300, 5), 605);
 			WriteFile(Path.Combine(_app, "readme.txt"), Data(300, 6), 0);
+			WriteFile(Path.Combine(_served, "streets.dat"), Data(6000, 7), 0);
 
-			using (SplashScreen oSplash = new SplashScreen(UserName, Password, "SampleCADScreen.exe", null, new SplashScreen.CustomMessages(), false, 0, 0, _url, false, null, null, null))
+			using (SplashScreen oSplash = NewSplash())
 			{
-				typeof(SplashScreen).GetField("m_localDirectory", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, _app);
-				Call(oSplash, "LoginToSync");
-				SyncUpdate.SyncService.SyncService oSync = FormDriver.Field<SyncUpdate.SyncService.SyncService>(oSplash, "m_sync");
-				SyncFile[] aoFiles = oSync.GetBinaryFileList();
-				SyncUpdateTransaction oTransaction = (SyncUpdateTransaction)Call(oSplash, "CreateTransaction", aoFiles, Call(oSplash, "GetSyncFileIDs", new object[] { aoFiles }));
-				Assert.Equal(2, oTransaction.FileList.Count);
+				SyncUpdateTransaction oTransaction = CreateTransaction(oSplash);
+				Assert.Equal(3, oTransaction.FileList.Count);
 				Assert.True(((SyncFileEx)oTransaction.FileList[0]).File.IsCompressed);
 				Assert.True(((SyncFileEx)oTransaction.FileList[0]).File.Sequences > 1);
+				Assert.True(((SyncFileEx)oTransaction.FileList[2]).File.IsCompressed);
 
 				Call(oSplash, "ExecuteTransaction", oTransaction);
 				oTransaction.Commit();
@@ -144,6 +175,73 @@ namespace DORRELIO.Tests
 			Assert.Equal(abLarge, File.ReadAllBytes(Path.Combine(_app, "maps", "county.dat")));
 			Assert.Equal(Data(300, 5), File.ReadAllBytes(Path.Combine(_app, "readme.txt")));
 			Assert.Equal(File.GetLastWriteTimeUtc(Path.Combine(_served, "readme.txt")), File.GetLastWriteTimeUtc(Path.Combine(_app, "readme.txt")));
+			Assert.Equal(Data(6000, 7), File.ReadAllBytes(Path.Combine(_app, "streets.dat")));
+		}
+
+		/// <summary>
+		/// Versions compare whole, major part first: a local 2.0.0.0 is newer than a served
+		/// 1.5.0.0 (whatever the write times say), a local 1.5.0.0 older than a served 2.0.0.0.
+		/// 012's query and SyncUpdate both take only the second.
+		/// </summary>
+		[Fact]
+		public void OnlyAServedAssemblyOfAHigherVersionIsAnUpdate()
+		{
+			WriteAssembly(Path.Combine(_served, "Older.dll"), "1.5.0.0", 605);
+			WriteAssembly(Path.Combine(_app, "Older.dll"), "2.0.0.0", 0);
+			WriteAssembly(Path.Combine(_served, "Newer.dll"), "2.0.0.0", 0);
+			WriteAssembly(Path.Combine(_app, "Newer.dll"), "1.5.0.0", 0);
+
+			Assert.Equal(1, NewUpdate(Password).QueryForUpdates().UpdatedFiles);
+			using (SplashScreen oSplash = NewSplash())
+			{
+				SyncUpdateTransaction oTransaction = CreateTransaction(oSplash);
+				Assert.Equal(1, oTransaction.FileList.Count);
+				Assert.EndsWith("Newer.dll", ((SyncFileEx)oTransaction.FileList[0]).TargetPath);
+			}
+		}
+
+		/// <summary>
+		/// SyncUpdate.exe itself, in an app folder as Update Application leaves it, started with a
+		/// wrong password: it gives up on the login, logs the failure to the server, tells it the
+		/// run failed and leaves the app folder as it was.
+		/// </summary>
+		[Fact]
+		public void SyncUpdateWithAWrongPasswordLogsTheFailureAndChangesNothing()
+		{
+			WriteFile(Path.Combine(_served, "changed.txt"), Data(100, 2), 605);
+			WriteFile(Path.Combine(_app, "changed.txt"), Data(100, 3), 0);
+			foreach (string szFile in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+			{
+				string szName = Path.GetFileName(szFile);
+				if (szName.StartsWith("SyncUpdate.exe") || szName.StartsWith("System.") || (szName == "ICSharpCode.SharpZipLib.dll"))
+				{
+					File.Copy(szFile, Path.Combine(_app, szName));
+				}
+			}
+			ProcessStartInfo oStart = new ProcessStartInfo(Path.Combine(_app, "SyncUpdate.exe"), "/user|" + UserName + " /pass|wrongwrongwrong! /app|/bin/true /stealth|false /url|" + _url);
+			oStart.UseShellExecute = false;
+			TextWriter oConsole = Console.Out;
+			StringWriter oServerOutput = new StringWriter();
+			Console.SetOut(oServerOutput);
+			try
+			{
+				using (Process oRun = Process.Start(oStart))
+				{
+					if (!oRun.WaitForExit(60000))
+					{
+						oRun.Kill();
+						Assert.Fail("SyncUpdate did not end.");
+					}
+				}
+			}
+			finally
+			{
+				Console.SetOut(oConsole);
+			}
+
+			Assert.Contains("Error during SyncUpdate.", File.ReadAllText(Path.Combine(_root, "sync.log")));
+			Assert.Contains("disconnect: successful false", oServerOutput.ToString());
+			Assert.Equal(Data(100, 3), File.ReadAllBytes(Path.Combine(_app, "changed.txt")));
 		}
 
 		static SyncUpdateTransaction NewTransaction(params string[] targets)

@@ -200,9 +200,8 @@ namespace DORRELIO.Enterprise.Sync.ApplicationUpdate
                                     (syncFileVersion.Major > 0 || syncFileVersion.Minor > 0 || syncFileVersion.Build > 0 || syncFileVersion.Revision > 0)
                                    )
                                 {
-                                    updateFile = (pTempFileVersion.FileMajorPart < syncFileVersion.Major || pTempFileVersion.FileMinorPart < syncFileVersion.Minor 
-                                                        ||
-                                                    pTempFileVersion.FileBuildPart < syncFileVersion.Build || pTempFileVersion.FilePrivatePart < syncFileVersion.Revision);
+                                    updateFile = new Version(pTempFileVersion.FileMajorPart, pTempFileVersion.FileMinorPart, pTempFileVersion.FileBuildPart, pTempFileVersion.FilePrivatePart)
+                                                    < new Version(syncFileVersion.Major, syncFileVersion.Minor, syncFileVersion.Build, syncFileVersion.Revision);
                                 }
                                 else
                                 {

@@ -2,8 +2,9 @@
  * Stand-in for the sync web service (.asmx) that SyncUpdate (010) and the application update
  * library (012) call, which can't be had: a SOAP 1.1 server on 127.0.0.1 serving the files of one
  * folder to one account. It answers the operations those two clients call, in either client's XML
- * namespace: Login checks the account and issues a token; every other call needs that token in the
- * AuthenticationToken header. GetBinaryFileList lists the folder's files (FullPath
+ * namespace: Login checks the account and issues a token; every other call but Log and Disconnect
+ * (which SyncUpdate also sends after a failed login) needs that token in the AuthenticationToken
+ * header. GetBinaryFileList lists the folder's files (FullPath
  * "APPDIR>\relative\path", ModifyDate the file's UTC write time); GetBinaryFileVersions gives each
  * assembly's file version (0.0.0.0 for other files); BeginFileDownload answers ReadLock and the
  * number of 4096-byte chunks; FileDownloadWithChk sends one chunk and the sum of its bytes mod 256;
@@ -119,7 +120,7 @@ namespace DORRELIO.Stubs.SyncServer
 				oWriter.WriteAttributeString("xmlns", "xsd", null, "http://www.w3.org/2001/XMLSchema");
 				oWriter.WriteStartElement("Body", SOAPNS);
 				oWriter.WriteStartElement(oBody.LocalName + "Response", szNamespace);
-				if (oBody.LocalName != "Login")
+				if ((oBody.LocalName != "Login") && (oBody.LocalName != "Log") && (oBody.LocalName != "Disconnect"))
 				{
 					if ((oToken == null) || !_tokens.ContainsKey(oToken.InnerText))
 					{
@@ -165,7 +166,10 @@ namespace DORRELIO.Stubs.SyncServer
 					Console.WriteLine("login: " + _userName);
 					break;
 				case "Disconnect":
-					_tokens.Remove(token);
+					if (token != null)
+					{
+						_tokens.Remove(token);
+					}
 					Console.WriteLine("disconnect: successful " + Child(request, "bSyncSuccessful"));
 					break;
 				case "Log":

@@ -436,7 +436,7 @@ namespace DORRELIO.Enterprise.Sync
           }
           catch
           {
-            if (i > TIMESTOTRY)
+            if (i >= TIMESTOTRY - 1)
             {
               throw;
             }
@@ -526,7 +526,7 @@ namespace DORRELIO.Enterprise.Sync
           }
           catch
           {
-            if (i > TIMESTOTRY)
+            if (i >= TIMESTOTRY - 1)
             {
               throw;
             }
@@ -559,7 +559,7 @@ namespace DORRELIO.Enterprise.Sync
             {
               if ((verInfo.Major > 0) || (verInfo.Minor > 0) || (verInfo.Build > 0) || (verInfo.Revision > 0))
               {
-                createNew = ((version.FileMajorPart < verInfo.Major) || (version.FileMinorPart < verInfo.Minor) || (version.FileBuildPart < verInfo.Build) || (version.FilePrivatePart < verInfo.Revision));
+                createNew = (new Version(version.FileMajorPart, version.FileMinorPart, version.FileBuildPart, version.FilePrivatePart) < new Version(verInfo.Major, verInfo.Minor, verInfo.Build, verInfo.Revision));
                 versionCompared = true;
               }
             }
@@ -652,7 +652,7 @@ namespace DORRELIO.Enterprise.Sync
               }
             }
 
-            if (i > TIMESTOTRY)
+            if (i >= TIMESTOTRY - 1)
             {
               throw;
             }
@@ -682,7 +682,6 @@ namespace DORRELIO.Enterprise.Sync
           double dblProgress = 0.0;
           int blockCount = 0;
 
-          myMemoryStream = new MemoryStream();
           blockCount = GetTotalBlocksToTransfer(pendingTransaction);
 
           foreach (object o in pendingTransaction.FileList)
@@ -701,7 +700,7 @@ namespace DORRELIO.Enterprise.Sync
               }
               catch
               {
-                if (tryCount > TIMESTOTRY)
+                if (tryCount >= TIMESTOTRY - 1)
                 {
                   throw;
                 }
@@ -720,6 +719,7 @@ namespace DORRELIO.Enterprise.Sync
 
             if (fileToDownload.IsCompressed)
             {
+              myMemoryStream = new MemoryStream();
               myWriter = new BinaryWriter(myMemoryStream);
             }
             else
@@ -757,7 +757,7 @@ namespace DORRELIO.Enterprise.Sync
                 }
                 catch
                 {
-                  if (tryCount > TIMESTOTRY)
+                  if (tryCount >= TIMESTOTRY - 1)
                   {
                     throw;
                   }
@@ -810,7 +810,7 @@ namespace DORRELIO.Enterprise.Sync
               }
               catch
               {
-                if (tryCount > TIMESTOTRY)
+                if (tryCount >= TIMESTOTRY - 1)
                 {
                   throw;
                 }
@@ -885,7 +885,7 @@ namespace DORRELIO.Enterprise.Sync
             }
             catch
             {
-              if (i > TIMESTOTRY)
+              if (i >= TIMESTOTRY - 1)
               {
                 throw;
               }
@@ -947,6 +947,7 @@ namespace DORRELIO.Enterprise.Sync
         }
         catch (Exception e)
         {
+          m_syncSuccessful = false;
           ChangeStatusText(TextToDisplay.Failure);
           System.Threading.Thread.Sleep(500);
 
@@ -1037,7 +1038,7 @@ namespace DORRELIO.Enterprise.Sync
           }
           catch
           {
-            if (tryCount > TIMESTOTRY)
+            if (tryCount >= TIMESTOTRY - 1)
             {
               throw;
             }
@@ -1084,7 +1085,7 @@ namespace DORRELIO.Enterprise.Sync
             }
             catch
             {
-              if (tryCount > TIMESTOTRY)
+              if (tryCount >= TIMESTOTRY - 1)
               {
                 throw;
               }
@@ -1115,7 +1116,7 @@ namespace DORRELIO.Enterprise.Sync
           }
           catch
           {
-            if (tryCount > TIMESTOTRY)
+            if (tryCount >= TIMESTOTRY - 1)
             {
               throw;
             }
@@ -1212,7 +1213,7 @@ namespace DORRELIO.Enterprise.Sync
             string[] args = c.Split('|');
 
             string strArgument = args[0];
-            string strValue = args[1];
+            string strValue = (args.Length > 1) ? args[1] : null;
 
             switch (strArgument.ToLower())
             {
