@@ -610,7 +610,7 @@ namespace DORRELIO.WelveNia.TM5 {
 			}
 			adr.zip = givenZone;
 			adr.dir = givenDir;
-			adr.suffix = adr.suffix.ToUpper();
+			adr.suffix = givenSuffix.ToUpper();
 			adr.dir = adr.dir.ToUpper();
 			adr.street = adr.street.ToUpper();
 			adr.zip = adr.zip.ToUpper();
