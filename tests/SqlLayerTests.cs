@@ -102,6 +102,17 @@ namespace DORRELIO.Tests
 			MPoint oExpected = oProjection.LatLonToMap(new LLPoint(41.8845, -87.6270));
 			Assert.Equal(oExpected.x, oPoint.x, 6);
 			Assert.Equal(oExpected.y, oPoint.y, 6);
+
+			// Drawn on a clickable view, each point in view is one the viewer can identify.
+			TMView oView = new TMView(oProjection, new System.Drawing.Rectangle(0, 0, 400, 300), oRect.Inflate(1.2));
+			oView.OSOn = true;
+			TMLayerAttributes oAtts = new TMLayerAttributes(System.Drawing.Color.Red);
+			oAtts.clickable = true;
+			using (System.Drawing.Bitmap oBitmap = new System.Drawing.Bitmap(400, 300))
+			using (System.Drawing.Graphics oGraphics = System.Drawing.Graphics.FromImage(oBitmap))
+				_layer.Draw(oGraphics, oView, oAtts);
+			TMEnt oNearest = oView.GetNearestOSEnt(oView.MapToScreen(oExpected), 5);
+			Assert.Equal("Medic 1", _layer.GetParent(oNearest)["Label"]);
 		}
 
 		[Fact]

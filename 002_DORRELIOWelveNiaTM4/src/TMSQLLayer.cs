@@ -692,6 +692,17 @@ public void Draw(Graphics graph, TMView view, TMLayerAttributes atts) {
   	}
 	// Closing the reader frees the shared connection for the next query.
 	reader.Close();
+	// A clickable layer hands its points to the view's object snaps, as TM4Layer does, so the
+	// viewer can identify them.
+	if (view.OSOn && atts.clickable) {
+		TMView.osLayer osl = new TMView.osLayer(this);
+		view.AddOSLayer(osl);
+		foreach (TMEnt e in SelectEnts(view.mapRect)) {
+			sc = view.MapToScreen((MPoint)e.Geometry[0]);
+			osl.add(e.EntNum, (short)sc.x, (short)sc.y);
+		}
+		osl.end();
+	}
 }
 } // class
 

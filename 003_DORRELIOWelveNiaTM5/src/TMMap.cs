@@ -1151,6 +1151,7 @@ namespace DORRELIO.WelveNia.TM5
                     }
                     att = new TMLayerAttributes(Color.Red);
                     att.name = terms[0];
+                    att.clickable = true;
                     // Database layers get fixed label formats built from Label and Description
                     // fields.
                     att.shortLabelFormat = "[Label]";

@@ -4,7 +4,7 @@
  * Point" menu item runs PickMPoint through DoProcess and shows the point picked, and --icons FILE
  * adds a CadLayer of icons, one line each as "id|description|icon|colour|location" (location:
  * "latitude longitude", an address, or two streets as "STREET / STREET"), removes those listed as
- * "-id", and zooms to the last one added. The icons are read from the icons folder beside FILE.
+ * "-id", and zooms to the last one added. The icons are read from the folder of FILE.
  * Usage: TM5ViewerExample.exe MAP.tma [--icons FILE]
  */
 using System;
@@ -59,7 +59,7 @@ namespace TM5ViewerExample
 
 		void AddIcons(object sender, EventArgs e)
 		{
-			_units = new CadLayer(_viewer, "Units", Path.Combine(Path.GetDirectoryName(Path.GetFullPath(_icons)), "icons"), true);
+			_units = new CadLayer(_viewer, "Units", Path.GetDirectoryName(Path.GetFullPath(_icons)), true);
 			System.Collections.Generic.List<string> oShown = new System.Collections.Generic.List<string>();
 			foreach (string szLine in File.ReadAllLines(_icons))
 			{
