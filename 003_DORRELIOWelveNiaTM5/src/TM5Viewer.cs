@@ -105,6 +105,9 @@ namespace DORRELIO.WelveNia.TM5
 		public TM5Viewer()
 		{
 			InitializeComponent();
+			// Mono's toolbar keeps the focus once clicked (the Windows one never takes it), so the
+			// keys it gets are the viewer's.
+			m_toolBar.KeyDown += new KeyEventHandler(this.TM5Viewer_KeyDown);
 			m_toolTip = new ToolTip(this.components);
 			lookupHistory = new LookupHistoryManager(this);
 		}
@@ -257,6 +260,8 @@ namespace DORRELIO.WelveNia.TM5
 			// 
 			// m_messageLine
 			// 
+			// Mono's StatusBar takes the viewer's black BackColor and draws black text on it.
+			this.m_messageLine.BackColor = System.Drawing.SystemColors.Control;
 			this.m_messageLine.Location = new System.Drawing.Point(0, 282);
 			this.m_messageLine.Name = "m_messageLine";
 			this.m_messageLine.Panels.AddRange(new System.Windows.Forms.StatusBarPanel[] {
@@ -750,6 +755,9 @@ namespace DORRELIO.WelveNia.TM5
 		/// </summary>
 		private void m_toolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
+			// Mono raises ButtonClick while the toolbar still holds the mouse capture, which would
+			// keep the mouse from the tool started here.
+			m_toolBar.Capture = false;
 			if (e.Button.Text == "ZoomIn") 
 			{				
 				PickSRect rv = new PickSRect(this, tmCursors.ZoomIn);

@@ -1,10 +1,11 @@
 /*
  * Example for the TM5 map viewer (003 DORRELIO.WelveNia.TM5): a Form that hosts a TM5Viewer and
- * opens the .tma named on its command line. It makes the calls that only a host makes: its "Pick
- * Point" menu item runs PickMPoint through DoProcess and shows the point picked, and --icons FILE
- * adds a CadLayer of icons, one line each as "id|description|icon|colour|location" (location:
- * "latitude longitude", an address, or two streets as "STREET / STREET"), removes those listed as
- * "-id", and zooms to the last one added. The icons are read from the icons folder beside FILE.
+ * opens the .tma named on its command line, with the viewer's menu merged into its own. It makes
+ * the calls that only a host makes: its "Pick Point" menu item runs PickMPoint through DoProcess and
+ * shows the point picked, and --icons FILE adds a CadLayer of icons, one line each as
+ * "id|description|icon|colour|location" (location: "latitude longitude", an address, or two streets
+ * as "STREET / STREET"), removes those listed as "-id", and zooms to the last one added. The icons
+ * are read from the icons folder beside FILE.
  * Usage: TM5ViewerExample.exe MAP.tma [--icons FILE]
  */
 using System;
@@ -33,6 +34,8 @@ namespace TM5ViewerExample
 			ClientSize = new Size(800, 600);
 			MenuItem oPick = new MenuItem("Pick Point", new EventHandler(PickPoint));
 			Menu = new MainMenu(new MenuItem[] { new MenuItem("Map", new MenuItem[] { oPick }) });
+			// The viewer's own menu (File, Lookup, View, Setup) joins the form's.
+			Menu.MergeMenu(_viewer.Menu);
 			// The viewer has a view once its map is open; it then follows the form's size.
 			_viewer.Map = new TMMap();
 			_viewer.Open(_map);
