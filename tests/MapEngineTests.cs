@@ -105,6 +105,20 @@ namespace DORRELIO.Tests
 			ShpLayer oCopy = new ShpLayer(szCopy);
 			Assert.Equal(oBefore, Contents(oCopy));
 			Assert.True(oRivers.Projection.Equals(oCopy.Projection));
+
+			// As TML (through a TM4Layer, as the example writes it), every part keeps its length;
+			// long steps are split into shorter ones.
+			string szTml = Path.Combine(_folder, "rivers.TML");
+			new TMLWriter().WriteToFile(new TM4Layer(oRivers), szTml);
+			TM4Layer oTml = new TM4Layer(szTml);
+			TMFtrSet oFtrs = oTml.SelectAllFtrs();
+			for (int i = 0; i < oFtrs.Count; i++)
+			{
+				TMEnt oBefore1 = (TMEnt)oRivers.SelectEnts((TMFtr)oRivers.SelectAllFtrs()[i])[0];
+				TMEnt oAfter = (TMEnt)oTml.SelectEnts((TMFtr)oFtrs[i])[0];
+				Assert.Equal(oBefore1.Geometry.Length, oAfter.Geometry.Length);
+				Assert.Equal(oBefore1.GetLength(), oAfter.GetLength(), 0);
+			}
 		}
 
 		[Fact]

@@ -776,7 +776,9 @@ namespace DORRELIO.WelveNia.TM4 {
 									pl[j].x=(short)reader.ReadInt16();
 									pl[j].y=(short)-reader.ReadInt16();
 								}
-								if(pcnt>1) {
+								// A part of one step (two points) is a line too; only a part with no
+								// steps is dropped.
+								if(pcnt>0) {
 									er.geom[i*2]=bpt;
 									er.geom[i*2+1]=pl;
 								} else {

@@ -66,8 +66,9 @@ namespace MapEngineExample
 			Console.WriteLine("Index search \"{0}\" by {1}: position {2}, {3}", szPrefix, oLayer.GetFieldDef(1).Name, iFound,
 				iFound < 0 ? "none" : Describe((TMFtr)oSorted[iFound]));
 
+			// A shapefile's entities are copied into a TM4Layer, whose records the TML writer takes.
 			string szTml = Path.Combine(szOutput, szName + ".TML");
-			new TMLWriter().WriteToFile(oLayer, szTml);
+			new TMLWriter().WriteToFile(oLayer is ShpLayer ? new TM4Layer(oLayer) : oLayer, szTml);
 			Console.WriteLine("Wrote " + szTml);
 			using (BinaryReader oReader = new BinaryReader(File.OpenRead(szTml)))
 			{
@@ -147,6 +148,8 @@ namespace MapEngineExample
 
 		static string Describe(TMEnt oEnt, TMProjection oProjection)
 		{
+			if (oEnt.Geometry == null)
+				return oEnt.EntType + " with no geometry";
 			switch (oEnt.EntType)
 			{
 				case EntTypes.Polyline:
