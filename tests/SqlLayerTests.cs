@@ -103,7 +103,9 @@ namespace DORRELIO.Tests
 			Assert.Equal(oExpected.x, oPoint.x, 6);
 			Assert.Equal(oExpected.y, oPoint.y, 6);
 
-			// Drawn on a clickable view, each point in view is one the viewer can identify.
+			// Drawn on a clickable view, each point in view is one the viewer can identify; a row
+			// without a position is skipped.
+			Execute("INSERT INTO [" + Table + "] (FtrID, Label) VALUES (@p0, @p1)", 9, "No position");
 			TMView oView = new TMView(oProjection, new System.Drawing.Rectangle(0, 0, 400, 300), oRect.Inflate(1.2));
 			oView.OSOn = true;
 			TMLayerAttributes oAtts = new TMLayerAttributes(System.Drawing.Color.Red);

@@ -692,15 +692,27 @@ public void Draw(Graphics graph, TMView view, TMLayerAttributes atts) {
   	}
 	// Closing the reader frees the shared connection for the next query.
 	reader.Close();
-	// A clickable layer hands its points to the view's object snaps, as TM4Layer does, so the
-	// viewer can identify them.
+	// A clickable layer hands its points in view to the view's object snaps, as TM4Layer does, so
+	// the viewer can identify them. Rows are skipped as above.
 	if (view.OSOn && atts.clickable) {
 		TMView.osLayer osl = new TMView.osLayer(this);
 		view.AddOSLayer(osl);
-		foreach (TMEnt e in SelectEnts(view.mapRect)) {
-			sc = view.MapToScreen((MPoint)e.Geometry[0]);
-			osl.add(e.EntNum, (short)sc.x, (short)sc.y);
+		reader = new SqlCommand("SELECT FtrID,Latitude,Longitude FROM [" + m_tableName + "]", m_sql).ExecuteReader();
+		while (reader.Read()) {
+			if (reader.IsDBNull(1) || reader.IsDBNull(2)) {
+				continue;
+			}
+			c = new LLPoint(reader.GetDouble(1), reader.GetDouble(2));
+			if (c.lat == 0.0 && c.lon == 0.0) {
+				continue;
+			}
+			mc = m_projection.LatLonToMap(c);
+			if (view.mapRect.Contains(mc)) {
+				sc = view.MapToScreen(mc);
+				osl.add(reader.GetInt32(0), (short)sc.x, (short)sc.y);
+			}
 		}
+		reader.Close();
 		osl.end();
 	}
 }

@@ -545,8 +545,8 @@ namespace DORRELIO.WelveNia.TM5
 		private void TM5Viewer_Resize(object sender, System.EventArgs e)
 		{
 			// A zero width skips the resize, so the view keeps its last screen rectangle until the
-			// control has a real size again.
-			if (Width > 0) 
+			// control has a real size again; before a map is open there is no view to resize.
+			if (Width > 0 && View != null) 
 			{
 				View.scrRect = getClientRect();
 				Invalidate();
@@ -980,7 +980,7 @@ namespace DORRELIO.WelveNia.TM5
 		{
 			OFD.AddExtension = true;
 			OFD.CheckFileExists = true;
-			OFD.Filter = "Map Files (*.TMA)|*.TMA";
+			OFD.Filter = "Map Files (*.TMA)|*.TMA;*.tma";
 			// Reads MapDirectory from the map, so Map must be assigned before the dialog is shown.
 			OFD.InitialDirectory = m_map.MapDirectory;
 			OFD.Multiselect = false;

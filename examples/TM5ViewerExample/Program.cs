@@ -36,11 +36,11 @@ namespace TM5ViewerExample
 			Menu = new MainMenu(new MenuItem[] { new MenuItem("Map", new MenuItem[] { oPick }) });
 			// The viewer's own menu (File, Lookup, View, Setup) joins the form's.
 			Menu.MergeMenu(_viewer.Menu);
-			// The viewer has a view once its map is open; it then follows the form's size.
-			_viewer.Map = new TMMap();
-			_viewer.Open(_map);
+			// The viewer fills the form before its map is opened, so the first view has the form's size.
 			_viewer.Dock = DockStyle.Fill;
 			Controls.Add(_viewer);
+			_viewer.Map = new TMMap();
+			_viewer.Open(_map);
 			if (_icons != null)
 				Load += new EventHandler(AddIcons);
 		}
@@ -56,7 +56,8 @@ namespace TM5ViewerExample
 			}
 			LLPoint oLatLon = _viewer.Map.Projection.MapToLatLon(oPick.MPt);
 			string szPoint = string.Format("Map {0:F2}, {1:F2}; latitude {2:F6}, longitude {3:F6}", oPick.MPt.x, oPick.MPt.y, oLatLon.lat, oLatLon.lon);
-			_viewer.Mes1(szPoint);
+			// The status panel is too narrow for the whole line: it shows the latitude and longitude.
+			_viewer.Mes1(string.Format("{0:F6}, {1:F6}", oLatLon.lat, oLatLon.lon));
 			Console.WriteLine("Picked " + szPoint);
 		}
 
