@@ -166,7 +166,7 @@ namespace DORRELIO.Tests
 		{
 			TMProjection[] oProjections = {
 				TMProjection.FromSRS("EPSG:26971"),				// Illinois East, transverse Mercator
-				TMProjection.FromName("1201 IL_E Nad 27", "feet"),
+				TMProjection.FromName("3901", "feet"),			// South Carolina North, NAD27
 				TMProjection.FromSRS("EPSG:32133"),				// South Carolina, Lambert
 				TMProjection.FromSRS("EPSG:26916") };			// UTM zone 16
 			foreach (TMProjection oProjection in oProjections)
@@ -190,6 +190,7 @@ namespace DORRELIO.Tests
 			Assert.Equal(Datums.NAD27, oProjections[1].Datum);
 			Assert.Equal(ProjectionTypes.Lamberts, oProjections[2].ProjectionType);
 			Assert.Equal(ProjectionTypes.LatLon, TMProjection.FromPrjString(TMProjection.DefaultProjection().ToPrjString()).ProjectionType);
+			Assert.Equal(ProjectionTypes.Unknown, TMProjection.FromPrjString("PROJCS[\"Albers\",PROJECTION[\"Albers_Conic_Equal_Area\"],UNIT[\"metre\",1]]").ProjectionType);
 			Assert.Throws<Exception>(() => TMProjection.FromSRS("EPSG:99999"));
 		}
 

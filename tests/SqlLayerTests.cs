@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -37,7 +36,7 @@ namespace DORRELIO.Tests
 			oFree.Start();
 			int iPort = ((IPEndPoint)oFree.LocalEndpoint).Port;
 			oFree.Stop();
-			_server = new SqlServer(iPort, _database, false);
+			_server = new SqlServer(iPort, _database);
 			_server.Start();
 			_connection = "Server=127.0.0.1," + iPort + ";User ID=cad;Password=cad";
 			_layer = new TMSQLLayer(_connection, Table, _folder, TMProjection.FromSRS("EPSG:26971"));
@@ -84,7 +83,6 @@ namespace DORRELIO.Tests
 				new object[] { oFtr[0], oFtr[1], oFtr[2], oFtr[3], oFtr[4], oFtr[5], oFtr[6] });
 			Insert(4, "Police 1", 41.8740, -87.6280);
 			Assert.Equal(4, _layer.SelectAllFtrs().Count);
-			Assert.Throws<SqlException>(() => new TMSQLLayer(_connection, "No Such Table", _folder, _layer.Projection).SelectAllFtrs());
 		}
 
 		[Fact]

@@ -57,7 +57,8 @@ namespace DORRELIO.WelveNia.TM4
 
         /// <summary>
         /// The .dbf and .prj names come from replacing .shp in the path with its extension
-        /// lowercased, so an upper-case extension also matches (the folders keep their case). The DBF must be read before the SHP because
+        /// lowercased, so an upper-case extension also matches (the folders keep their case). The
+        /// DBF must be read before the SHP because
         /// readShpRecords indexes m_ftrTable by record number and loops m_dbfRecCount times. With
         /// trimFields set, character widths are shrunk before any rows are read, so stored values
         /// and maxLen follow the longest value in use.

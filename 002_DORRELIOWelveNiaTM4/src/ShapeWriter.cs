@@ -511,7 +511,7 @@ namespace DORRELIO.WelveNia.TM4
 
 
 		/// <summary>
-		/// Writes one point record for the feature from its first ZeroRegion entity; further
+		/// Writes one point record for the feature from its first Symbol entity; further
 		/// entities of that type are not written. The record is 10 words: the shape type plus two
 		/// doubles. Returns false, with nothing written, when there is no such entity or its
 		/// geometry is null.
@@ -613,7 +613,7 @@ namespace DORRELIO.WelveNia.TM4
 
 
 		/// <summary>
-		/// Gathers the point of every ZeroRegion entity with non-empty geometry into one multipoint
+		/// Gathers the point of every Symbol entity with non-empty geometry into one multipoint
 		/// record, growing the bounding box with each point. The content is 40 bytes of type, box
 		/// and count plus 16 per point, so 3 points give 44 words. With no usable point there is no
 		/// record and no row.

@@ -609,8 +609,8 @@ namespace DORRELIO.WelveNia.TM4
 		}
 
 		/// <summary>
-		/// Encodes a map entity into record e by type: Text as 'K' (passed through), Rect as 'I',
-		/// Symbol as 'S', Label as 'C', PolyArea as 'P' and PolyLine as 'G'. Returns false and
+		/// Encodes a map entity into record e by type: Link as 'K' (passed through), Image as 'I',
+		/// Symbol as 'S', Label as 'C', Area as 'P' and Polyline as 'G'. Returns false and
 		/// leaves e untouched when the geometry is missing, too short or of another type.
 		/// </summary>
 		internal virtual bool transferGeometry(TMEnt E, ERecord e)
@@ -874,7 +874,7 @@ namespace DORRELIO.WelveNia.TM4
 			busyDrawing=true;
 
 			// dist is the view's map height in survey miles, compared with the label range when
-			// visibility is WithinRange.
+			// visibility is VisibleAt.
 			dist=Distance.MetersToSurveyMiles(m_projection.GetDistance(view.mapRect.topLeft,view.mapRect.bottomLeft));
 	
 			// Figure out if we're in automatic label mode and if so whether
@@ -1625,7 +1625,7 @@ namespace DORRELIO.WelveNia.TM4
 		}
 
 		/// <summary>
-		/// Ungrounded layers use 5,000,000 LU per map unit, so x = 0.5 becomes 2500000. Grounded
+		/// LatLon layers use 5,000,000 LU per map unit, so x = 0.5 becomes 2500000. Other
 		/// layers multiply by the unit's fraction of a meter and the fixed factor. The int cast
 		/// truncates toward zero in both cases.
 		/// </summary>

@@ -246,8 +246,8 @@ namespace DORRELIO.WelveNia.TM5
           att.clickable = false;
         }
         colorCode = rdr.ReadInt32();
-        // Stored codes 2 and 3 map to Never and OnlyAuto; every other value, including 0 and 1,
-        // falls back to Default.
+        // Stored codes 2 and 3 map to Off and VisibleAt; every other value, including 0 and 1,
+        // falls back to On.
         switch (colorCode)
         {
           case 2:
@@ -348,7 +348,7 @@ namespace DORRELIO.WelveNia.TM5
     public void Draw(Graphics graph, TMView view, bool quickDraw)
     {
       // The map distance from the view's top-left to its bottom-left corner, that is its height,
-      // is converted to miles and compared with each OnlyAuto layer's display range.
+      // is converted to miles and compared with each VisibleAt layer's display range.
       double miles = Distance.MetersToSurveyMiles(m_header.projection.GetDistance(view.mapRect.topLeft, view.mapRect.bottomLeft));
       for (int e = 0; e < Layers.Count; e++)
       {
@@ -357,7 +357,7 @@ namespace DORRELIO.WelveNia.TM5
           TMLayerAttributes att = Attributes[e];
           if (att.visibility != Visibilities.Off)
           {
-            // Default layers always draw; OnlyAuto layers draw only when the view height lies
+            // On layers always draw; VisibleAt layers draw only when the view height lies
             // within their inclusive range. Worked example: a 3 mile view draws a layer set for
             // 2.5 to 10 but not one set for 0 to 2.
             if (att.visibility != Visibilities.VisibleAt || (miles <= att.maxDispRange && miles >= att.minDispRange))
@@ -982,8 +982,8 @@ namespace DORRELIO.WelveNia.TM5
                 colorCode = rdr.ReadInt32();     //max disp size - in tenths of miles
                 att.maxDispRange = colorCode / 10.0f;
                 colorCode = rdr.ReadInt32();
-                // Label visibility uses the same code mapping as layer visibility: 2 is Never, 3
-                // is OnlyAuto, anything else is Default.
+                // Label visibility uses the same code mapping as layer visibility: 2 is Off, 3
+                // is VisibleAt, anything else is On.
                 switch (colorCode)
                 {
                     case 2:

@@ -430,13 +430,13 @@ public class TMEnt : IDrawable, ICloneable {
 		}
 	}
 
-	///<summary>
-	///Returns the extents of the entity.
-	///</summary>
 	public bool Overlaps (MRect rect) {
 		return Geometry != null && GetExtents ().Overlaps (rect);
 	}
 
+	///<summary>
+	///Returns the extents of the entity.
+	///</summary>
 	public MRect GetExtents () {
 		// Starts from a default rectangle and lets ExtExtents grow it.
 		MRect r = new MRect ();

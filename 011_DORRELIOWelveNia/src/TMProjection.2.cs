@@ -30,21 +30,15 @@ namespace DORRELIO.WelveNia
 			}
 		}
 
-		private const double feet500k = 152400.3048;	// 500,000 US survey feet in meters
 		private const double feet2m = 609601.2192;		// 2,000,000 US survey feet in meters
 
 		private static readonly zone[] zones = new zone[]
 		{
 			new zone("1201", Datums.NAD83, ProjectionTypes.TransMerc, 36 + 40/60.0, -(88 + 20/60.0), 0.999975, 0, 0, 300000, 0),
-			new zone("1201", Datums.NAD27, ProjectionTypes.TransMerc, 36 + 40/60.0, -(88 + 20/60.0), 0.999975, 0, 0, feet500k, 0),
 			new zone("1202", Datums.NAD83, ProjectionTypes.TransMerc, 36 + 40/60.0, -(90 + 10/60.0), 0.999941177, 0, 0, 700000, 0),
-			new zone("1202", Datums.NAD27, ProjectionTypes.TransMerc, 36 + 40/60.0, -(90 + 10/60.0), 0.999941177, 0, 0, feet500k, 0),
 			new zone("1301", Datums.NAD83, ProjectionTypes.TransMerc, 37.5, -(85 + 40/60.0), 0.999966667, 0, 0, 100000, 250000),
-			new zone("1301", Datums.NAD27, ProjectionTypes.TransMerc, 37.5, -(85 + 40/60.0), 0.999966667, 0, 0, feet500k, 0),
 			new zone("1302", Datums.NAD83, ProjectionTypes.TransMerc, 37.5, -(87 + 5/60.0), 0.999966667, 0, 0, 900000, 250000),
-			new zone("1302", Datums.NAD27, ProjectionTypes.TransMerc, 37.5, -(87 + 5/60.0), 0.999966667, 0, 0, feet500k, 0),
 			new zone("2900", Datums.NAD83, ProjectionTypes.TransMerc, 38 + 50/60.0, -74.5, 0.9999, 0, 0, 150000, 0),
-			new zone("2900", Datums.NAD27, ProjectionTypes.TransMerc, 38 + 50/60.0, -(74 + 40/60.0), 0.999975, 0, 0, feet2m, 0),
 			// South Carolina is one zone on NAD83 and two (north, south) on NAD27 only.
 			new zone("3900", Datums.NAD83, ProjectionTypes.Lamberts, 31 + 50/60.0, -81, 1, 34 + 50/60.0, 32.5, 609600, 0),
 			new zone("3901", Datums.NAD27, ProjectionTypes.Lamberts, 33, -81, 1, 33 + 46/60.0, 34 + 58/60.0, feet2m, 0),
@@ -99,7 +93,8 @@ namespace DORRELIO.WelveNia
 		/// <summary>
 		/// Reads the projection-file text that ToPrjString writes (and .prj files in that form):
 		/// a GEOGCS alone is lat/lon; a PROJCS names the projection, its parameters in degrees and
-		/// map units, and the unit. The 1927 datum names select NAD27.
+		/// map units, and the unit. The 1927 datum names select NAD27. A projection other than
+		/// transverse Mercator and Lambert is not known: it gives UnknownProjection.
 		/// </summary>
 		public static TMProjection FromPrjString(string prj)
 		{
@@ -123,8 +118,12 @@ namespace DORRELIO.WelveNia
 				string[] values = parseBracketedText(item.Substring(open + 1, item.Length - open - 2));
 				string name = values[0].Trim('"').ToLower();
 				double value = values.Length > 1 ? Tools.atof(values[1]) : 0;
-				if (key == "PROJECTION")
-					projection.ProjectionType = name.StartsWith("lambert") ? ProjectionTypes.Lamberts : ProjectionTypes.TransMerc;
+				if (key == "PROJECTION" && name.StartsWith("lambert"))
+					projection.ProjectionType = ProjectionTypes.Lamberts;
+				else if (key == "PROJECTION" && name == "transverse_mercator")
+					projection.ProjectionType = ProjectionTypes.TransMerc;
+				else if (key == "PROJECTION")
+					return UnknownProjection();
 				else if (key == "UNIT")
 					projection.Units = new TMUnits(name == "foot_us" ? TMUnits.Feet.Name : name == "foot" ? "InternationalFeet" : name == "meter" ? "meters" : values[0].Trim('"'), value);
 				else if (key != "PARAMETER")

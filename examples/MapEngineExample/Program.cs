@@ -58,13 +58,16 @@ namespace MapEngineExample
 			double dDistance = oProjection.GetDistance(oExtents.bottomLeft, oExtents.topRight);
 			TMEntSet oClosest = oLayer.SelectClosestEnts(oExtents.centroid, ref dDistance, false);
 			PrintFeatures(string.Format("Nearest to the centre ({0:F1} m)", dDistance), oLayer.SelectFtrs(oClosest));
+			// The index is sorted by the second field, or by the only one. Find matches the start of
+			// each feature's second field, so a layer with one field is sorted but not searched.
+			int iKey = oLayer.FieldCount > 1 ? 1 : 0;
 			TMFtrSet oSorted = oLayer.SelectAllFtrs();
-			oSorted.SortBy(oLayer.GetFieldDef(1).Name);
-			string szFirst = Convert.ToString(((TMFtr)oSorted[oSorted.Count - 1])[1]);
+			oSorted.SortBy(oLayer.GetFieldDef(iKey).Name);
+			string szFirst = Convert.ToString(((TMFtr)oSorted[oSorted.Count - 1])[iKey]);
 			string szPrefix = szFirst.Substring(0, Math.Min(3, szFirst.Length));
-			int iFound = oSorted.Find(szPrefix);
-			Console.WriteLine("Index search \"{0}\" by {1}: position {2}, {3}", szPrefix, oLayer.GetFieldDef(1).Name, iFound,
-				iFound < 0 ? "none" : Describe((TMFtr)oSorted[iFound]));
+			int iFound = iKey > 0 ? oSorted.Find(szPrefix) : -1;
+			Console.WriteLine("Index search \"{0}\" by {1}: position {2}, {3}", szPrefix, oLayer.GetFieldDef(iKey).Name, iFound,
+				iKey == 0 ? "not searched (Find reads a second field)" : iFound < 0 ? "none" : Describe((TMFtr)oSorted[iFound]));
 
 			// A shapefile's entities are copied into a TM4Layer, whose records the TML writer takes.
 			string szTml = Path.Combine(szOutput, szName + ".TML");

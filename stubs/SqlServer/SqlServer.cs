@@ -16,10 +16,10 @@
  * unless its column is declared COLLATE NOCASE (as points.sql does), and its LIKE knows no [ ]
  * character sets.
  *
- *   mono SqlServer.exe --port 14330 --database points.db [--trace]
+ *   mono SqlServer.exe --port 14330 --database points.db
  *
  * Connection string: Server=127.0.0.1,14330;User ID=any;Password=any (Server=127.0.0.1 alone for
- * port 1433). --trace writes every packet received and sent to stderr in hex. Ctrl+C ends it.
+ * port 1433). Ctrl+C ends it.
  */
 using System;
 using System.Collections.Generic;
@@ -52,13 +52,11 @@ namespace DORRELIO.Stubs.SqlServer
 
 		private TcpListener _listener;
 		private string _database;
-		private bool _trace;
 		private List<TcpClient> _clients = new List<TcpClient>();
 
-		public SqlServer(int port, string database, bool trace)
+		public SqlServer(int port, string database)
 		{
 			_database = Path.GetFullPath(database);
-			_trace = trace;
 			_listener = new TcpListener(IPAddress.Loopback, port);
 		}
 
@@ -180,7 +178,6 @@ namespace DORRELIO.Stubs.SqlServer
 				byte[] abBody = new byte[((abHeader[2] << 8) | abHeader[3]) - 8];
 				if (!ReadFully(stream, abBody))
 					return null;
-				Trace("in ", abHeader, abBody);
 				oMessage.Write(abBody, 0, abBody.Length);
 				if ((abHeader[1] & 0x01) != 0)
 					return oMessage.ToArray();
@@ -214,28 +211,12 @@ namespace DORRELIO.Stubs.SqlServer
 				byte[] abHeader = { REPLY, (byte)(bLast ? 1 : 0), (byte)((iLength + 8) >> 8), (byte)(iLength + 8), 0, 0x33, bPacket++, 0 };
 				byte[] abBody = new byte[iLength];
 				Array.Copy(message, iOffset, abBody, 0, iLength);
-				Trace("out", abHeader, abBody);
 				stream.Write(abHeader, 0, 8);
 				stream.Write(abBody, 0, iLength);
 				iOffset += iLength;
 			}
 			while (iOffset < message.Length);
 			stream.Flush();
-		}
-
-		private void Trace(string direction, byte[] header, byte[] body)
-		{
-			if (!_trace)
-				return;
-			StringBuilder oText = new StringBuilder(direction + " " + BitConverter.ToString(header).Replace('-', ' ') + " |");
-			for (int i = 0; i < body.Length; i++)
-			{
-				if (i % 32 == 0)
-					oText.Append("\n   ");
-				oText.Append(' ').Append(body[i].ToString("X2"));
-			}
-			lock (this)
-				Console.Error.WriteLine(oText);
 		}
 		#endregion
 
@@ -541,22 +522,20 @@ namespace DORRELIO.Stubs.SqlServer
 		{
 			int iPort = 0;
 			string szDatabase = null;
-			bool bTrace = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
 				{
 					case "--port": iPort = int.Parse(args[++i]); break;
 					case "--database": szDatabase = args[++i]; break;
-					case "--trace": bTrace = true; break;
 				}
 			}
 			if ((iPort == 0) || (szDatabase == null) || !File.Exists(szDatabase))
 			{
-				Console.Error.WriteLine("usage: mono SqlServer.exe --port PORT --database FILE.db [--trace]");
+				Console.Error.WriteLine("usage: mono SqlServer.exe --port PORT --database FILE.db");
 				return 1;
 			}
-			SqlServer oServer = new SqlServer(iPort, szDatabase, bTrace);
+			SqlServer oServer = new SqlServer(iPort, szDatabase);
 			oServer.Start();
 			Console.CancelKeyPress += delegate { oServer.Stop(); };
 			Console.WriteLine("Serving " + oServer._database + " at 127.0.0.1," + iPort);
