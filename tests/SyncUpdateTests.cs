@@ -203,7 +203,8 @@ namespace DORRELIO.Tests
 		/// <summary>
 		/// SyncUpdate.exe itself, in an app folder as Update Application leaves it, started with a
 		/// wrong password: it gives up on the login, logs the failure to the server, tells it the
-		/// run failed and leaves the app folder as it was.
+		/// run failed and leaves the app folder as it was. With no server listening it ends the
+		/// same way, with nothing escaping its update thread.
 		/// </summary>
 		[Fact]
 		public void SyncUpdateWithAWrongPasswordLogsTheFailureAndChangesNothing()
@@ -218,21 +219,12 @@ namespace DORRELIO.Tests
 					File.Copy(szFile, Path.Combine(_app, szName));
 				}
 			}
-			ProcessStartInfo oStart = new ProcessStartInfo(Path.Combine(_app, "SyncUpdate.exe"), "/user|" + UserName + " /pass|wrongwrongwrong! /app|/bin/true /stealth|false /url|" + _url);
-			oStart.UseShellExecute = false;
 			TextWriter oConsole = Console.Out;
 			StringWriter oServerOutput = new StringWriter();
 			Console.SetOut(oServerOutput);
 			try
 			{
-				using (Process oRun = Process.Start(oStart))
-				{
-					if (!oRun.WaitForExit(60000))
-					{
-						oRun.Kill();
-						Assert.Fail("SyncUpdate did not end.");
-					}
-				}
+				RunSyncUpdate("wrongwrongwrong!", _url);
 			}
 			finally
 			{
@@ -242,6 +234,28 @@ namespace DORRELIO.Tests
 			Assert.Contains("Error during SyncUpdate.", File.ReadAllText(Path.Combine(_root, "sync.log")));
 			Assert.Contains("disconnect: successful false", oServerOutput.ToString());
 			Assert.Equal(Data(100, 3), File.ReadAllBytes(Path.Combine(_app, "changed.txt")));
+
+			_server.Stop();
+			RunSyncUpdate(Password, _url);
+			Assert.Equal(Data(100, 3), File.ReadAllBytes(Path.Combine(_app, "changed.txt")));
+		}
+
+		void RunSyncUpdate(string password, string url)
+		{
+			ProcessStartInfo oStart = new ProcessStartInfo(Path.Combine(_app, "SyncUpdate.exe"), "/user|" + UserName + " /pass|" + password + " /app|/bin/true /stealth|false /url|" + url);
+			oStart.UseShellExecute = false;
+			oStart.RedirectStandardError = true;
+			using (Process oRun = Process.Start(oStart))
+			{
+				System.Threading.Tasks.Task<string> oErrors = oRun.StandardError.ReadToEndAsync();
+				if (!oRun.WaitForExit(60000))
+				{
+					oRun.Kill();
+					Assert.Fail("SyncUpdate did not end.");
+				}
+				Assert.DoesNotContain("Unhandled Exception", oErrors.Result);
+				Assert.Equal(0, oRun.ExitCode);
+			}
 		}
 
 		static SyncUpdateTransaction NewTransaction(params string[] targets)

@@ -447,6 +447,10 @@ namespace DORRELIO.Enterprise.Sync
 
         m_sync = null;
       }
+      catch
+      {
+        // The server can't be reached: the run ends without disconnecting.
+      }
       finally
       {
         System.Windows.Forms.Application.Exit();
@@ -951,9 +955,16 @@ namespace DORRELIO.Enterprise.Sync
           ChangeStatusText(TextToDisplay.Failure);
           System.Threading.Thread.Sleep(500);
 
-          if (m_sync != null)
+          try
           {
-            m_sync.Log(-1000, "Error during SyncUpdate.  Error = " + e.Message);
+            if (m_sync != null)
+            {
+              m_sync.Log(-1000, "Error during SyncUpdate.  Error = " + e.Message);
+            }
+          }
+          catch
+          {
+            // The server can't be reached: the failure is not logged there.
           }
         }
       }
