@@ -63,14 +63,6 @@ namespace DORRELIO.Enterprise.Core.CommonTools
 		private const int m_thursday = 4;
 		#endregion constants	
 
-		#region member variables
-		/// <summary>
-		/// Static flag written only by GetWeekNumber, which resets it at the start of each call and
-		/// reads it later in the same call, so its value between calls carries no meaning.
-		/// </summary>
-		private static bool m_isItThursday = false;
-		#endregion member variables	
-
 		#region	constructors
 		public DateTimeFunctions()
 		{}
@@ -247,14 +239,13 @@ namespace DORRELIO.Enterprise.Core.CommonTools
 			// For example, a year starting on Thursday (4) gives 4 days, Thursday to Sunday, and a
 			// year starting on Monday (1) gives 7.
 			int daysInWeek = 8 - firstWeekDayNumber;															// calculate the number of days until the first week end
-			// Must be reset before the test because the field is static and would otherwise keep
-			// the previous call's value.
-			m_isItThursday = false;
+			// Kept local to each call so that concurrent calls cannot see each other's value.
+			bool isItThursday = false;
 			// A year that starts or ends on Thursday is the only case in which a computed week
 			// above 52 is kept as week 53 further down.
 			if (firstWeekDayNumber == m_thursday || lastWeekDayNumber == m_thursday)
 			{
-				m_isItThursday = true;
+				isItThursday = true;
 			}
 
 			// Days before the first Monday give a negative fraction that Math.Ceiling turns into
@@ -270,7 +261,7 @@ namespace DORRELIO.Enterprise.Core.CommonTools
 			// Outside Thursday years, those last days belong to week 1 of the next year. For
 			// example, 31 Dec 2018, a Monday in a year that began on Monday, computes 52 + 1 = 53
 			// and becomes 1.
-			if (i > 52 && !m_isItThursday)
+			if (i > 52 && !isItThursday)
 			{
 				i = 1;
 			}
