@@ -44,6 +44,11 @@ namespace DORRELIO.Enterprise.Core.Configuration
 		/// </summary>
 		private static string m_configFilePath;
 
+		/// <summary>
+		/// Guards setting and reading the configuration file path.
+		/// </summary>
+		private static readonly object m_configFilePathLock = new object();
+
 
 		#region Methods
 		/// <summary>
@@ -87,13 +92,18 @@ namespace DORRELIO.Enterprise.Core.Configuration
 			// are written, not just those of AdapterConfiguration.
 			XmlSerializer serializer = new XmlSerializer(type);
 			FileStream writer = null;
-			SetConfigFilePath(type, configFileExtension);
+			string configFilePath;
+			lock (m_configFilePathLock)
+			{
+				SetConfigFilePath(type, configFileExtension);
+				configFilePath = m_configFilePath;
+			}
 			try
 			{
 				// FileMode.Create replaces an existing file or makes a new one, and FileShare.Read
 				// lets others read it during the write; a missing folder throws
 				// DirectoryNotFoundException.
-				writer = new FileStream(m_configFilePath, FileMode.Create, FileAccess.Write, FileShare.Read);
+				writer = new FileStream(configFilePath, FileMode.Create, FileAccess.Write, FileShare.Read);
 				serializer.Serialize(writer, configuration);
 			}
 			finally
@@ -124,12 +134,17 @@ namespace DORRELIO.Enterprise.Core.Configuration
 		{
 			XmlSerializer deserializer = new XmlSerializer(type);
 			FileStream reader = null;
-			SetConfigFilePath(type, configFileExtension);
+			string configFilePath;
+			lock (m_configFilePathLock)
+			{
+				SetConfigFilePath(type, configFileExtension);
+				configFilePath = m_configFilePath;
+			}
 			try
 			{
 				// FileMode.Open throws FileNotFoundException when no settings file exists yet, and
 				// that exception goes straight to the caller.
-				reader = new FileStream(m_configFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+				reader = new FileStream(configFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
 				// The cast throws InvalidCastException if type does not derive from
 				// AdapterConfiguration; returning from inside try still runs the finally that
 				// closes the stream.
