@@ -17,7 +17,7 @@ namespace DORRELIO.Enterprise.Core.Exceptions
 		/// Constructs this exception instance its action parameter
 		/// specified.
 		/// </summary>
-		public AccessDeniedException() : this("Access denied.")
+		public AccessDeniedException() : this("perform this action")
 		{
 		}
 
