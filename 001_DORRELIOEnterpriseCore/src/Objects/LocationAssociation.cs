@@ -35,11 +35,11 @@ namespace DORRELIO.Enterprise.Core.Objects
         #region Methods
 
         /// <summary>
-        /// This Clear hides the base's virtual Clear instead of overriding it. A call through a
-        /// LocationAssociationBase reference therefore clears only the base fields and leaves the
-        /// levels in place.
+        /// This Clear overrides the base's virtual Clear. A call through a
+        /// LocationAssociationBase reference therefore clears the base fields and replaces the
+        /// levels as well.
         /// </summary>
-        public void Clear()
+        public override void Clear()
         {
             base.Clear();
 
@@ -162,11 +162,11 @@ namespace DORRELIO.Enterprise.Core.Objects
 
                 System.Text.StringBuilder theEntityName = new System.Text.StringBuilder();
 
-                // The state abbreviation is added only when the state's Code is not null and its
-                // Abbreviation is not empty. The region is added only after the state, and the
+                // The state abbreviation is added only when the state's Abbreviation is not null
+                // and not empty. The region is added only after the state, and the
                 // county only after the region. For example, OH, Northwest and Lucas give
                 // "OH-Northwest-Lucas", while an empty region name drops the county as well.
-                if (m_state.Code != null && m_state.Abbreviation != string.Empty)
+                if (m_state.Abbreviation != null && m_state.Abbreviation != string.Empty)
                 {
                     theEntityName.Append(m_state.Abbreviation);
                     if (m_stateRegion.Name != null && m_stateRegion.Name != string.Empty)
