@@ -52,10 +52,10 @@ namespace DORRELIO.WelveNia.TM4 {
 					if (c.typ1 == ConditionObjectTypes.FieldIndex && (int)c.obj1 == 0 && c.typ2 == ConditionObjectTypes.Value && c.obj2 is string) {			// field LIKE value
 						string val2 = (string)c.obj2;
 						// A leading % asks for a suffix or inner match that a sorted index cannot
-						// narrow, so that case falls through to a full scan; otherwise every % is
-						// removed, so 'AB%' gives the prefix AB.
+						// narrow, so that case falls through to a full scan; otherwise trailing %
+						// signs are removed, so 'AB%' gives the prefix AB.
 						if (val2 .Length > 0 && val2[0] != '%') {			// want prefix search
-							val = val2.Replace("%", "");	// remove %
+							val = val2.TrimEnd('%');	// remove trailing %
 							return "LIKE";
 						}
 					}
@@ -179,8 +179,8 @@ namespace DORRELIO.WelveNia.TM4 {
 						return false;
 
 					// The left operand's runtime type decides the comparison and the right operand
-					// is converted to it, so a literal parsed as double 5.0 becomes Int32 5
-					// against an Int32 field; a null left value throws here and evaluates false.
+					// is converted to it, except that against an Int32 or Byte value it is left as
+					// is for the double comparison; a null left value throws here and evaluates false.
 					System.Type type = o1.GetType();
 					
 					object o2;
@@ -191,7 +191,8 @@ namespace DORRELIO.WelveNia.TM4 {
 					else
 						return false;
 
-					o2 = Convert.ChangeType(o2, type);
+					if (type != typeof(System.Int32) && type != typeof(System.Byte))
+						o2 = Convert.ChangeType(o2, type);
 
 					// if both fields are strings, do string comparison
 					// otherwise treat them as doubles
@@ -442,7 +443,7 @@ namespace DORRELIO.WelveNia.TM4 {
 						break;
 				}
 				try {
-					obj = Convert.ToDouble(filter.Substring(0, end));
+					obj = Convert.ToDouble(filter.Substring(0, end), System.Globalization.CultureInfo.InvariantCulture);
 				}catch{
 					filter = filter.Substring(end);
 					throw;
@@ -597,11 +598,11 @@ namespace DORRELIO.WelveNia.TM4 {
 								return -2;							// something wrong with parens
 						}
 
-						// AND counts only as a whole word, with no letter or digit on either side,
-						// so names such as BRAND or ANDES do not split the filter.
+						// AND counts only as a whole word, with no letter, digit or underscore on
+						// either side, so names such as BRAND or ANDES do not split the filter.
 						if (parens == 0 && n + 2 < filter.Length && filter.Substring(n, 3) == "AND") {
-							if (n == 0 || !Char.IsLetterOrDigit(filter[n-1])) {
-								if (n+3 >= filter.Length || !Char.IsLetterOrDigit(filter[n+3])) {
+							if (n == 0 || (!Char.IsLetterOrDigit(filter[n-1]) && filter[n-1] != '_')) {
+								if (n+3 >= filter.Length || (!Char.IsLetterOrDigit(filter[n+3]) && filter[n+3] != '_')) {
 									// found AND
 									part1 = filter.Substring(0, n);
 									part2 = filter.Substring(n + 3);
@@ -613,8 +614,8 @@ namespace DORRELIO.WelveNia.TM4 {
 						// The same word test applies to OR, keeping names such as ORDER or COLOR
 						// intact.
 						if (parens == 0 && n + 1 < filter.Length && filter.Substring(n, 2) == "OR") {
-							if (n == 0 || !Char.IsLetterOrDigit(filter[n-1])) {
-								if (n+2 >= filter.Length || !Char.IsLetterOrDigit(filter[n+2])) {
+							if (n == 0 || (!Char.IsLetterOrDigit(filter[n-1]) && filter[n-1] != '_')) {
+								if (n+2 >= filter.Length || (!Char.IsLetterOrDigit(filter[n+2]) && filter[n+2] != '_')) {
 									// found OR
 									part1 = filter.Substring(0, n);
 									part2 = filter.Substring(n + 2);
