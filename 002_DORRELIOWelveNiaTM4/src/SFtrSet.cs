@@ -164,10 +164,14 @@ public MRect GetExtents() {
 	LLPoint ll;
 	MPoint mc;
 	MRect ext = new MRect();
+	try {
 	while (reader.Read()) {
 		i = reader.GetInt32(0);
 		int pos = m_ftrns.IndexOf(i);
 		if (pos >= 0) {
+			if (reader.IsDBNull(1) || reader.IsDBNull(2)) {
+				continue;
+			}
 			ll = new LLPoint(reader.GetDouble(1), reader.GetDouble(2));
 			if (ll.lat != 0.0 || ll.lon != 0.0) {
 				mc = m_db.m_projection.LatLonToMap(ll);
@@ -175,7 +179,10 @@ public MRect GetExtents() {
 			}
 		}
 	}
-	reader.Close();
+	}
+	finally {
+		reader.Close();
+	}
 	return ext;
 }
 
@@ -210,6 +217,9 @@ public ArrayList FtrNums {
  */
 public void ExtExtents(ref MRect rect) {
 	MRect r = GetExtents();
+	if (r.IsEmpty()) {
+		return;
+	}
 	rect.Include(r.bottomLeft);
 	rect.Include(r.topRight);
 }
