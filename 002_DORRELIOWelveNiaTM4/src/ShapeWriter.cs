@@ -89,6 +89,8 @@ namespace DORRELIO.WelveNia.TM4
 			else
 				baseFileName = shpFileName;
 
+			try
+			{
 			createFiles(baseFileName);
 
 
@@ -128,7 +130,11 @@ namespace DORRELIO.WelveNia.TM4
 			// Headers are filled in while the writers are still open; closing first would leave
 			// the placeholder headers in the files.
 			rewriteHeaders(m_layer.GetExtents());
-			closeFiles();
+			}
+			finally
+			{
+				closeFiles();
+			}
 
 			writeProjectionFile(baseFileName);
 			return true;
@@ -327,6 +333,11 @@ namespace DORRELIO.WelveNia.TM4
 							break;
 						case fldTypes.CHARTYPE:
 							dbf.Write('C');
+							if (fieldLength == 0)
+							{
+								// give him a good default length of 16
+								fieldLength = 16;
+							}
 							break;
 						case fldTypes.FLOATTYPE:
 							dbf.Write('N');
@@ -502,7 +513,7 @@ namespace DORRELIO.WelveNia.TM4
 
 			wkt = m_layer.m_projection.ToPrjString();
 
-			StreamWriter wktfile = new StreamWriter(File.OpenWrite(baseFileName + ".prj"));
+			StreamWriter wktfile = new StreamWriter(File.Create(baseFileName + ".prj"));
 			wktfile.WriteLine(wkt);
 			wktfile.Close();
 
@@ -784,6 +795,9 @@ namespace DORRELIO.WelveNia.TM4
 				case TMEnt.TextAlignment.MidRight:
 					dbf.Write('R');
 					break;
+				default:
+					dbf.Write(' ');
+					break;
 			}
 
             if (m_appendXYFields)
@@ -791,8 +805,8 @@ namespace DORRELIO.WelveNia.TM4
                 // The XY columns hold the centroid of the whole feature's extent, not of the
                 // entity being written.
                 MPoint pp = m_F.GetExtents().centroid;
-                dbf.Write(pp.x.ToString("F7").PadLeft(18, ' ').ToCharArray(0, 18));
-                dbf.Write(pp.y.ToString("F7").PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.x.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.y.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
             }
 
 			// Counting the row here is what advances the record number for the next shape.
@@ -810,8 +824,8 @@ namespace DORRELIO.WelveNia.TM4
             if (m_appendXYFields)
             {
                 MPoint pp = m_F.GetExtents().centroid;
-                dbf.Write(pp.x.ToString("F7").PadLeft(18, ' ').ToCharArray(0, 18));
-                dbf.Write(pp.y.ToString("F7").PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.x.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.y.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
             }
 
 			m_nrecs += 1;
@@ -881,7 +895,7 @@ namespace DORRELIO.WelveNia.TM4
                         // "3.1416".
                         strvalue = "F" + decimalPlaces;
 
-                        dbf.Write(dblvalue.ToString(strvalue).PadLeft(fieldLength).ToCharArray(0, fieldLength));
+                        dbf.Write(dblvalue.ToString(strvalue, System.Globalization.CultureInfo.InvariantCulture).PadLeft(fieldLength).ToCharArray(0, fieldLength));
                         break;
                     case fldTypes.DATETYPE:
                         DateTime udt = (DateTime)(m_F[i]);
