@@ -168,6 +168,7 @@ namespace DORRELIO.WelveNia.TM4
 	internal struct LRect
 	{
 		public int left, right, top, bottom;
+		private bool included;
 		public int width { get { return right - left; } }
 		/// <summary>
 		/// y grows upward, so top 10 and bottom 2 give a height of 8.
@@ -219,6 +220,7 @@ namespace DORRELIO.WelveNia.TM4
 			{
 				bottomLeft = P;
 				topRight = P;
+				included = true;
 				return;
 			}//empty
 			// just leave it in place if good	
@@ -264,13 +266,13 @@ namespace DORRELIO.WelveNia.TM4
 		}// Contains
 
 		/// <summary>
-		/// True if left, right, top, and bottom are all zero.
+		/// True if left, right, top, and bottom are all zero and no point has been included.
 		/// </summary>
-		/// <returns>True if left, right, top, and bottom are all zero.</returns>
+		/// <returns>True if left, right, top, and bottom are all zero and no point has been included.</returns>
 		public bool IsEmpty()
 		{
-			// Emptiness means all four sides are zero, which is also the struct's default value.
-			if( left == 0 && right == 0 && top == 0 && bottom == 0 )
+			// Emptiness means all four sides are zero with no point included, which is also the struct's default value.
+			if( !included && left == 0 && right == 0 && top == 0 && bottom == 0 )
 				return true;
 			else
 				return false;
@@ -285,6 +287,7 @@ namespace DORRELIO.WelveNia.TM4
 			top = 0;
 			right = 0;
 			bottom = 0;
+			included = false;
 		}// Clear
 
 	}// LRect struct

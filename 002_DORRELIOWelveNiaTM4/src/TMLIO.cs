@@ -822,7 +822,7 @@ namespace DORRELIO.WelveNia.TM4 {
 							break;
 						case 'I':
 							er.geom=new object[1];
-							LRect lextent;
+							LRect lextent=new LRect();
 							lextent.left=reader.ReadInt32();
 							lextent.top=-reader.ReadInt32();
 							lextent.right=reader.ReadInt32();
