@@ -364,7 +364,7 @@ namespace DORRELIO.WelveNia.TM4
 				for(n=0;n<m_ftrTable.Count;n++)
 				{
 					destFtr=GetFtr(n);
-					if(destFtr==null) continue;
+					if(destFtr==null || ((FRecord)m_ftrTable[n]).deleted) continue;
 					hashTable.Add(new ftrIndexEntry(n,destFtr.GetHashCode()));
 				}
 			}
@@ -933,12 +933,13 @@ namespace DORRELIO.WelveNia.TM4
 			// Swap out the original brush for our own brush
 			
 			Color c=atts.dynAtts.lineColor;
-			// The default pen and brush stay selected for the whole pass and are deleted after the
-			// labels are drawn.
+			// The default pen and brush stay selected for the whole pass; after the labels are drawn
+			// the DC's own pen and brush are selected back and these two are deleted.
 			IntPtr hLinePen=GDI.CreatePen((int)GDI.PenStyles.PS_SOLID,atts.dynAtts.lineWidth,c);			
-			GDI.SelectObject(hdc,hLinePen);
+			IntPtr oldPen=GDI.SelectObject(hdc,hLinePen);
 			IntPtr hBrush = GDI.CreateSolidBrush(atts.dynAtts.fillColor);
-			GDI.SelectObject(hdc,hBrush);
+			IntPtr oldBrush=GDI.SelectObject(hdc,hBrush);
+			try{
 			// make the background color on text transparent 
 			if(atts.textBkColor.A <= 128) GDI.SetBkMode(hdc,GDI.Transparency.TRANSPARENT);
 			else 
@@ -1020,7 +1021,7 @@ namespace DORRELIO.WelveNia.TM4
 										// found in atts.dataDirectory relative to the directory of
 										// the layer file.
 										string dir=System.IO.Path.Combine(
-											System.IO.Path.GetDirectoryName(this.m_fileName),
+											(this.m_fileName==null || this.m_fileName.Length==0) ? "" : System.IO.Path.GetDirectoryName(this.m_fileName),
 											atts.dataDirectory);
 										GDI.drawImage(hdc,System.IO.Path.Combine(dir,fr.fields[0].ToString()),srect,frect);
 									}
@@ -1353,10 +1354,22 @@ namespace DORRELIO.WelveNia.TM4
 						sp,lab.pheight,lab.angle,lab.alignment,atts.fontName,atts.bold);
 					
 			}
+			}
+			finally
+			{
+			if(hFtrPen!=IntPtr.Zero)
+			{
+				GDI.SelectObject(hdc,hLinePen);
+				GDI.DeleteObject(hFtrPen);
+				hFtrPen=IntPtr.Zero;
+			}
+			GDI.SelectObject(hdc,oldPen);
+			GDI.SelectObject(hdc,oldBrush);
 			if(hLinePen!=IntPtr.Zero) GDI.DeleteObject(hLinePen);
 			GDI.DeleteObject(hBrush);
 			graph.ReleaseHdc(hdc);
 			busyDrawing=false;
+			}
 		}
 
 
@@ -1380,6 +1393,11 @@ namespace DORRELIO.WelveNia.TM4
 					continue;
 				}
 				int l=format.IndexOf(']',n);
+				if(l<0)
+				{
+					returnVal+=format[n];
+					continue;
+				}
 				int i=getFieldNum(format.Substring(n+1,l-n-1));
 				if(i>=0)
 				{
