@@ -111,6 +111,8 @@ namespace DORRELIO.WelveNia.TM4
 		{
 			// Gathers the geometry of all entities into one LRect, then converts its two corners
 			// with l2m.
+			if( m_entids.Count == 0 )
+				return;
 			LRect l = new LRect();
 			ERecord e;
 			foreach( entid id in m_entids )
