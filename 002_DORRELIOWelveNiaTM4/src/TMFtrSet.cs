@@ -157,9 +157,9 @@ namespace DORRELIO.WelveNia.TM4
 					// be boxed as that exact type or the unboxing cast throws.
 					if( m_db.m_flds[ fldnum ].returntype == typeof( int ) )
 					{
-						// For ints the difference itself is returned (7 and 3 give 4), so callers
-						// should test only its sign.
-						rslt = (int)xFields[ fldnum ] - (int)yFields[ fldnum ];
+						// For ints the result of CompareTo is returned, so callers should test
+						// only its sign.
+						rslt = ( (int)xFields[ fldnum ] ).CompareTo( (int)yFields[ fldnum ] );
 						if( rslt != 0 )
 							return rslt;
 					}
