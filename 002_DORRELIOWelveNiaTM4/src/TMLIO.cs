@@ -752,7 +752,7 @@ namespace DORRELIO.WelveNia.TM4 {
 							er.geom[1]=pl;
                                        
 							if(entSize>40+pcnt*4)
-								throw new Exception("Corrupt P record");
+								reader.ReadBytes(entSize-40-pcnt*4);
 							break;
 						case 'G':
 							object[] t;
