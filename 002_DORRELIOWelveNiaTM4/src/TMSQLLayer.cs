@@ -169,10 +169,15 @@ public TMFtr GetFtr(int ftrn) {
 		reader.Close();
 		return null;
 	}
-	TMFtr f = readFtr(reader);
+	TMFtr f;
 	// An open reader blocks other commands on the same connection, so it is closed on both paths
 	// before returning.
-	reader.Close();
+	try {
+		f = readFtr(reader);
+	}
+	finally {
+		reader.Close();
+	}
 	return f;
 }
 
@@ -498,6 +503,9 @@ public TMEntSet SelectEnts(MPoint pt, double radius) {
 	SEntSet s = new SEntSet(this);
 	while (reader.Read()) {
 		// Ordinals follow the select list: 0 is FtrID, 1 is Latitude, 2 is Longitude.
+		if (reader.IsDBNull(1) || reader.IsDBNull(2)) {
+			continue;
+		}
 		LLPoint ll = new LLPoint(reader.GetDouble(1), reader.GetDouble(2));
 		if (ll.lat != 0.0 || ll.lon != 0.0) {
 			MPoint mpt = m_projection.LatLonToMap(ll);
@@ -525,6 +533,9 @@ public TMEntSet SelectEnts(MRect filter) {
 	SqlDataReader reader = cmd.ExecuteReader();
 	SEntSet s = new SEntSet(this);
 	while (reader.Read()) {
+		if (reader.IsDBNull(1) || reader.IsDBNull(2)) {
+			continue;
+		}
 		LLPoint ll = new LLPoint(reader.GetDouble(1), reader.GetDouble(2));
 		if (ll.lat != 0.0 || ll.lon != 0.0) {
 			MPoint mpt = m_projection.LatLonToMap(ll);
@@ -589,8 +600,11 @@ public TMProjection Projection {
  * Required by IDrawable
  */
 public void ExtExtents(ref MRect rect) {
-	// Grows the caller's rectangle by both corners of the whole layer's extent.
+	// Grows the caller's rectangle by both corners of the whole layer's extent, if it has one.
 	MRect r = GetExtents();
+	if (r.IsEmpty()) {
+		return;
+	}
 	rect.Include(r.bottomLeft);
 	rect.Include(r.topRight);
 }
@@ -662,33 +676,38 @@ public void Draw(Graphics graph, TMView view, TMLayerAttributes atts) {
 				// Path.Combine ignores m_dataDirectory when the Icon value is already a rooted
 				// path.
 				icon = Path.Combine(m_dataDirectory, icon);
-				icn = Image.FromFile(icon);
-				bm = new System.Drawing.Bitmap(icn);
-				// The top-left pixel's colour is taken as the background and made transparent, so
-				// icons must have background colour at (0,0).
-				tp = bm.GetPixel(0, 0);
-                bm.MakeTransparent(tp);
-				// Centres the icon on the point using integer halves. For example, a 16 by 16 icon
-				// at screen point (100,50) is drawn from (92,42).
-				graph.DrawImageUnscaled(bm, sc.x - icn.Width / 2, sc.y - icn.Height / 2);
-				font = new Font("Aerial", 8);
-				// The label is measured with a 200-pixel wrap width and drawn above the icon, in
-				// the row colour on a black box. For example, at sc.y 50 with a 16-pixel icon and
-				// 13-pixel text, the box runs from y 29 to y 42, where the icon's top edge is.
-				size = graph.MeasureString(label, font, 200, format);
-				graph.FillRectangle(Brushes.Black, sc.x - size.Width / 2, sc.y - size.Height - icn.Height / 2, size.Width, size.Height);
-				graph.DrawString(label, font, new SolidBrush(col), sc.x, sc.y - icn.Height / 2 - size.Height, format);
-				// Skips the fallback, so each row is drawn only one way.
-				continue;
+				using (icn = Image.FromFile(icon))
+				using (bm = new System.Drawing.Bitmap(icn)) {
+					// The top-left pixel's colour is taken as the background and made transparent, so
+					// icons must have background colour at (0,0).
+					tp = bm.GetPixel(0, 0);
+					bm.MakeTransparent(tp);
+					// Centres the icon on the point using integer halves. For example, a 16 by 16 icon
+					// at screen point (100,50) is drawn from (92,42).
+					graph.DrawImageUnscaled(bm, sc.x - icn.Width / 2, sc.y - icn.Height / 2);
+					using (font = new Font("Aerial", 8))
+					using (SolidBrush textBrush = new SolidBrush(col)) {
+						// The label is measured with a 200-pixel wrap width and drawn above the icon, in
+						// the row colour on a black box. For example, at sc.y 50 with a 16-pixel icon and
+						// 13-pixel text, the box runs from y 29 to y 42, where the icon's top edge is.
+						size = graph.MeasureString(label, font, 200, format);
+						graph.FillRectangle(Brushes.Black, sc.x - size.Width / 2, sc.y - size.Height - icn.Height / 2, size.Width, size.Height);
+						graph.DrawString(label, font, textBrush, sc.x, sc.y - icn.Height / 2 - size.Height, format);
+					}
+					// Skips the fallback, so each row is drawn only one way.
+					continue;
+				}
 			}
 		}
 		catch { }
 		// Used when there is no icon or the icon failed: the label is drawn white at 10 point on a
 		// box filled with the row colour, centred both ways on the point.
-		font = new Font("Aerial", 10);
-		size = graph.MeasureString(label, font, 200, format);
-		graph.FillRectangle(new SolidBrush(col), sc.x - size.Width / 2, sc.y - size.Height / 2, size.Width, size.Height);
-		graph.DrawString(label, font, Brushes.White, sc.x, sc.y - size.Height / 2, format);
+		using (font = new Font("Aerial", 10))
+		using (SolidBrush fillBrush = new SolidBrush(col)) {
+			size = graph.MeasureString(label, font, 200, format);
+			graph.FillRectangle(fillBrush, sc.x - size.Width / 2, sc.y - size.Height / 2, size.Width, size.Height);
+			graph.DrawString(label, font, Brushes.White, sc.x, sc.y - size.Height / 2, format);
+		}
   	}
 	// Closing the reader frees the shared connection for the next query.
 	reader.Close();
