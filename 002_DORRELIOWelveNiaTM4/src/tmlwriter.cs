@@ -83,9 +83,15 @@ namespace DORRELIO.WelveNia.TM4
 		{
             m_layer = layer;
             writer = new BinaryWriter(File.Create(fileName));
-            write();
-            writer.BaseStream.Flush();
-            writer.BaseStream.Close() ;
+            try
+            {
+                write();
+                writer.BaseStream.Flush();
+            }
+            finally
+            {
+                writer.BaseStream.Close() ;
+            }
 		}
 
 		/// <summary>
@@ -689,6 +695,7 @@ namespace DORRELIO.WelveNia.TM4
             int position = (int)writer.BaseStream.Position;
             int count;
 			int j;
+			int stored;
             int fInt;
 
 			for (count = 0;count < m_layer.m_ftrTable.Count;count++)
@@ -712,9 +719,11 @@ namespace DORRELIO.WelveNia.TM4
 				writer.Write(getEntOffset(f.firstChild));
 			
 				// the rest of this is field specific
-				for(j = 0; j < m_fldCount; j++)
+				for(j = 0, stored = 0; j < m_layer.m_flds.Length && stored < m_fldCount; j++)
 				{
 					fldLayout fld = m_layer.m_flds[j];
+					if (fld.type != fldTypes.VIRTUALFTRN)
+						stored++;
 					switch(fld.type)
 						{
 							// These types take no bytes in a record, matching the zero length they
