@@ -232,9 +232,11 @@ namespace DORRELIO.WelveNia.TM5
             try
             {
                 string p = Path.Combine(m_iconFolder, icon);
-                Image img = Image.FromFile(p);
-                Bitmap b = new Bitmap(img);
-                return TMSymbol.FromBitmap(b);
+                using (Image img = Image.FromFile(p))
+                {
+                    Bitmap b = new Bitmap(img);
+                    return TMSymbol.FromBitmap(b);
+                }
             }
             catch
             {
