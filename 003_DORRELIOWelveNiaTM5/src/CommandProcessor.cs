@@ -170,7 +170,7 @@ namespace DORRELIO.WelveNia.TM5
                     p = Process.Start(parms[0], parms[1]);
                 }
                 // Blocks the calling thread until the started process ends.
-                if (waitForCompletion)
+                if (waitForCompletion && p != null)
                 {
                     p.WaitForExit();
                 }
