@@ -129,6 +129,7 @@ namespace DORRELIO.WelveNia.TM5
 				{
 					Brush b = new SolidBrush(m_viewer.Map.BackgroundColor);
 					g.FillRectangle(b,v.scrRect.left,v.scrRect.top,v.scrRect.width,v.scrRect.height);
+					b.Dispose();
 					v.OSOn = false;
 					m_viewer.Map.Draw(g,v,true);
 				}
