@@ -1,6 +1,7 @@
 /*
  * Builds and shows a modal dialog for one map feature. ShowFtr stores the feature, its layer and
- * the viewer, then calls setupStdForm, then runs auto-execute links, then opens the dialog.
+ * the viewer, then calls setupStdForm, then runs auto-execute links unless disableAutoLinks is set,
+ * then opens the dialog.
  * setupStdForm stacks command links at the top of ScrollArea, adds one text box per supported
  * field below them, then applies the layer's "[Form]" rule text, which can move fields, add text
  * and links, and change size or colour. Every created item goes into m_formItems. That list is
@@ -116,9 +117,9 @@ namespace DORRELIO.WelveNia.TM5
 		}	
 
 		/// <summary>
-		/// Returns true only when the dialog closes with DialogResult.OK. Auto-execute links run
-		/// before the dialog is shown, after fields are filled, so their placeholders already see
-		/// the field values. F is only read, never reassigned.
+		/// Returns true only when the dialog closes with DialogResult.OK. Auto-execute links, unless
+		/// disableAutoLinks is set, run before the dialog is shown, after fields are filled, so their
+		/// placeholders already see the field values. F is only read, never reassigned.
 		/// </summary>
 		static public bool ShowFtr(ref TMFtr F,bool readOnly, bool disableAutoLinks, TM5Viewer viewer)
 		{
@@ -131,10 +132,11 @@ namespace DORRELIO.WelveNia.TM5
 			layoutForm.setupStdForm(readOnly);
 
 			// Auto execute the autoexec links
-			layoutForm.runAutoExecuteLinks();
+			if(!disableAutoLinks) layoutForm.runAutoExecuteLinks();
 			
 			// Show the Features Form
 			DialogResult dr=layoutForm.ShowDialog((IWin32Window) viewer.FindForm());
+			layoutForm.Dispose();
 			if(dr==DialogResult.OK) {
 				return true; }
 			else
@@ -345,18 +347,18 @@ namespace DORRELIO.WelveNia.TM5
 
 			/// <summary>
 			/// Parses one rule line "type=x,y,w,h,text,style[,cmd,hint]". Only the first character
-			/// of type matters. A line without "=" keeps type " " and is ignored by
-			/// customizeLayout. W, H and B rules instead read "w=value", "h=value" and "b=r,g,b"
-			/// from the first items.
+			/// of type matters, in either case. A line without "=", or starting with it, keeps type
+			/// " " and is ignored by customizeLayout. W, H and B rules instead read "w=value",
+			/// "h=value" and "b=r,g,b" from the first items.
 			/// </summary>
 			public formRuleStruct(string rule) {
 				type=" ";
 				x=0; y=0; w=0; h=0; text=""; style=0; cmd=""; hint=""; color=Color.Gray;
 
 				int i=rule.IndexOf("=");
-				if(i<0)
+				if(i<1)
 					return;
-				type=rule.Substring(0,i);
+				type=rule.Substring(0,i).ToLower();
 
 				rule=rule.Substring(i+1); // Now we deal with the string after the =
 
@@ -517,7 +519,7 @@ namespace DORRELIO.WelveNia.TM5
 			foreach(string s in cmds) {
 				if(s==null || s.Length<1) continue;
 				if(!m_viewer.CmdProcessor.Do(s)) {
-					if(runFormCommand(s)) {
+					if(!runFormCommand(s)) {
 						MessageBox.Show("'"+s+"' is not a recognized command","Error executing command");
 					}
 				}
@@ -549,12 +551,13 @@ namespace DORRELIO.WelveNia.TM5
 				if(fi.type==FormItemTypes.CBField || fi.type==FormItemTypes.TBField) {
 					field="<"+fi.fieldName+">";
 					field=field.ToLower();
-					int start;
-					while((start=lcCmd.IndexOf(field))>=0) {
+					int start, from=0;
+					while((start=lcCmd.IndexOf(field,from))>=0) {
 						replacement=fi.getText();
 						cmd=cmd.Remove(start,field.Length);
 						cmd=cmd.Insert(start,replacement);
 						lcCmd=cmd.ToLower();
+						from=start+replacement.Length;
 					}
 				}
 			}
