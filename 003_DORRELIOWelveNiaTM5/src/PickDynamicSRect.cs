@@ -136,7 +136,7 @@ namespace DORRELIO.WelveNia.TM5
 			Graphics gg = m_owner.CreateGraphics();
 			IntPtr g = gg.GetHdc();
 			IntPtr pen = GDI.CreatePen(0,1,Color.White);
-			GDI.SelectObject(g,pen);
+			IntPtr oldPen = GDI.SelectObject(g,pen);
 			GDI.SetROP2(g,GDI.drawingMode.R2_XORPEN);
 			GDI.MoveToEx(g,m_p1.x,m_p1.y,0);
 			GDI.LineTo(g,m_p2.x,m_p1.y);
@@ -144,6 +144,7 @@ namespace DORRELIO.WelveNia.TM5
 			GDI.LineTo(g,m_p1.x,m_p2.y);
 			GDI.LineTo(g,m_p1.x,m_p1.y);
 
+			GDI.SelectObject(g,oldPen);
 			GDI.DeleteObject(pen);
 			gg.ReleaseHdc(g);
 			gg.Dispose();
