@@ -129,7 +129,7 @@ namespace DORRELIO.WelveNia.TM5
 			Graphics gg = m_owner.CreateGraphics();
 			IntPtr g = gg.GetHdc();
 			IntPtr pen = GDI.CreatePen(0,1,Color.White);
-			GDI.SelectObject(g,pen);
+			IntPtr oldPen = GDI.SelectObject(g,pen);
 			GDI.SetROP2(g,GDI.drawingMode.R2_XORPEN);
 			GDI.MoveToEx(g,m_srect.left,m_srect.top,0);
 			GDI.LineTo(g,m_srect.right,m_srect.top);
@@ -137,6 +137,7 @@ namespace DORRELIO.WelveNia.TM5
 			GDI.LineTo(g,m_srect.left,m_srect.bottom);
 			GDI.LineTo(g,m_srect.left,m_srect.top);
 
+			GDI.SelectObject(g,oldPen);
 			GDI.DeleteObject(pen);
 			gg.ReleaseHdc(g);
 			gg.Dispose();
@@ -193,8 +194,8 @@ namespace DORRELIO.WelveNia.TM5
 			{
 				m_srect = m_srect.Inflate(1.111111);
 			}
-			drawRect();
 			m_valid = true;
+			drawRect();
 			return true;
 		}
 		public bool MouseHover()
