@@ -251,9 +251,9 @@ namespace DORRELIO.WelveNia.TM5
 			this.SuspendLayout();
 			for (int i = 0; i < m_rows.Length; i++)
 			{
-				// For example, with NewValue 2, row 0 goes to -20 and is hidden, while row 2 goes
-				// to 20, just under the headings.
-				m_rows[i].top =  (i+1-e.NewValue)*20;
+				// For example, with NewValue 2, row 0 goes to -18 and is hidden, while row 2 goes
+				// to 18, just under the headings.
+				m_rows[i].top =  (i+1-e.NewValue)*18;
 			}
 			this.ResumeLayout(true);
 		}
