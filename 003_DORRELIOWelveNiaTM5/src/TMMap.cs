@@ -164,9 +164,15 @@ namespace DORRELIO.WelveNia.TM5
       TMAReader rdr = new TMAReader(this, m_fileName);
       // The header must be read before the layers: it moves the stream to the first layer record
       // and supplies the projection and metadata that readLayers checks against.
-      rdr.readHeader(ref m_header);
-      rdr.readLayers(Layers, Attributes);
-      rdr.Close();
+      try
+      {
+        rdr.readHeader(ref m_header);
+        rdr.readLayers(Layers, Attributes);
+      }
+      finally
+      {
+        rdr.Close();
+      }
       // A bad file signature throws from readHeader, so reaching this point means the read
       // completed.
       m_status = 1;
