@@ -44,6 +44,7 @@ namespace DORRELIO.WelveNia.TM5
             c.dir = this.dir;
             c.street = this.street;
             c.zip = this.zip;
+            c.wordCount = this.wordCount;
             return c;
         }
     }
