@@ -500,7 +500,7 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             {
 
                 lineEntity = new EntityExtended();
-                winner = new EntityExtended();
+                winner = null;
                 al = new ArrayList();
 
                 //Intersection values
