@@ -73,7 +73,15 @@ namespace DORRELIO.WelveNia
                 return false;
             }
 
-            src.readHeaders();
+            try
+            {
+                src.readHeaders();
+            }
+            catch
+            {
+                src.file.Close();
+                throw;
+            }
 
             if (src.compression != 0)
             {
@@ -96,7 +104,16 @@ namespace DORRELIO.WelveNia
 
             float zoom = (float)src.h / destRect.height;
 
-            GDI.BITMAPINFO bitmapinfo = setupBitmap(ref src);
+            GDI.BITMAPINFO bitmapinfo;
+            try
+            {
+                bitmapinfo = setupBitmap(ref src);
+            }
+            catch
+            {
+                src.file.Close();
+                throw;
+            }
             if (bitmapinfo == null)
             {
                 src.file.Close();
@@ -118,6 +135,7 @@ namespace DORRELIO.WelveNia
             }
 
             int i, y;
+            bool readFailed = false;
             for (i = destRect.height - 1; i >= 0; --i)
             {
                 y = (int)(src.r0 + zoom * i);
@@ -137,6 +155,7 @@ namespace DORRELIO.WelveNia
                         if (line.Length < src.scanlen)
                         {
                             Tools.log("Error reading bmp scanline:" + absFileName);
+                            readFailed = true;
                             break;
                         }
                         currentLine = line;
@@ -165,7 +184,7 @@ namespace DORRELIO.WelveNia
 
             src.file.Close();
 
-            return true;
+            return !readFailed;
         }
 
         private static GDI.BITMAPINFO setupBitmap(ref bmpsrc_struct src)
