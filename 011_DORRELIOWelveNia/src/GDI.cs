@@ -362,7 +362,7 @@ namespace DORRELIO.WelveNia
 
 			//取得先前创建的位图信息（主要为了取得长宽）
 			bm = new BITMAP();
-			GDI.GetObject(hBitmap,24,ref bm);
+			GDI.GetObject(hBitmap,Marshal.SizeOf(typeof(BITMAP)),ref bm);
 			//进行循环
 			for (int x = 0; x < bm.bmWidth;x++)
 				for (int y = 0;y < bm.bmHeight;y++) 
@@ -402,6 +402,7 @@ namespace DORRELIO.WelveNia
 			Graphics g = m_viewer.CreateGraphics();
 			Pen pen = new Pen(color,1);
 			g.DrawLine(pen,vx1,vy1, vx2, vy2);
+			pen.Dispose();
 			g.Dispose();
 		}
 
