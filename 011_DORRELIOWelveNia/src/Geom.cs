@@ -865,12 +865,12 @@ namespace DORRELIO.WelveNia
 				checkCount=0;
 				for(int i=1; i < pts.Length; i++)
 				{
-					// The edge midpoint sets the direction, and the test point is placed one
-					// tolerance step sideways from the edge's start vertex; points inside count
+					// The edge's end vertex sets the direction, and the test point is placed one
+					// tolerance step sideways from the edge midpoint; points inside count
 					// down and points outside count up.
 					pt.x = (pts[i].x/2) + (pts[i-1].x/2);
 					pt.y = (pts[i].y/2) + (pts[i-1].y/2);
-					pt = GetOffsetPoint(pts[i-1], pt, closeness, proj);
+					pt = GetOffsetPoint(pt, pts[i], closeness, proj);
 					if (IsPointInArea(pt, E))
 						checkCount--;
 					else
