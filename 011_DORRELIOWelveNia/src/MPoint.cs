@@ -53,9 +53,12 @@ namespace DORRELIO.WelveNia
 			SPoint tmp;
 
 			tmp = view.MapToScreen(this);
-			Pen p = new Pen(new SolidBrush(atts.dynAtts.lineColor), atts.dynAtts.lineWidth);
-			graph.DrawLine(p, tmp.x - 10, tmp.y - 10, tmp.x + 10, tmp.y + 10);
-			graph.DrawLine(p, tmp.x + 10, tmp.y - 10, tmp.x - 10, tmp.y + 10);
+			using (SolidBrush b = new SolidBrush(atts.dynAtts.lineColor))
+			using (Pen p = new Pen(b, atts.dynAtts.lineWidth))
+			{
+				graph.DrawLine(p, tmp.x - 10, tmp.y - 10, tmp.x + 10, tmp.y + 10);
+				graph.DrawLine(p, tmp.x + 10, tmp.y - 10, tmp.x - 10, tmp.y + 10);
+			}
 		
 		}
 		
