@@ -176,6 +176,7 @@ namespace DORRELIO.WelveNia
                     else if (TIFFReadScanline(src.file, currentLine, (uint)realRow, 0) != 1)
                     {
                         Tools.log("Error reading Tif scanline(2):" + absFileName);
+                        readFailed = true;
                         break;
                     }
 
@@ -212,7 +213,7 @@ namespace DORRELIO.WelveNia
 
             TIFFClose(src.file);
 
-            return true;
+            return !readFailed;
         }
 
         private static GDI.BITMAPINFO setupBitmap(ref tifsrc_struct src)
@@ -285,9 +286,9 @@ namespace DORRELIO.WelveNia
                     TIFFGetField(src.file, Tags.COLORMAP, ref red, ref green, ref blue);
                     for (num = 0; num < ncolors; num++)
                     {
-                        bitmapinfo.bmiColorTable[num * 4] = (byte)red[num];
-                        bitmapinfo.bmiColorTable[num * 4 + 1] = (byte)green[num];
-                        bitmapinfo.bmiColorTable[num * 4 + 2] = (byte)blue[num];
+                        bitmapinfo.bmiColorTable[num * 4] = (byte)(blue[num] >> 8);
+                        bitmapinfo.bmiColorTable[num * 4 + 1] = (byte)(green[num] >> 8);
+                        bitmapinfo.bmiColorTable[num * 4 + 2] = (byte)(red[num] >> 8);
                         bitmapinfo.bmiColorTable[num * 4 + 3] = 0;
                     }
                     break;
