@@ -1,13 +1,14 @@
 /*
  * Holds a layer's display settings and writes them to XML with XmlSerializer. Color fields are
  * left out of the XML and carried instead by string properties that store Color.Name and rebuild
- * the color with Color.FromName. The symbol and the color coder are also left out. Clone gives
- * each copy its own dynamic attributes, symbol and link, and getHighlighter relies on that before
- * overwriting colors.
+ * the color from that name, a hex ARGB name included. The symbol and the color coder are also
+ * left out. Clone gives each copy its own dynamic attributes, symbol and link, and getHighlighter
+ * relies on that before overwriting colors.
  */
 using System;
 using System.Xml.Serialization;
 using System.Drawing;
+using System.Globalization;
 
 namespace DORRELIO.WelveNia
 {
@@ -27,13 +28,26 @@ namespace DORRELIO.WelveNia
 		public string lineColorValue
 		{
 			get { return lineColor.Name; }
-			set { lineColor = Color.FromName(value); }
+			set { lineColor = ColorFromName(value); }
+		}
+
+		/// <summary>
+		/// Color.FromName, except that a hex ARGB name such as ff3366cc, which Color.Name gives for
+		/// an unnamed color, is turned back into that color.
+		/// </summary>
+		internal static Color ColorFromName(string value)
+		{
+			Color color = Color.FromName(value);
+			int argb;
+			if (!color.IsKnownColor && int.TryParse(value, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out argb))
+				color = Color.FromArgb(argb);
+			return color;
 		}
 
 		public string fillColorValue
 		{
 			get { return fillColor.Name; }
-			set { fillColor = Color.FromName(value); }
+			set { fillColor = ColorFromName(value); }
 		}
 		
 		/// <summary>
@@ -112,13 +126,13 @@ namespace DORRELIO.WelveNia
 		public string textColorValue
 		{
 			get { return textColor.Name; }
-			set { textColor = Color.FromName(value); }
+			set { textColor = TMDynamicAttributes.ColorFromName(value); }
 		}
 
 		public string textBkColorValue
 		{
 			get { return textBkColor.Name; }
-			set { textBkColor = Color.FromName(value); }
+			set { textBkColor = TMDynamicAttributes.ColorFromName(value); }
 		}
 
 		/// <summary>
