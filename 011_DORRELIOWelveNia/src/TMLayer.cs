@@ -30,7 +30,7 @@ public class TMFtr : IDrawable {
 		// get the same hash, in line with Equals comparing values field by field.
 		string s = "";
 		foreach (object fld in m_fldData) {
-			s += fld.ToString ()+"~";
+			s += Convert.ToString (fld)+"~";
 		}
 
 		return s.GetHashCode ();
@@ -130,7 +130,7 @@ public class TMFtr : IDrawable {
 
 		string s = "";
 		for (int i=0; i<format.Length; i++) {
-			if (format[i] == '[') {
+			if (format[i] == '[' && format.IndexOf (']', i) >= 0) {
 				int j = format.IndexOf (']', i);
 				// The text between the brackets is looked up as a field name; a negative result
 				// means no such field.
@@ -166,7 +166,7 @@ public class TMFtr : IDrawable {
 		for (int i=0; i<m_fldData.Length; i++) {
 			// Uses each stored value's own Equals, so the values must already share a type, which
 			// the indexer's conversion ensures within one layer.
-			if (!m_fldData[i].Equals (ftr.m_fldData[i])) return false;
+			if (!object.Equals (m_fldData[i], ftr.m_fldData[i])) return false;
 		}
 		return true;
 	}
@@ -209,7 +209,7 @@ public class TMFtr : IDrawable {
 		for (int k=0; k<m_fldData.Length; k++) {
 			// Plain ToString on each value, unlike ToString(int), which formats dates and
 			// booleans.
-			strings[k] = m_fldData[k].ToString ();
+			strings[k] = Convert.ToString (m_fldData[k]);
 		}
 		return strings;
 	}
@@ -233,7 +233,7 @@ public class TMFtr : IDrawable {
 			return "No";
 
 		} else {
-			return val.ToString ();
+			return Convert.ToString (val);
 		}
 	}
 
@@ -503,11 +503,12 @@ public class TMEnt : IDrawable, ICloneable {
 		// The pen and brush are selected into the device context for every entity type and deleted
 		// at the end of this method.
 		IntPtr GDIPen = GDI.CreatePen (0, atts.dynAtts.lineWidth, lineColor);
-		GDI.SelectObject (hdc, GDIPen);
+		IntPtr oldPen = GDI.SelectObject (hdc, GDIPen);
 
 		// create brush and select it
 		IntPtr GDIBrush = GDI.CreateSolidBrush (atts.dynAtts.fillColor);
-		GDI.SelectObject (hdc, GDIBrush);
+		IntPtr oldBrush = GDI.SelectObject (hdc, GDIBrush);
+		try {
 
 		// A background alpha of 128 or less draws text with a transparent background; above that
 		// the background colour is painted.
@@ -675,8 +676,12 @@ public class TMEnt : IDrawable, ICloneable {
 			break;
 		}
 
+		} finally {
+		GDI.SelectObject (hdc, oldPen);
+		GDI.SelectObject (hdc, oldBrush);
 		GDI.DeleteObject (GDIPen);
 		GDI.DeleteObject (GDIBrush);
+		}
 	}
 
 	
@@ -708,7 +713,7 @@ public class TMEnt : IDrawable, ICloneable {
 	///</summary>
 	///<remarks>The first and last vertices must match.</remarks>
 	public static TMEnt MakeArea (MPoint[] mpts) {
-		return MakeArea (mpts, mpts.Length);
+		return MakeArea (mpts, mpts.Length - 1);
 	}
 
 	///<summary>
@@ -730,9 +735,9 @@ public class TMEnt : IDrawable, ICloneable {
 
 		// A longer array is trimmed into a new copy; otherwise the caller's array itself becomes
 		// the geometry, and later changes to it show up in the entity.
-		if (mpts.Length != ptCount) {
-			MPoint[] tempCopy = new MPoint [ptCount];
-			Array.Copy (mpts, 0, tempCopy, 0, ptCount);
+		if (mpts.Length != ptCount + 1) {
+			MPoint[] tempCopy = new MPoint [ptCount + 1];
+			Array.Copy (mpts, 0, tempCopy, 0, ptCount + 1);
 			newEnt.Geometry[0] = tempCopy;
 		} else {
 			newEnt.Geometry[0] = mpts;
