@@ -184,8 +184,9 @@ namespace DORRELIO.WelveNia
 					Math.Abs(p.Units.UnitFractionOfMeter - Units.UnitFractionOfMeter) > 0.01) 
 					return false;
 					
+				return true;
 			}
-			return true;
+			return false;
 		}
 		/// <summary>
 		/// Looks for zone text in the lowercased Description, and for transverse Mercator picks the
@@ -379,7 +380,7 @@ namespace DORRELIO.WelveNia
 				else if (Units.UnitFractionOfMeter == 1) 
 					prj += "\"METER\"";
 				else
-					prj += Units.Name;
+					prj += "\"" + Units.Name + "\"";
 				prj += "," + this.Units.UnitFractionOfMeter.ToString() + "]]";
 			}
 			return prj;
@@ -445,8 +446,8 @@ namespace DORRELIO.WelveNia
 		} // parseBracketedText
 
 		/// <summary>
-		/// Returns NAD27 only when the lowercased text contains "nad27" or "nad 27" after its first
-		/// character. Null and all other text give NAD83.
+		/// Returns NAD27 only when the lowercased text contains "nad27" or "nad 27" anywhere.
+		/// Null and all other text give NAD83.
 		/// </summary>
 		private static Datums parseDatum(string description)
 		{
@@ -454,7 +455,7 @@ namespace DORRELIO.WelveNia
 				return Datums.NAD83;
 			description = description.ToLower();
 			// NAD83 is default datum, look for NAD27
-			if (description.IndexOf("nad27") > 0 || description.IndexOf("nad 27") > 0)
+			if (description.IndexOf("nad27") >= 0 || description.IndexOf("nad 27") >= 0)
 				return Datums.NAD27;
 			return Datums.NAD83;
 		}
