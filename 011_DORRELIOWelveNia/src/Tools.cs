@@ -45,7 +45,7 @@ namespace DORRELIO.WelveNia
 						}
 					}
 				}
-				return Convert.ToDouble(StringD);   
+				return Convert.ToDouble(StringD, System.Globalization.CultureInfo.InvariantCulture);   
 			}
 			catch
 			{
