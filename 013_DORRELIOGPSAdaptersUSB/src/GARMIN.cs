@@ -441,6 +441,8 @@ namespace DORRELIO.GPS.Adapters.USB
             if (_path != null && _path != String.Empty)
             {
                 handle = USBDevice.CreateFile(Encoding.ASCII.GetBytes(_path), FileAccess.ReadWrite, FileShare.None, 0, FileMode.OpenOrCreate, 0, IntPtr.Zero);
+                if (handle == USBDevice.INVALID_HANDLE)
+                    handle = IntPtr.Zero;
                 _device.DeviceHandle = handle;
             }
             else
@@ -470,13 +472,20 @@ namespace DORRELIO.GPS.Adapters.USB
 
                 //Wait until device responds to SessionStarted packet
                 int length;
-                // Reads until a packet with the session-started ID arrives; any other packets read
-                // meanwhile are discarded without raising events.
+                // Reads until a packet with the session-started ID arrives or the timeout passes;
+                // any other packets read meanwhile are discarded without raising events.
+                DateTime sessionStartTime = DateTime.Now;
                 do
                 {
                     length = GetDataFromDevice(ref dataReceived);
                 }
-                while (GetPacketID(dataReceived) != GARMIN_SESSION_STARTED_PACKET_ID);
+                while (GetPacketID(dataReceived) != GARMIN_SESSION_STARTED_PACKET_ID && !TimedOut(sessionStartTime));
+
+                if (GetPacketID(dataReceived) != GARMIN_SESSION_STARTED_PACKET_ID)
+                {
+                    DeInitializeDevice();
+                    return didCommunicationStart;
+                }
 
                 //Examine the session started packet
                 ExamineIncomingPacket(ref dataReceived, length);
