@@ -1034,6 +1034,7 @@ namespace DORRELIO.WelveNia.TM5
 
 			SolidBrush backBrush = new SolidBrush(m_map.BackgroundColor);
 			g.FillRectangle(backBrush, View.scrRect.left, View.scrRect.top, View.scrRect.width, View.scrRect.height);
+			backBrush.Dispose();
 
 			if (m_map == null || m_views.Count < 1 || m_map.Status < 1) return;
 
