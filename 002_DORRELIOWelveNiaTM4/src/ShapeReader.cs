@@ -505,7 +505,7 @@ namespace DORRELIO.WelveNia.TM4
                             s = new string(b, m_fieldOffsets[i], m_fieldLengths[i]);
                             try
                             {
-                                f = Convert.ToDouble(s);
+                                f = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             catch
                             {

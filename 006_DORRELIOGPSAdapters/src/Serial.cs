@@ -290,7 +290,7 @@ namespace DORRELIO.GPS.Adapters {
 		private double GetLatitude(string dataReceived){
 			double retVal;
 			double left = Convert.ToDouble(dataReceived.Substring(LAT_OFFSET, 2));
-			double right = Convert.ToDouble(dataReceived.Substring(20, 7)) / 60;
+			double right = Convert.ToDouble(dataReceived.Substring(20, 7), System.Globalization.CultureInfo.InvariantCulture) / 60;
 
 			retVal = left + right;
 
@@ -304,7 +304,7 @@ namespace DORRELIO.GPS.Adapters {
 		private double GetLongitude(string dataReceived) {
 			double retVal;
 			double left = Convert.ToDouble(dataReceived.Substring(LON_OFFSET, 3));
-			double right = Convert.ToDouble(dataReceived.Substring(33, 7)) / 60;
+			double right = Convert.ToDouble(dataReceived.Substring(33, 7), System.Globalization.CultureInfo.InvariantCulture) / 60;
 
 			retVal = -(left + right);
 
