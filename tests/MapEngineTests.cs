@@ -134,6 +134,8 @@ namespace DORRELIO.Tests
 			Assert.Equal(new[] { "W PINE ST" }, Names(oLayer.SelectFtrs("`LEFT TO` > 299")));
 			Assert.Equal(new[] { "N MAIN ST", "W ELM ST" }, Names(oLayer.SelectFtrs("`LEFT FROM` <> 0 AND `RIGHT TO` < 200")));
 			Assert.Equal(4, oLayer.SelectFtrs("`LEFT TO` <= 99").Count);
+			// A fractional literal against a whole-number field is not rounded first.
+			Assert.Equal(new[] { "N OAK AVE", "W PINE ST" }, Names(oLayer.SelectFtrs("`LEFT TO` > 298.6")));
 		}
 
 		[Fact]
@@ -223,7 +225,7 @@ namespace DORRELIO.Tests
 		/// <summary>
 		/// Draws a layer as TMMap draws its layers, on a bitmap of the layer's extents.
 		/// </summary>
-		static Bitmap Draw(TM4Layer oLayer, out TMView oView)
+		static Bitmap Draw(TM4Layer oLayer, out TMView oView, string szLabelFormat = null)
 		{
 			Bitmap oBitmap = new Bitmap(400, 300);
 			oView = new TMView(oLayer.Projection, new Rectangle(0, 0, 400, 300), oLayer.GetExtents().Inflate(1.1));
@@ -232,6 +234,7 @@ namespace DORRELIO.Tests
 			oAtts.fillStyle = FillStyles.Solid;
 			oAtts.dynAtts.lineWidth = 3;
 			oAtts.dataDirectory = "";
+			oAtts.shortLabelFormat = szLabelFormat;
 			using (Graphics oGraphics = Graphics.FromImage(oBitmap))
 			{
 				oGraphics.Clear(Color.Black);
@@ -255,6 +258,10 @@ namespace DORRELIO.Tests
 			Assert.Equal(Color.Yellow.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.8815, -87.630).ToArgb());	// Main Street
 			Assert.Equal(Color.Green.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.880, -87.626).ToArgb());	// inside the park
 			Assert.Equal(Color.Black.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.8765, -87.626).ToArgb());
+			// A label format with an unclosed bracket draws, and so does the next draw.
+			Draw(oStreets, out oView, "[NAME");
+			oBitmap = Draw(oStreets, out oView);
+			Assert.Equal(Color.Yellow.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.8815, -87.630).ToArgb());
 
 			TM4Layer oRasters = new TM4Layer(Path.Combine(DataFolder, "rasters.TML"));
 			oBitmap = Draw(oRasters, out oView);

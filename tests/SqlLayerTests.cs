@@ -113,6 +113,11 @@ namespace DORRELIO.Tests
 				_layer.Draw(oGraphics, oView, oAtts);
 			TMEnt oNearest = oView.GetNearestOSEnt(oView.MapToScreen(oExpected), 5);
 			Assert.Equal("Medic 1", _layer.GetParent(oNearest)["Label"]);
+			// Selecting skips it too.
+			oNumbers.Clear();
+			foreach (TMEnt oEnt in _layer.SelectEnts(oRect))
+				oNumbers.Add(oEnt.EntNum);
+			Assert.Equal(new long[] { 1, 2 }, oNumbers);
 		}
 
 		[Fact]
