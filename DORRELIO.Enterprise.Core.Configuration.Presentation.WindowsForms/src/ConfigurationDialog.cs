@@ -437,7 +437,8 @@ namespace DORRELIO.Enterprise.Core.Configuration.Presentation.WindowsForms
 						case DataProviderParameterDataType.SingleSelect:
 							ComboBox outComboBox=(System.Windows.Forms.ComboBox)((Panel)pnlOptions).Controls[controlCount];
 							dataArray=new string[1];
-							// Stores the selected item's text, not its index; with nothing selected the value is kept.
+							// Stores the selected item's text, not its index; with nothing selected the
+							// value is kept.
 							dataArray[0]=outComboBox.SelectedIndex>=0 ? outComboBox.Items[outComboBox.SelectedIndex].ToString() : copiedParameters[0];
 							outParameter.ParameterValues=dataArray;
 							break;

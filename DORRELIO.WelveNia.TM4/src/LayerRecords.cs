@@ -268,10 +268,11 @@ namespace DORRELIO.WelveNia.TM4
 		/// <summary>
 		/// True if left, right, top, and bottom are all zero and no point has been included.
 		/// </summary>
-		/// <returns>True if left, right, top, and bottom are all zero and no point has been included.</returns>
+		/// <returns>True if all four sides are zero and no point has been included.</returns>
 		public bool IsEmpty()
 		{
-			// Emptiness means all four sides are zero with no point included, which is also the struct's default value.
+			// Emptiness means all four sides are zero with no point included, which is also the
+			// struct's default value.
 			if( !included && left == 0 && right == 0 && top == 0 && bottom == 0 )
 				return true;
 			else

@@ -12,6 +12,7 @@ using System.Data;
 using System.Text;
 using System.IO;
 using System.Collections;
+using System.Globalization;
 
 namespace DORRELIO.WelveNia.TM4
 {
@@ -805,8 +806,8 @@ namespace DORRELIO.WelveNia.TM4
                 // The XY columns hold the centroid of the whole feature's extent, not of the
                 // entity being written.
                 MPoint pp = m_F.GetExtents().centroid;
-                dbf.Write(pp.x.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
-                dbf.Write(pp.y.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.x.ToString("F7", CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.y.ToString("F7", CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
             }
 
 			// Counting the row here is what advances the record number for the next shape.
@@ -824,8 +825,8 @@ namespace DORRELIO.WelveNia.TM4
             if (m_appendXYFields)
             {
                 MPoint pp = m_F.GetExtents().centroid;
-                dbf.Write(pp.x.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
-                dbf.Write(pp.y.ToString("F7", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.x.ToString("F7", CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
+                dbf.Write(pp.y.ToString("F7", CultureInfo.InvariantCulture).PadLeft(18, ' ').ToCharArray(0, 18));
             }
 
 			m_nrecs += 1;
@@ -895,7 +896,7 @@ namespace DORRELIO.WelveNia.TM4
                         // "3.1416".
                         strvalue = "F" + decimalPlaces;
 
-                        dbf.Write(dblvalue.ToString(strvalue, System.Globalization.CultureInfo.InvariantCulture).PadLeft(fieldLength).ToCharArray(0, fieldLength));
+                        dbf.Write(dblvalue.ToString(strvalue, CultureInfo.InvariantCulture).PadLeft(fieldLength).ToCharArray(0, fieldLength));
                         break;
                     case fldTypes.DATETYPE:
                         DateTime udt = (DateTime)(m_F[i]);

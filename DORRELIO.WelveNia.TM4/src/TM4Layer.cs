@@ -1357,14 +1357,9 @@ namespace DORRELIO.WelveNia.TM4
 			}
 			finally
 			{
-			if(hFtrPen!=IntPtr.Zero)
-			{
-				GDI.SelectObject(hdc,hLinePen);
-				GDI.DeleteObject(hFtrPen);
-				hFtrPen=IntPtr.Zero;
-			}
 			GDI.SelectObject(hdc,oldPen);
 			GDI.SelectObject(hdc,oldBrush);
+			if(hFtrPen!=IntPtr.Zero) GDI.DeleteObject(hFtrPen);
 			if(hLinePen!=IntPtr.Zero) GDI.DeleteObject(hLinePen);
 			GDI.DeleteObject(hBrush);
 			graph.ReleaseHdc(hdc);
