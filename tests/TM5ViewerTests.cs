@@ -165,6 +165,16 @@ namespace DORRELIO.Tests
 		[Fact]
 		public void IdentifiesByHoverAndDoubleClickAndRunsFormLinks()
 		{
+			// With no map opened yet, a resting cursor or a double-click does nothing.
+			using (Form oEmpty = new Form())
+			{
+				TM5Viewer oNoMap = new TM5Viewer();
+				oEmpty.Controls.Add(oNoMap);
+				oEmpty.Show();
+				typeof(TM5Viewer).GetMethod("MouseHoverEvent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oNoMap, null);
+				Raise(oNoMap, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, 10, 10, 0));
+			}
+
 			IDFtrEventArgs oHover = null;
 			_viewer.IDFtr += delegate(object sender, IDFtrEventArgs e) { if (e.hover) oHover = e; };
 			Cursor.Position = _viewer.PointToScreen(Screen(Along(Feature("Roads", "W ELM ST"))));
@@ -224,12 +234,27 @@ namespace DORRELIO.Tests
 		[Fact]
 		public void IndexPicksAFeatureZoomsToItAndRemembersIt()
 		{
+			// Before a layer is chosen, the index grid takes the wheel, clicks and keys without effect.
+			using (FtrGrid oGrid = new FtrGrid())
+			{
+				Raise(oGrid, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 30, -120));
+				Raise(oGrid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 30, 0));
+				Raise(oGrid, "OnKeyDown", new KeyEventArgs(Keys.Down));
+			}
+
 			TMFtr oPark = Feature("Streets", "LINCOLN PARK");
 			int iRow = -1;
+			bool bPickedBefore = true;
 			FormDriver.WhenShown<IndexForm>(delegate(IndexForm oForm)
 			{
+				// A feature picked in one layer is no longer picked once another layer is shown.
 				TreeView oLayers = FormDriver.Field<TreeView>(oForm, "LList");
+				oLayers.SelectedNode = oLayers.Nodes[1];
+				oForm.FGrid.CurrentRow = 0;
 				oLayers.SelectedNode = oLayers.Nodes[2];
+				int[] aiPicked;
+				TMLayer oPicked;
+				bPickedBefore = oForm.FGrid.GetSelection(out aiPicked, out oPicked);
 				TMFtrSet oRows = FormDriver.Field<TMFtrSet>(oForm.FGrid, "m_fset");
 				for (int i = 0; i < oRows.Count; i++)
 					if ((int)oRows.FtrNums[i] == oPark.FtrNum)
@@ -238,6 +263,7 @@ namespace DORRELIO.Tests
 				FormDriver.Field<Button>(oForm, "OKButton").PerformClick();
 			});
 			_viewer.DoIndex();
+			Assert.False(bPickedBefore);
 			Assert.True(_viewer.View.mapRect.Contains(oPark.GetExtents().centroid));
 			Assert.True(_viewer.View.mapRect.width < oPark.GetExtents().width * 3);
 			Assert.Single(FormDriver.Field<ArrayList>(_viewer.lookupHistory, "m_items"));
@@ -322,6 +348,32 @@ namespace DORRELIO.Tests
 			double dPixel = _viewer.View.mapRect.width / _viewer.View.scrRect.width;
 			AssertNear(oGrabbed.x, oNow.x, dPixel * 2);
 			AssertNear(oGrabbed.y, oNow.y, dPixel * 2);
+
+			// A process that is done as soon as it starts is popped, and its result returned.
+			Assert.True(_viewer.DoProcess(new DoneAtStart()));
+			Assert.Empty(FormDriver.Field<ArrayList>(_viewer, "m_procs"));
+		}
+
+		/// <summary>
+		/// A process that has done its work by the end of Start, as a tool that needs no input does.
+		/// </summary>
+		class DoneAtStart : TMProcess
+		{
+			public bool Finished { get; private set; }
+			public bool Success { get { return Finished; } }
+			public string ProcID { get { return "DoneAtStart"; } }
+			public TM5Viewer Owner { get; set; }
+			public bool Start() { Finished = true; return true; }
+			public bool Yield(TMProcess newProc) { return true; }
+			public void Abort() { Finished = true; }
+			public void Resume() { }
+			public void Redraw() { }
+			public bool MouseDown(MouseEventArgs e) { return false; }
+			public bool MouseUp(MouseEventArgs e) { return false; }
+			public bool MouseMove(MouseEventArgs e) { return false; }
+			public bool MouseWheel(MouseEventArgs e) { return false; }
+			public bool KeyDown(KeyEventArgs e) { return false; }
+			public bool MouseHover() { return false; }
 		}
 
 		[Fact]

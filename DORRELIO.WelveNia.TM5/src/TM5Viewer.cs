@@ -437,6 +437,7 @@ namespace DORRELIO.WelveNia.TM5
 				if (proc.MouseHover()) return;
 			}
 
+			if (View == null) return;
 			SPoint pt = new SPoint(m_lastXY.X, m_lastXY.Y);
 			TMEnt ent = (TMEnt) View.GetNearestOSEnt(pt, 15);
 
@@ -642,6 +643,7 @@ namespace DORRELIO.WelveNia.TM5
 			// layer's highlighter, unless a draw is in progress, and FtrForm shows its details.
 			if (e.Button == MouseButtons.Left && e.Clicks == 2)	//Mouse is double click left
 			{
+				if (View == null) return;
 				Point p1 = PointToClient(Cursor.Position);
 				SPoint sp = new SPoint(p1.X, p1.Y);
 				TMEnt ent = View.GetNearestOSEnt(sp, 20);
@@ -649,6 +651,7 @@ namespace DORRELIO.WelveNia.TM5
 				if (ent == null) return;
 
 				TMFtr ftr = ent.ParentLayer.GetParent(ent);
+				if (ftr == null) return;
 
 				if (IDFtr != null)
 				{
@@ -890,13 +893,13 @@ namespace DORRELIO.WelveNia.TM5
 		/// <summary>
 		/// Runs a process modally: Application.DoEvents pumps messages until it finishes, and
 		/// handlers reached that way may queue further processes on top. Afterwards the cursor is
-		/// reset, the process is popped, and its Success is returned; false is returned if it could
-		/// not be queued or was aborted.
+		/// reset, the process is popped, and its Success is returned, also for one that finished
+		/// during Start; false is returned if it could not be queued or was aborted.
 		/// </summary>
 		public bool DoProcess(TMProcess proc)
 		{
 			bool res = QueProcess(proc);
-			if (! res) return false;
+			if (! res && (m_procs.Count == 0 || m_procs[0] != proc)) return false;
 
 			while (! proc.Finished)
 			{
