@@ -45,6 +45,8 @@ namespace DORRELIO.Tests
 			TM4Layer oStreets;
 			TMMap oMap = Map(out oStreets);
 			Assert.Equal(new MPoint(0, 0), oMap.GetPointLocationOf("500 N MAIN ST"));
+			// A street named by one letter is looked for, and not found, like any other.
+			Assert.Equal(new MPoint(0, 0), oMap.GetPointLocationOf("100 B"));
 		}
 
 		[Fact]

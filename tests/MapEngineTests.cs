@@ -94,7 +94,7 @@ namespace DORRELIO.Tests
 			ShpLayer oRivers = new ShpLayer(Path.Combine(DataFolder, "rivers.shp"));
 			List<string> oBefore = Contents(oRivers);
 			Assert.Equal(3, oBefore.Count);
-			Assert.StartsWith("Ditch 4|", oBefore[2]);
+			Assert.StartsWith("Foss\u00e9 4|", oBefore[2]);
 			Assert.Equal(2, oBefore[2].Split(new string[] { "Polyline:" }, StringSplitOptions.None).Length);
 			Assert.Equal("EPSG:26916", oRivers.Projection.GetSRSName());
 
@@ -216,6 +216,10 @@ namespace DORRELIO.Tests
 			Assert.True(Geom.IsPointInArea(new MPoint(20, 20), oArea));
 			Assert.False(Geom.IsPointInArea(new MPoint(45, 45), oArea));
 			Assert.False(Geom.IsPointInArea(new MPoint(120, 20), oArea));
+			// A line from the origin has the origin in its extents.
+			MRect oLine = Geom.GetExtents(new MPoint[] { new MPoint(0, 0), new MPoint(100, 50) });
+			Assert.Equal(0, oLine.left);
+			Assert.Equal(100, oLine.width);
 
 			TMFtr oPark = (TMFtr)oLayer.SelectFtrs("KIND = 'Park'")[0];
 			double dAcres = DORRELIO.WelveNia.Area.SqMetersToAcres(oPark.GetArea());
@@ -262,6 +266,9 @@ namespace DORRELIO.Tests
 			Draw(oStreets, out oView, "[NAME");
 			oBitmap = Draw(oStreets, out oView);
 			Assert.Equal(Color.Yellow.ToArgb(), Pixel(oBitmap, oView, oStreets.Projection, 41.8815, -87.630).ToArgb());
+			// Attributes read from XML that has no link give a highlighter too.
+			TMLayerAttributes oRead = (TMLayerAttributes)new System.Xml.Serialization.XmlSerializer(typeof(TMLayerAttributes)).Deserialize(new StringReader("<TMLayerAttributes />"));
+			Assert.Equal(5, oRead.getHighlighter().dynAtts.lineWidth);
 
 			TM4Layer oRasters = new TM4Layer(Path.Combine(DataFolder, "rasters.TML"));
 			oBitmap = Draw(oRasters, out oView);

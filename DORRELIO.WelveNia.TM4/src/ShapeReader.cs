@@ -61,14 +61,15 @@ namespace DORRELIO.WelveNia.TM4
         /// DBF must be read before the SHP because
         /// readShpRecords indexes m_ftrTable by record number and loops m_dbfRecCount times. With
         /// trimFields set, character widths are shrunk before any rows are read, so stored values
-        /// and maxLen follow the longest value in use.
+        /// and maxLen follow the longest value in use. Text is read as Windows-1252, one char per
+        /// byte, so accented letters come through as ShapeWriter writes them.
         /// </summary>
         public void Read(ShpLayer layer, string fileName, bool trimFields)
         {
             m_layer = layer;
 
             fileName = fileName.Substring(0, fileName.Length - 4) + fileName.Substring(fileName.Length - 4).ToLower();
-            m_reader = new BinaryReader(File.OpenRead(fileName.Replace(".shp", ".dbf")), new ASCIIEncoding());
+            m_reader = new BinaryReader(File.OpenRead(fileName.Replace(".shp", ".dbf")), Encoding.GetEncoding(1252));
             readDbfHeader();
             if (trimFields)
                 this.scanAndTrimFieldsPerUsage();

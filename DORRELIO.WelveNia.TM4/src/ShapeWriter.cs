@@ -216,7 +216,8 @@ namespace DORRELIO.WelveNia.TM4
 			short hdrsize = 32;	// space for ending null
 			short reclen = 1;	// start by accounting for the space before each record
 
-			dbf = new BinaryWriter(File.Open(fileName, FileMode.Create), System.Text.Encoding.ASCII);
+			// Windows-1252 writes one byte per char, as ASCII does, and keeps accented letters.
+			dbf = new BinaryWriter(File.Open(fileName, FileMode.Create), System.Text.Encoding.GetEncoding(1252));
 
 			// write the header
 			b = 3;	// file type code
@@ -244,7 +245,7 @@ namespace DORRELIO.WelveNia.TM4
 				// text
 
 				tools.writeNTS(dbf, "Text", 11);
-				// With ASCII encoding a char is written as one byte, the type letter.
+				// With a single-byte encoding a char is written as one byte, the type letter.
 				dbf.Write('C');
 				// Four descriptor bytes stay zero; readers compute field offsets from the widths.
 				dbf.Write((short)0);

@@ -1169,10 +1169,10 @@ namespace DORRELIO.WelveNia.TM5 {
 			// of each parsed possibility - obvious speed issue
 			ArrayList partsList = new ArrayList();
 			// Variants sharing their first two characters share one LIKE query instead of one
-			// query each.
+			// query each; a one-letter name is its own fragment.
 			foreach (streetNameItem ni in streetNames) {
-				if (!partsList.Contains(ni.name.Substring(0,2))){
-					partsList.Add(ni.name.Substring(0,2));
+				if (!partsList.Contains(ni.name.Substring(0,Math.Min(2,ni.name.Length)))){
+					partsList.Add(ni.name.Substring(0,Math.Min(2,ni.name.Length)));
 				}
 			}
 

@@ -12,6 +12,11 @@ namespace DORRELIO.WelveNia
 		public double right;
 		public double top;
 		public double bottom;
+		/// <summary>
+		/// Set by Include, so a rectangle that has taken the origin as its first point is not
+		/// seeded again by the next one.
+		/// </summary>
+		private bool included;
 		public MPoint centroid
 		{
 			get
@@ -123,10 +128,11 @@ namespace DORRELIO.WelveNia
 
 		public void Include(MPoint P)
 		{
-			if (this.IsEmpty())
+			if (!this.included && this.IsEmpty())
 			{
 				this.bottomLeft = P;
 				this.topRight = P;
+				this.included = true;
 				return;
 			}
 			if (P.x > this.right)
@@ -168,7 +174,8 @@ namespace DORRELIO.WelveNia
 		}
 		/// <summary>
 		/// True only when left, bottom, right and top are all zero, tested through MPoint.IsEmpty
-		/// on two corners; Include relies on this to seed its first point.
+		/// on two corners; Include relies on this, until it has taken a point, to seed its first
+		/// point.
 		/// </summary>
 		public bool IsEmpty()
 		{

@@ -157,13 +157,14 @@ namespace DORRELIO.WelveNia
 	
 		/// <summary>
 		/// MemberwiseClone shares the strings and the color coder, while dynAtts and globalLink are
-		/// cloned separately. globalLink must therefore be set, as the Color constructor does.
+		/// cloned separately. A globalLink left null, as by the parameterless constructor or a
+		/// file without one, stays null in the clone.
 		/// </summary>
 		public object Clone()
 		{
 			TMLayerAttributes result = (TMLayerAttributes)this.MemberwiseClone();
 			result.dynAtts = (TMDynamicAttributes)this.dynAtts.Clone();
-			result.globalLink = (TMLink)this.globalLink.Clone();
+			if (this.globalLink != null) result.globalLink = (TMLink)this.globalLink.Clone();
 			return result;
 		}
 	}
