@@ -85,6 +85,14 @@ namespace DORRELIO.Tests
 				oButton.PerformClick();
 				Assert.Equal("41.88", FormDriver.Field<TextBox>(oForm, "txtLatitude").Text);
 				Assert.Equal("-87.63", FormDriver.Field<TextBox>(oForm, "txtLongitude").Text);
+
+				// A pick that fails, here as the map program has closed and does not start again,
+				// leaves the location shown and saved as it was.
+				new dllFunctions(_folder + "close.gfe").CloseTM();
+				FormDriver.Field<ApplicationSettings>(oForm, "_settings").TMProgramLocation = "/bin/true";
+				oButton.PerformClick();
+				Assert.Equal("41.88", FormDriver.Field<TextBox>(oForm, "txtLatitude").Text);
+				Assert.Contains("<Latitude>41.88</Latitude>", File.ReadAllText(_folder + "DORRELIO.LocationFound.xml"));
 			}
 		}
 
@@ -132,6 +140,8 @@ namespace DORRELIO.Tests
 			dllFunctions oMap = StartMap();
 			oMap.UpdateFeature(dllFunctions.UpdateAction.tmUpdateAnyway, 1, 2, 2, new string[] { "12", "Main" });
 			oMap.CreateFeature(0, 1, 2, "7\0Oak\0");
+			// An area given only its three points.
+			Assert.Equal(0, oMap.AppendArea(1, 2, 0, 0, 3, new dllFunctions.udtShortPoints[3]));
 
 			string szLog = File.ReadAllText(MapLog);
 			Assert.Contains("fields 2 record \"12|Main\"", szLog);
@@ -151,7 +161,7 @@ namespace DORRELIO.Tests
 
 			// A session read reloads the list from the file.
 			Assert.Equal(_folder + "Base_County.tma", oMap.CurrentMapDirectory + Path.DirectorySeparatorChar + oMap.CurrentMapName);
-			oMap.AddAVLUnit("U1", 9, iX, iY, 65280, "car.ico", "moved");
+			oMap.AddAVLUnit("U1", 9, iX, iY, 65280, "fire_engine1.ico", "moved");
 			Assert.True(oMap.RemoveAVLUnit("U2"));
 			Assert.False(oMap.RemoveAVLUnit("U2"));
 			Assert.Single(oMap.AVLUnits);
@@ -163,7 +173,8 @@ namespace DORRELIO.Tests
 			Assert.Equal(-87630000, oUnit.X);
 			Assert.Equal(41880000, oUnit.Y);
 			Assert.Equal(65280, oUnit.Color);
-			Assert.Equal("car.ico", oUnit.IconFile);
+			// An icon name that fills its 16 chars comes back whole.
+			Assert.Equal("fire_engine1.ico", oUnit.IconFile);
 			Assert.Equal("moved", oUnit.Note);
 		}
 	}

@@ -77,6 +77,46 @@ namespace DORRELIO.Tests
 			}
 		}
 
+		/// <summary>
+		/// Update Application with no sync server listening: the error is shown and the main window
+		/// goes on.
+		/// </summary>
+		[Fact]
+		public void UpdateWithNoServerShowsTheErrorAndGoesOn()
+		{
+			using (wfMainForm oForm = StartMainForm())
+			{
+				ApplicationSettings oSettings = FormDriver.Field<ApplicationSettings>(oForm, "_settings");
+				oSettings.SyncUserName = "1234567890";
+				oSettings.SyncPassword = "abcdefghijklmnop";
+				oSettings.SyncURL = "http://localhost:1/SyncService.asmx";
+				int iBoxes = 0;
+				Timer oCloser = new Timer();
+				oCloser.Interval = 100;
+				oCloser.Tick += delegate
+				{
+					foreach (Form oBox in Application.OpenForms)
+						if (oBox.GetType().Name == "MessageBoxForm")
+						{
+							iBoxes++;
+							oBox.Close();
+							break;
+						}
+				};
+				oCloser.Start();
+				try
+				{
+					FormDriver.Field<ToolStripMenuItem>(oForm, "mnuOptions_UpdateApplication").PerformClick();
+				}
+				finally
+				{
+					oCloser.Dispose();
+				}
+				Assert.True(iBoxes > 0);
+				Assert.True(oForm.Visible);
+			}
+		}
+
 		[Fact]
 		public void CloseButtonClosesTheMainWindow()
 		{

@@ -62,19 +62,20 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             udtData.yBegin = yBegin;
             // numberOfPoints is stored exactly as passed and, apart from this field, drives only
             // entitySize above. It is not compared with points.Length or with the 1012 entries
-            // copied below. A count of 3 therefore still causes all 1012 entries to be read and
-            // placed in the record.
+            // copied below. A count of 3 therefore still causes all 1012 entries to be placed in
+            // the record.
             udtData.numberOfPoints = numberOfPoints;
             // unused1 is always filled with three spaces and never left null, so every record sent
             // by this method has identical content in this field.
             udtData.unused1 = "   ";
             // Copying reads fixed indices 0 to 1011, one field per index, with each field's suffix
-            // equal to the array index. points must be non-null and hold at least 1012 entries. A
-            // null array throws NullReferenceException on this line, and a shorter array throws
-            // IndexOutOfRangeException at its first missing index. Either exception leaves the
-            // method before function33polyline runs, so entitynumber, nextentitynumber and
-            // functionstatus keep their previous values. Entries past index 1011 in a longer array
-            // are never read.
+            // equal to the array index. A shorter array, such as one sized to numberOfPoints, is
+            // copied into a 1012-entry one first, so the entries past its end are zero; the
+            // caller's array is left as it is. A null array throws NullReferenceException, which
+            // leaves the method before function33polyline runs, so entitynumber,
+            // nextentitynumber and functionstatus keep their previous values. Entries past index
+            // 1011 in a longer array are never read.
+            if (points.Length < 1012) System.Array.Resize(ref points, 1012);
             udtData.points0 = points[0];
             udtData.points1 = points[1];
             udtData.points2 = points[2];

@@ -57,17 +57,17 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
             appendPolyline.xBegin = xBegin;
             appendPolyline.yBegin = yBegin;
             // This count tells the native side how many of the 1012 slots hold real vertices. It
-            // is not compared with points.Length or with the slots copied below. The caller must
-            // keep the count, the array contents and entitySize consistent with one another.
+            // is not compared with points.Length. The caller must keep the count, the array
+            // contents and entitySize consistent with one another.
             appendPolyline.numberOfPoints = numberOfPoints;
             // The reserved text field is given spaces rather than left null, so the marshaler
             // always has a defined string to copy into the struct.
             appendPolyline.unused1 = "   ";
 
             // Copying starts here and always covers all 1012 slots, whatever numberOfPoints says.
-            // The points array therefore needs a Length of at least 1012. A shorter array throws
-            // IndexOutOfRangeException partway through this block, before the native call. In that
-            // case functionstatus, entitynumber and nextentitynumber keep their previous values.
+            // A shorter array, such as one sized to numberOfPoints, is copied into a 1012-slot one
+            // first, so the slots past its end are zero; the caller's array is left as it is.
+            if (points.Length < 1012) Array.Resize(ref points, 1012);
             appendPolyline.points0 = points[0];
             appendPolyline.points1 = points[1];
             // points[2] is the third vertex. With the documented minimum of three points, slots 0

@@ -149,16 +149,16 @@ namespace DORRELIO.GarroRia.TM4.Interop.TM4Class
 
 		/// <summary>
 		/// Returns the chars before the first null, so "U7\0       " becomes "U7"; when no null is
-		/// found the scan stops at index length-1 and the result has length-1 chars. length must
-		/// not exceed item.Length.
+		/// found, as for a 10-char ID, the result has all length chars. length must not exceed
+		/// item.Length.
 		/// </summary>
 		private string ReturnStringFromChars(char[] item, int length)
 		{
-			int end=0;
+			int end=length;
 
 			for(int i=0;i<length;i++)
 			{
-				if((item[i]==0) || (i==(length-1))) 
+				if(item[i]==0) 
 				{
 					end=i;
 					break;

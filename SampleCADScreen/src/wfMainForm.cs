@@ -143,14 +143,24 @@ namespace SampleCADScreen
 			ApplicationUpdate.Update oUpdate = new ApplicationUpdate.Update();
 			ApplicationUpdate.Update.UpdateQueryResults oResults = new ApplicationUpdate.Update.UpdateQueryResults();
 
-			oUpdate.ApplicationToRun = "SampleCADScreen.exe";
-			oUpdate.SyncUpdateName = "SyncUpdate.exe";
-			oUpdate.OutputFolder = DORRELIO.Enterprise.Core.CommonTools.IO.GetExecutingDirectory();
-			oUpdate.UserName = _settings.SyncUserName;
-			oUpdate.Password = _settings.SyncPassword;
-			oUpdate.SyncURL = _settings.SyncURL;
+			try
+			{
+				oUpdate.ApplicationToRun = "SampleCADScreen.exe";
+				oUpdate.SyncUpdateName = "SyncUpdate.exe";
+				oUpdate.OutputFolder = DORRELIO.Enterprise.Core.CommonTools.IO.GetExecutingDirectory();
+				oUpdate.UserName = _settings.SyncUserName;
+				oUpdate.Password = _settings.SyncPassword;
+				oUpdate.SyncURL = _settings.SyncURL;
 
-			oResults = oUpdate.QueryForUpdates();
+				oResults = oUpdate.QueryForUpdates();
+			}
+			catch (Exception ee)
+			{
+				// Sync settings the query refuses, or a server that can't be reached or refuses it,
+				// are shown as the second query's errors are, and count as no update.
+				DisplayExceptionMessage(ee, "Update Program");
+				return false;
+			}
 
 			// Any update size above zero counts as available.
 			if (oResults.UpdateSize > 0)
@@ -300,21 +310,28 @@ namespace SampleCADScreen
 
 			_tm4.PickMapPoint(0, true, "Please select the point of the incident");
 
-			// When picking fails, X and Y remain 0 and are still converted below.
+			// When picking fails or is cancelled, the shown and saved location stay as they were.
 			if (_tm4.FunctionStatus == 0)
 			{
 				X = _tm4.X;
 				Y = _tm4.Y;
 			}
+			else
+			{
+				return;
+			}
 
 			_tm4.ConvertCoordinates(dllFunctions.CoordinateConversionTypes.tmWelveNiaToLonLat, X, Y, 0, 0);
 
-			// A failed conversion leaves latitude and longitude at 0, and those zeros are shown
-			// and saved.
+			// A failed conversion, too, leaves the shown and saved location as they were.
 			if (_tm4.FunctionStatus == 0)
 			{
 				longitude = _tm4.XLongitude;
 				latitude = _tm4.YLatitude;
+			}
+			else
+			{
+				return;
 			}
 
 			txtLatitude.Text = latitude.ToString();
