@@ -73,6 +73,28 @@ namespace DORRELIO.Tests
 			return oList;
 		}
 
+		/// <summary>
+		/// Waits for the receiver stand-in's port, then starts GPSExample serial on it, as the README
+		/// does; its output lines are collected in lines.
+		/// </summary>
+		Process StartSerialExample(string szPort, List<string> lines)
+		{
+			for (int i = 0; i < 50 && !File.Exists(szPort); i++)
+			{
+				Thread.Sleep(100);
+			}
+			ProcessStartInfo oStart = new ProcessStartInfo("mono", "\"" + OutputFolder + "GPSExample.exe\" serial \"" + _folder + "GPSLocation\"");
+			oStart.UseShellExecute = false;
+			oStart.RedirectStandardInput = true;
+			oStart.RedirectStandardOutput = true;
+			oStart.EnvironmentVariables["LD_PRELOAD"] = OutputFolder + "libptyshim.so";
+			oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
+			Process oExample = Process.Start(oStart);
+			oExample.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e) { lock (lines) { if (e.Data != null) lines.Add(e.Data); } };
+			oExample.BeginOutputReadLine();
+			return oExample;
+		}
+
 		[Fact]
 		public void SerialUnitTurnsGGALinesIntoFixesAndTheLocationFile()
 		{
@@ -93,29 +115,21 @@ namespace DORRELIO.Tests
 			Process oReceiver = Process.Start(new ProcessStartInfo("sh", szStubs + "stubs/gps-serial/gps-serial.sh " + szPort + " " + _folder + "positions.nmea") { UseShellExecute = false });
 			try
 			{
-				for (int i = 0; i < 50 && !File.Exists(szPort); i++)
-				{
-					Thread.Sleep(100);
-				}
-
-				ProcessStartInfo oStart = new ProcessStartInfo("mono", "\"" + OutputFolder + "GPSExample.exe\" serial \"" + _folder + "GPSLocation\"");
-				oStart.UseShellExecute = false;
-				oStart.RedirectStandardInput = true;
-				oStart.RedirectStandardOutput = true;
-				oStart.EnvironmentVariables["LD_PRELOAD"] = OutputFolder + "libptyshim.so";
-				oStart.EnvironmentVariables["MONO_IOMAP"] = "all";
 				List<string> oLines = new List<string>();
-				using (Process oExample = Process.Start(oStart))
+				using (Process oExample = StartSerialExample(szPort, oLines))
 				{
-					oExample.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e) { lock (oLines) { if (e.Data != null) oLines.Add(e.Data); } };
-					oExample.BeginOutputReadLine();
 					for (int i = 0; i < 200 && oLines.FindAll(l => l.StartsWith("Fix:")).Count < 2; i++)
 					{
 						Thread.Sleep(100);
 					}
+					// The receiver is unplugged while a line is awaited: the reader stops, and the
+					// example still ends normally.
+					oReceiver.Kill();
+					Thread.Sleep(1500);
 					oExample.StandardInput.WriteLine();
 					Assert.True(oExample.WaitForExit(10000));
 					oExample.WaitForExit();
+					Assert.Equal(0, oExample.ExitCode);
 				}
 
 				Assert.Equal(new string[] {
@@ -132,6 +146,53 @@ namespace DORRELIO.Tests
 			}
 			finally
 			{
+				if (!oReceiver.HasExited)
+				{
+					oReceiver.Kill();
+				}
+			}
+		}
+
+		/// <summary>
+		/// A receiver that sends one line and then falls silent, with its port still open: the read
+		/// gives up, the silent port is closed and opened again, and the example still ends.
+		/// </summary>
+		[Fact]
+		public void SerialReceiverThatFallsSilentIsClosedAndOpenedAgain()
+		{
+			string szPort = _folder + "gps1";
+			File.WriteAllText(_folder + "silent.sh", "sleep 1; printf '%s\\r\\n' '$GPGGA,151200.000,4152.8000,N,08737.8000,W,1,08,0.9,181.0,M,-34.0,M,,*63'; sleep 60");
+			SerialSettings oSettings = new SerialSettings();
+			oSettings.ComPort = szPort;
+			oSettings.BaudRate = 4800;
+			SerialSettings.Save(oSettings);
+			Process oReceiver = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,wait-slave,link=" + szPort + " \"EXEC:sh " + _folder + "silent.sh\"") { UseShellExecute = false });
+			Process oExample = null;
+			try
+			{
+				List<string> oLines = new List<string>();
+				oExample = StartSerialExample(szPort, oLines);
+				bool bClosedAfterFix = false;
+				for (int i = 0; i < 150 && !bClosedAfterFix; i++)
+				{
+					Thread.Sleep(100);
+					lock (oLines)
+					{
+						int iFix = oLines.IndexOf("Status: OK");
+						bClosedAfterFix = iFix >= 0 && oLines.IndexOf("Status: Closed", iFix) > iFix;
+					}
+				}
+				oExample.StandardInput.WriteLine();
+
+				Assert.True(bClosedAfterFix);
+				Assert.True(oExample.WaitForExit(10000));
+			}
+			finally
+			{
+				if (oExample != null && !oExample.HasExited)
+				{
+					oExample.Kill();
+				}
 				if (!oReceiver.HasExited)
 				{
 					oReceiver.Kill();

@@ -19,8 +19,6 @@ using DORRELIO.GPS.Adapters;
 
 using DORRELIO.Enterprise.Core.Configuration;
 
-/* WARNING - MAY HANG ON TIMED OUT READ!!!*/
-
 namespace DORRELIO.GPS.Adapters {
 	public class Serial: IGPSUnit, DORRELIO.Enterprise.Core.Configuration.IConfigurable{
 		#region Constants
@@ -155,13 +153,18 @@ namespace DORRELIO.GPS.Adapters {
 						}
 					}
 
-					// The silence check runs only between reads, because ReadLine blocks. After
-					// the port is closed here, the next pass reopens it.
+					// The silence check runs between reads; a read gives up after the port's read
+					// timeout, so a silent port still reaches it. After the port is closed here,
+					// the next pass reopens it.
 					if (TimedOut(_lastDataTime)){
 						DeInitializeDevice();
 					} else {
 						comBuffer = string.Empty;
-						comBuffer = _device.ReadLine();
+						try {
+							comBuffer = _device.ReadLine();
+						} catch (TimeoutException) {
+							continue;
+						}
 						// Lines of six characters or fewer are dropped, which also guarantees that
 						// ExamineIncomingPacket can take Substring(1,5).
 						if (comBuffer != null && comBuffer != string.Empty && comBuffer.Length > 6) {
@@ -182,11 +185,11 @@ namespace DORRELIO.GPS.Adapters {
 				// method return instead of the abort being rethrown.
 				DeInitializeDevice();
 				Thread.ResetAbort();
-			} catch (Exception e) {
+			} catch (Exception) {
 				// Any other error, including one thrown by an event handler, closes the port and
-				// ends the thread.
+				// ends the thread. It is not rethrown: nothing on this thread would catch it, and
+				// the whole process would end.
 				DeInitializeDevice();
-				throw e;
 			}
 		}
 		/// <summary>
@@ -231,7 +234,12 @@ namespace DORRELIO.GPS.Adapters {
 		/// </summary>
 		private void DeInitializeDevice() {
 			if((_device != null) && (_device.IsOpen)){
-				_device.BreakState = true;
+				try {
+					_device.BreakState = true;
+				} catch (System.IO.IOException) {
+					// A port that is gone, as an unplugged device's, refuses the break; it is
+					// still closed.
+				}
 				_device.Close();
 			}
 		}
@@ -240,6 +248,8 @@ namespace DORRELIO.GPS.Adapters {
 				// The port name and speed come from _settings, so Open or Initialize must have set
 				// it. Framing is 8 data bits, no parity and one stop bit.
 				_device = new SerialPort(_settings.ComPort, _settings.BaudRate, Parity.None, 8, StopBits.One);
+				// A read waits at most a second, so a silent receiver can't hold the reader.
+				_device.ReadTimeout = 1000;
 				#region try and catch
 				try {
 					_device.Open();
