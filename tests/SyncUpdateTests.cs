@@ -203,8 +203,8 @@ namespace DORRELIO.Tests
 		/// <summary>
 		/// SyncUpdate.exe itself, in an app folder as Update Application leaves it, started with a
 		/// wrong password: it gives up on the login, logs the failure to the server, tells it the
-		/// run failed and leaves the app folder as it was. With no server listening it ends the
-		/// same way, with nothing escaping its update thread.
+		/// run failed and leaves the app folder as it was. With no server listening, and an app that
+		/// can't be started, it ends the same way, with nothing escaping its update thread.
 		/// </summary>
 		[Fact]
 		public void SyncUpdateWithAWrongPasswordLogsTheFailureAndChangesNothing()
@@ -236,13 +236,13 @@ namespace DORRELIO.Tests
 			Assert.Equal(Data(100, 3), File.ReadAllBytes(Path.Combine(_app, "changed.txt")));
 
 			_server.Stop();
-			RunSyncUpdate(Password, _url);
+			RunSyncUpdate(Password, _url, "NoSuchApp.exe");
 			Assert.Equal(Data(100, 3), File.ReadAllBytes(Path.Combine(_app, "changed.txt")));
 		}
 
-		void RunSyncUpdate(string password, string url)
+		void RunSyncUpdate(string password, string url, string app = "/bin/true")
 		{
-			ProcessStartInfo oStart = new ProcessStartInfo(Path.Combine(_app, "SyncUpdate.exe"), "/user|" + UserName + " /pass|" + password + " /app|/bin/true /stealth|false /url|" + url);
+			ProcessStartInfo oStart = new ProcessStartInfo(Path.Combine(_app, "SyncUpdate.exe"), "/user|" + UserName + " /pass|" + password + " /app|" + app + " /stealth|false /url|" + url);
 			oStart.UseShellExecute = false;
 			oStart.RedirectStandardError = true;
 			using (Process oRun = Process.Start(oStart))

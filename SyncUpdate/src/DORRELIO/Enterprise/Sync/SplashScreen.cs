@@ -461,7 +461,23 @@ namespace DORRELIO.Enterprise.Sync
     {
       if (!m_stealth)
       {
-        lblInformationMessageWIN.Text = textToDisplay;
+        OnFormThread(delegate { lblInformationMessageWIN.Text = textToDisplay; });
+      }
+    }
+
+    /// <summary>
+    /// The update thread changes the form's controls through this, so the change runs on the
+    /// thread that made them.
+    /// </summary>
+    private void OnFormThread(MethodInvoker change)
+    {
+      if (this.InvokeRequired)
+      {
+        this.Invoke(change);
+      }
+      else
+      {
+        change();
       }
     }
 
@@ -784,7 +800,7 @@ namespace DORRELIO.Enterprise.Sync
               intCounter = intCounter + 1;
               if (!m_stealth)
               {
-                prgUpdateProgress.Value = intCounter;
+                OnFormThread(delegate { prgUpdateProgress.Value = intCounter; });
               }
               else
               {
@@ -914,7 +930,7 @@ namespace DORRELIO.Enterprise.Sync
 
                 if (!m_stealth)
                 {
-                  prgUpdateProgress.Maximum = totalBytes;
+                  OnFormThread(delegate { prgUpdateProgress.Maximum = totalBytes; });
                 }
 
                 ChangeStatusText(TextToDisplay.Download);
@@ -926,8 +942,11 @@ namespace DORRELIO.Enterprise.Sync
               {
                 if (!m_stealth)
                 {
-                  prgUpdateProgress.Value = 0;
-                  prgUpdateProgress.Maximum = 0;
+                  OnFormThread(delegate
+                  {
+                    prgUpdateProgress.Value = 0;
+                    prgUpdateProgress.Maximum = 0;
+                  });
                 }
 
                 try
@@ -970,7 +989,14 @@ namespace DORRELIO.Enterprise.Sync
       }
       finally
       {
-        LauncApplication();
+        try
+        {
+          LauncApplication();
+        }
+        catch
+        {
+          // The application can't be started: the run still ends and disconnects.
+        }
         EndApplication();
       }
     }
