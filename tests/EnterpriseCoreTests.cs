@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -91,6 +93,13 @@ namespace DORRELIO.Tests
 			oFile.DataType = DataProviderParameterDataType.FilePath;
 			oCollection[0] = oFile;
 			Assert.Equal("TEXT|Folder|/tmp", oCollection.ConvertToPipeDelimitedStringList()[0]);
+
+			// Design-time code describes a parameter by a constructor that recreates all of it.
+			InstanceDescriptor oDescriptor = (InstanceDescriptor)TypeDescriptor.GetConverter(oFile).ConvertTo(oFile, typeof(InstanceDescriptor));
+			DataProviderParameterType oRecreated = (DataProviderParameterType)oDescriptor.Invoke();
+			Assert.Equal(DataProviderParameterDataType.FilePath, oRecreated.DataType);
+			Assert.Equal("Folder", oRecreated.PublicName);
+			Assert.Equal(new string[] { "/tmp" }, oRecreated.ParameterValues);
 		}
 
 		[Fact]

@@ -1,7 +1,7 @@
 /*
- * A TypeConverter that lets design-time code serialization describe a value as an
- * InstanceDescriptor built from its parameterless constructor; every other conversion is left to
- * the base TypeConverter.
+ * A TypeConverter that lets design-time code serialization describe a DataProviderParameterType
+ * as an InstanceDescriptor built from its constructor that takes every field; every other
+ * conversion is left to the base TypeConverter.
  */
 using System;
 using System.ComponentModel;
@@ -30,13 +30,14 @@ namespace DORRELIO.Enterprise.Core.Configuration
 			if (destinationType == typeof(InstanceDescriptor))
 			{
 				Type runtimeType = value.GetType();
-				// Looks up the runtime type's public parameterless constructor; a type without one
-				// gives null here.
-				ConstructorInfo nullArgs = runtimeType.GetConstructor(Type.EmptyTypes);
-				// No arguments are passed, and isComplete is false, so the serializer recreates
-				// the object with that constructor and then writes its properties as separate
-				// statements.
-				return new InstanceDescriptor(nullArgs, null, false);
+				// The struct has no parameterless constructor to look up, and its fields are not
+				// properties that the serializer would write after one, so the constructor that
+				// takes every field is used.
+				ConstructorInfo allFields = runtimeType.GetConstructor(new Type[] { typeof(DataProviderParameterDataType), typeof(string), typeof(string), typeof(string[]), typeof(string[]), typeof(string) });
+				DataProviderParameterType parameter = (DataProviderParameterType)value;
+				// All the values are passed, and isComplete is true, so the value is recreated by
+				// that constructor alone.
+				return new InstanceDescriptor(allFields, new object[] { parameter.DataType, parameter.PublicName, parameter.ParameterName, parameter.ParameterValues, parameter.ParameterOptions, parameter.ValidFileTypes }, true);
 			}
 
 			return base.ConvertTo (context, culture, value, destinationType);

@@ -33,6 +33,19 @@ namespace DORRELIO.Enterprise.Core.Configuration {
     public string[] ParameterValues;
     public string[] ParameterOptions;
     public string ValidFileTypes;
+
+    /// <summary>
+    /// Sets every field, so that DataProviderParameterTypeConverter can describe a value by this
+    /// constructor and design-time code can recreate it.
+    /// </summary>
+    public DataProviderParameterType(DataProviderParameterDataType dataType, string publicName, string parameterName, string[] parameterValues, string[] parameterOptions, string validFileTypes) {
+      DataType = dataType;
+      PublicName = publicName;
+      ParameterName = parameterName;
+      ParameterValues = parameterValues;
+      ParameterOptions = parameterOptions;
+      ValidFileTypes = validFileTypes;
+    }
   }
 
   public interface IConfigurable {
